@@ -1,0 +1,32 @@
+// The stand-in Windows' own settings (not a Windows API): where the installed printers, the app
+// package and the app's local data are on this machine, and where the "screen" prints. The
+// stand-in's Application.Start sets them from the command line; tests may set them directly.
+using System;
+using System.IO;
+
+namespace Windows.StandIn
+{
+    public static class Host
+    {
+        /// <summary>
+        /// The installed printers: one sub-folder a queue (see stubs/printers).
+        /// </summary>
+        public static string PrintersFolder { get; set; }
+
+        /// <summary>
+        /// The app package's installed location (Package.Current.InstalledLocation).
+        /// </summary>
+        public static string InstalledLocation { get; set; } = AppContext.BaseDirectory;
+
+        /// <summary>
+        /// The app's local data (ApplicationData.Current.LocalFolder and LocalSettings), kept across runs.
+        /// </summary>
+        public static string LocalFolder { get; set; } =
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "MetroDCA.StandIn");
+
+        /// <summary>
+        /// What the user would see outside the app's window: launched URIs, message dialogs, saved tickets.
+        /// </summary>
+        public static TextWriter Output { get; set; } = Console.Out;
+    }
+}
