@@ -3,6 +3,7 @@
 // stand-in's Application.Start sets them from the command line; tests may set them directly.
 using System;
 using System.IO;
+using System.Xml.Linq;
 
 namespace Windows.StandIn
 {
@@ -28,5 +29,29 @@ namespace Windows.StandIn
         /// What the user would see outside the app's window: launched URIs, message dialogs, saved tickets.
         /// </summary>
         public static TextWriter Output { get; set; } = Console.Out;
+    }
+
+    /// <summary>
+    /// One installed printer queue as the stand-in Windows holds it: its folder under
+    /// Host.PrintersFolder, and the print ticket of this print-dialog session (read from the
+    /// folder's PrintTicket.xml, written by the app through the printer extension library, and
+    /// what the print dialog takes back on save). This is the opaque object that
+    /// PrintTaskConfiguration.PrinterExtensionContext and PrintExtensionContext.FromDeviceId hand over.
+    /// </summary>
+    public class PrinterDevice
+    {
+        public PrinterDevice(string folder)
+        {
+            Folder = folder;
+            Name = Path.GetFileName(folder.TrimEnd(Path.DirectorySeparatorChar));
+            string ticket = Path.Combine(folder, "PrintTicket.xml");
+            PrintTicket = File.Exists(ticket) ? XDocument.Load(ticket) : null;
+        }
+
+        public string Folder { get; private set; }
+
+        public string Name { get; private set; }
+
+        public XDocument PrintTicket { get; set; }
     }
 }
