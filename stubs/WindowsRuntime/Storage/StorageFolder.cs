@@ -8,7 +8,7 @@ namespace Windows.Storage
 {
     public enum CreationCollisionOption
     {
-        OpenIfExists = 3,
+        OpenIfExists,
     }
 
     public interface IStorageFile
