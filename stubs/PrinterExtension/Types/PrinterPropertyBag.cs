@@ -1,0 +1,94 @@
+// Stand-in for Microsoft's printer extension sample library: the printer property bags. A bag keeps
+// its strings and integers in an XML file
+// (<Properties><String Name="..">text</String><Int Name="..">7363</Int></Properties>) and its
+// streams as files named by key in a folder.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+
+namespace Microsoft.Samples.Printing.PrinterExtension.Types
+{
+    /// <summary>
+    /// A printer property bag: named strings, integers and streams. A missing key throws.
+    /// </summary>
+    public interface IPrinterPropertyBag
+    {
+        string GetString(string name);
+
+        void SetString(string name, string value);
+
+        int GetInt(string name);
+
+        Stream GetReadStream(string name);
+    }
+
+    /// <summary>
+    /// A property bag over a values file and a stream folder (null: the bag has no streams).
+    /// </summary>
+    internal class PrinterPropertyBag : IPrinterPropertyBag
+    {
+        private readonly string _valuesFile;
+        private readonly string _streamFolder;
+
+        public PrinterPropertyBag(string valuesFile, string streamFolder)
+        {
+            _valuesFile = valuesFile;
+            _streamFolder = streamFolder;
+        }
+
+        public string GetString(string name)
+        {
+            return GetValue("String", name);
+        }
+
+        /// <summary>
+        /// Sets a string and saves the values file at once, so it is kept for later runs.
+        /// </summary>
+        public void SetString(string name, string value)
+        {
+            XDocument document = File.Exists(_valuesFile) ? XDocument.Load(_valuesFile) : new XDocument(new XElement("Properties"));
+            XElement element = FindValue(document, "String", name);
+            if (element == null)
+            {
+                element = new XElement("String", new XAttribute("Name", name));
+                document.Root.Add(element);
+            }
+            element.Value = value;
+            Directory.CreateDirectory(Path.GetDirectoryName(_valuesFile));
+            document.Save(_valuesFile);
+        }
+
+        public int GetInt(string name)
+        {
+            return int.Parse(GetValue("Int", name), System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Returns the content of the stream file named by the key.
+        /// </summary>
+        public Stream GetReadStream(string name)
+        {
+            if (_streamFolder == null)
+            {
+                throw new FileNotFoundException("This property bag holds no streams.", name);
+            }
+            return new MemoryStream(File.ReadAllBytes(Path.Combine(_streamFolder, name)));
+        }
+
+        private string GetValue(string kind, string name)
+        {
+            XElement element = File.Exists(_valuesFile) ? FindValue(XDocument.Load(_valuesFile), kind, name) : null;
+            if (element == null)
+            {
+                throw new KeyNotFoundException("No " + kind + " property named " + name + ".");
+            }
+            return element.Value;
+        }
+
+        private static XElement FindValue(XDocument document, string kind, string name)
+        {
+            return document.Root.Elements(kind).FirstOrDefault(e => (string)e.Attribute("Name") == name);
+        }
+    }
+}
