@@ -69,11 +69,12 @@ namespace Microsoft.Samples.Printing.PrinterExtension.Types
         /// </summary>
         public Stream GetReadStream(string name)
         {
-            if (_streamFolder == null)
+            string path = _streamFolder == null ? null : Path.Combine(_streamFolder, name);
+            if (path == null || !File.Exists(path))
             {
-                throw new FileNotFoundException("This property bag holds no streams.", name);
+                throw new FileNotFoundException("No stream property named " + name + ".", name);
             }
-            return new MemoryStream(File.ReadAllBytes(Path.Combine(_streamFolder, name)));
+            return new MemoryStream(File.ReadAllBytes(path));
         }
 
         private string GetValue(string kind, string name)

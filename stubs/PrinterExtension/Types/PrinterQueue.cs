@@ -87,7 +87,7 @@ namespace Microsoft.Samples.Printing.PrinterExtension.Types
             }
             else
             {
-                args = new PrinterQueueEventArgs(0, answer.HasElements ? string.Concat(answer.Elements()) : answer.Value);
+                args = new PrinterQueueEventArgs(0, answer.HasElements ? string.Concat(answer.Elements().Select(e => e.ToString(SaveOptions.DisableFormatting))) : answer.Value);
             }
             ThreadPool.QueueUserWorkItem(state =>
             {
