@@ -159,7 +159,7 @@ namespace Obrefen.Printers.Extensions.Common.Data
                 // An empty value string leaves ValueEnum at the enum's default.
                 if (!"".Equals(valueString))
                 {
-                    optionData.ValueEnum = DataModelIdsClr.ConvertValueEnumString(valueString);
+                    optionData.ValueEnum = DataModelIdsClr.DataModelIds.ConvertValueEnumString(valueString);
                 }
 
                 return optionData;
@@ -411,7 +411,7 @@ namespace Obrefen.Printers.Extensions.Common.Data
             if (element != null)
             {
                 string valueString = element.Value;
-                return DataModelIdsClr.ConvertValueEnumString(valueString);
+                return DataModelIdsClr.DataModelIds.ConvertValueEnumString(valueString);
             }
             else
             {

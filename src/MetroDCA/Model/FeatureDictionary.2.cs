@@ -105,7 +105,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
 
             foreach (string s in asXml)
             {
-                fi._feature.Add(DataModelIdsClr.ConvertFeatureEnumString(s));
+                fi._feature.Add(DataModelIdsClr.DataModelIds.ConvertFeatureEnumString(s));
             }
 
             return fi;
