@@ -22,10 +22,3 @@ namespace Microsoft.Samples.Printing.PrinterExtensionLibrary.UI
     {
     }
 }
-
-namespace Devices.Printers.Extensions
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
