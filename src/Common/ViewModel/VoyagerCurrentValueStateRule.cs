@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using Obrefen.Printers.Extensions.Common.Model.Interfaces;
+using Obrefen.Printers.Extensions.MetroDCA.Constraint;
 using Obrefen.Printers.Extensions.MetroDCA.Model;
 using Obrefen.Printers.Extensions.MetroDCA.Model.Interfaces;
 using ObbeNo.DataModelIdsClr;

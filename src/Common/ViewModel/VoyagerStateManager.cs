@@ -1,5 +1,6 @@
 using Obrefen.Printers.Extensions.Common.Interfaces;
 using Obrefen.Printers.Extensions.Common.Model.Interfaces;
+using Obrefen.Printers.Extensions.MetroDCA.Constraint;
 using Obrefen.Printers.Extensions.MetroDCA.Model;
 using System;
 using System.Collections.Generic;

@@ -7,7 +7,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Constraint
     /// <summary>
     /// Indicates the type of operator in the Trigger Condition
     /// </summary>
-	public enum Operator{EQUALS, NOT_EQUAL_TO, ABSENT , PRESENT, ABSENT_OR_EQUAL_TO, PRESENT_AND_NOT_EQUAL_TO, FORCED_TO}
+	public enum Operator{EQUALS, NOT_EQUAL_TO, ABSENT , PRESENT, ABSENT_OR_EQUAL_TO, PRESENT_AND_NOT_EQUAL_TO, FORCED_TO, EQUAL_TO = EQUALS}
 	
     /// <summary>
     /// Represents a TriggerCondition needed for evaluation of actions and conditions

@@ -553,6 +553,17 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
                 return false;
             }
         }
+
+        /// <summary>
+        /// The text becomes a new value of the data model (its ticket id, core id and display
+        /// string) and an option of this feature. Returns that value.
+        /// </summary>
+        public ValueEnum AddUserDefinedOption(string value)
+        {
+            ValueEnum eValue = _dataModel.ValueDictionary.AddDynamicValue(_feature.GetLeafFeatureEnum(), value, value);
+            _optionFeature.AddOptions(new List<ValueEnum> { eValue }, false);
+            return eValue;
+        }
         #endregion IOptionFeatureManager implementation
 
         #region Feature Manager implementation
