@@ -1,0 +1,86 @@
+// Stand-in for the Windows Runtime's XAML framework (no rendering): automation names, navigation
+// arguments, pointer input, and the XAML namespaces the app names only in `using` lines.
+using System;
+
+namespace Windows.UI.Xaml.Automation
+{
+    public sealed class AutomationProperties : DependencyObject
+    {
+        public static readonly DependencyProperty NameProperty =
+            DependencyProperty.RegisterAttached("Name", typeof(string), typeof(AutomationProperties), new PropertyMetadata(""));
+
+        public static string GetName(DependencyObject element)
+        {
+            return (string)element.GetValue(NameProperty);
+        }
+
+        public static void SetName(DependencyObject element, string value)
+        {
+            element.SetValue(NameProperty, value);
+        }
+    }
+}
+
+namespace Windows.UI.Xaml.Automation.Peers
+{
+    /// <summary>
+    /// Keeps the namespace in the assembly's metadata (a namespace without types is not there).
+    /// </summary>
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Windows.UI.Xaml.Documents
+{
+    /// <summary>
+    /// Keeps the namespace in the assembly's metadata (a namespace without types is not there).
+    /// </summary>
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Windows.UI.Xaml.Navigation
+{
+    public enum NavigationMode
+    {
+        New = 0,
+        Back = 1,
+        Forward = 2,
+        Refresh = 3,
+    }
+
+    public sealed class NavigationEventArgs
+    {
+        internal NavigationEventArgs(object content, object parameter, Type sourcePageType, NavigationMode navigationMode)
+        {
+            Content = content;
+            Parameter = parameter;
+            SourcePageType = sourcePageType;
+            NavigationMode = navigationMode;
+        }
+
+        public object Content { get; private set; }
+
+        public object Parameter { get; private set; }
+
+        public Type SourcePageType { get; private set; }
+
+        public NavigationMode NavigationMode { get; private set; }
+    }
+}
+
+namespace Windows.UI.Xaml.Input
+{
+    public delegate void PointerEventHandler(object sender, PointerRoutedEventArgs e);
+
+    public sealed class PointerRoutedEventArgs : RoutedEventArgs
+    {
+        internal PointerRoutedEventArgs()
+        {
+        }
+
+        public bool Handled { get; set; }
+    }
+}
