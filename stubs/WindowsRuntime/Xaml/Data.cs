@@ -188,10 +188,18 @@ namespace Windows.UI.Xaml.Data
             {
                 value = Binding.FallbackValue ?? _property.DefaultValue;
             }
+            try
+            {
+                value = Markup.XamlLoader.ConvertValue(value, _property.PropertyType);
+            }
+            catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException)
+            {
+                value = _property.DefaultValue;
+            }
             IsUpdatingTarget = true;
             try
             {
-                _target.SetValueCore(_property, Markup.XamlLoader.ConvertValue(value, _property.PropertyType));
+                _target.SetValueCore(_property, value);
             }
             finally
             {
@@ -243,7 +251,7 @@ namespace Windows.UI.Xaml.Data
             if (Binding.Source != null)
             {
                 current = Binding.Source;
-                Data.CollectionViewSource viewSource = current as CollectionViewSource;
+                CollectionViewSource viewSource = current as CollectionViewSource;
                 if (viewSource != null)
                 {
                     Listen(viewSource, CollectionViewSource.SourceProperty);

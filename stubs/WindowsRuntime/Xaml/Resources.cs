@@ -65,6 +65,7 @@ namespace Windows.UI.Xaml
             if (dependencyObject != null && !(dependencyObject is UIElement))
             {
                 dependencyObject.ResourceOwner = ResourceOwner;
+                dependencyObject.RefreshDataContextBindings();
             }
         }
 

@@ -372,6 +372,7 @@ namespace Windows.UI.Xaml
                 if (value != null)
                 {
                     value.ResourceOwner = this;
+                    value.RefreshDataContextBindings();
                 }
             }
         }
