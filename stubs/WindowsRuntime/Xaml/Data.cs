@@ -154,9 +154,13 @@ namespace Windows.UI.Xaml.Data
 
         internal bool IsUpdatingTarget { get; private set; }
 
+        /// <summary>
+        /// Whether the source depends on where the target is in the tree (DataContext or
+        /// ElementName), so that the binding is read again when that changes.
+        /// </summary>
         internal bool UsesDataContext
         {
-            get { return Binding.Source == null && Binding.RelativeSource == null && Binding.ElementName == null; }
+            get { return Binding.Source == null && Binding.RelativeSource == null; }
         }
 
         internal void Attach()

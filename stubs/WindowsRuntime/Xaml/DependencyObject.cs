@@ -204,19 +204,13 @@ namespace Windows.UI.Xaml
 
         /// <summary>
         /// Sets the local value. A one-way binding on the property is replaced; a two-way one
-        /// writes the value back to its source.
+        /// stays and writes every change back to its source.
         /// </summary>
         public void SetValue(DependencyProperty dp, object value)
         {
             BindingExpression binding;
-            if (_bindings != null && _bindings.TryGetValue(dp, out binding) && !binding.IsUpdatingTarget)
+            if (_bindings != null && _bindings.TryGetValue(dp, out binding) && !binding.IsUpdatingTarget && binding.Binding.Mode != BindingMode.TwoWay)
             {
-                if (binding.Binding.Mode == BindingMode.TwoWay)
-                {
-                    SetValueCore(dp, value);
-                    binding.UpdateSource(value);
-                    return;
-                }
                 binding.Detach();
                 _bindings.Remove(dp);
             }
@@ -334,6 +328,11 @@ namespace Windows.UI.Xaml
                 return;
             }
             OnValueChanged(dp, oldValue, newValue);
+            BindingExpression binding;
+            if (_bindings != null && _bindings.TryGetValue(dp, out binding) && !binding.IsUpdatingTarget && binding.Binding.Mode == BindingMode.TwoWay)
+            {
+                binding.UpdateSource(GetValue(dp));
+            }
             if (dp.Changed != null)
             {
                 dp.Changed(this, new DependencyPropertyChangedEventArgs(dp, oldValue, newValue));

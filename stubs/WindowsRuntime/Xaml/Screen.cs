@@ -333,7 +333,7 @@ namespace Windows.StandIn
             {
                 parts.Add("password=\"" + new string('*', ((PasswordBox)element).Password.Length) + "\"");
             }
-            else if (element is ContentControl && ((ContentControl)element).Content != null && !(((ContentControl)element).Content is UIElement))
+            else if (element is ContentControl && ((ContentControl)element).ContentTemplate == null && ((ContentControl)element).Content != null && !(((ContentControl)element).Content is UIElement))
             {
                 parts.Add("\"" + ((ContentControl)element).Content + "\"");
             }
