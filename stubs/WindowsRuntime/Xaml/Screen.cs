@@ -130,6 +130,11 @@ namespace Windows.StandIn
         private void Execute(string command)
         {
             string[] words = command.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words[0] == "save" && _configuration == null)
+            {
+                Host.Output.WriteLine("No print dialog is open.");
+                return;
+            }
             if (words[0] == "save")
             {
                 Task<object> saved = null;
@@ -363,7 +368,7 @@ namespace Windows.StandIn
             {
                 parts.Add("collapsed");
             }
-            return string.Join(" ", parts);
+            return string.Join(" ", parts).Replace("\r", "\\r").Replace("\n", "\\n");
         }
 
         private static string Option(List<string> arguments, string name)
