@@ -82,6 +82,7 @@ namespace Windows.StandIn
             Screen screen = new Screen();
             screen._uiThread.Invoke(() =>
             {
+                LayoutManager.Reset();
                 Window.Current = new Window(SynchronizationContext.Current);
                 screen._application = create(new ApplicationInitializationCallbackParams());
                 if (printSettings >= 0)

@@ -3,6 +3,7 @@
 // layout passes that raise LayoutUpdated.
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using Windows.Foundation;
 using Windows.UI.Xaml.Data;
 using Windows.UI.Xaml.Input;
@@ -453,12 +454,32 @@ namespace Windows.UI.Xaml
             }
         }
 
+        /// <summary>
+        /// Unloaded is raised at once; Loaded, as on Windows, once the UI thread has finished its
+        /// current work (so after the page's OnNavigatedTo), if the element is still in the tree.
+        /// </summary>
         internal override void OnLoadedChanged(bool loaded)
         {
-            RoutedEventHandler handler = loaded ? Loaded : Unloaded;
-            if (handler != null)
+            SynchronizationContext context = SynchronizationContext.Current;
+            if (loaded && context != null)
             {
-                handler(this, new RoutedEventArgs { OriginalSource = this });
+                context.Post(state => RaiseLoaded(), null);
+            }
+            else if (loaded)
+            {
+                RaiseLoaded();
+            }
+            else if (Unloaded != null)
+            {
+                Unloaded(this, new RoutedEventArgs { OriginalSource = this });
+            }
+        }
+
+        private void RaiseLoaded()
+        {
+            if (IsLoadedInWindow && Loaded != null)
+            {
+                Loaded(this, new RoutedEventArgs { OriginalSource = this });
             }
         }
 
@@ -543,6 +564,17 @@ namespace Windows.UI.Xaml
         internal static void Invalidate()
         {
             _dirty = true;
+        }
+
+        /// <summary>
+        /// Forgets the listeners of a previous app run.
+        /// </summary>
+        internal static void Reset()
+        {
+            lock (_subscribers)
+            {
+                _subscribers.Clear();
+            }
         }
 
         /// <summary>
