@@ -160,20 +160,20 @@ namespace Windows.StandIn
                     Print(Window.Current.Content, 0, ref number, output);
                     return;
                 case "click":
-                    Click(Element(words[1]), output);
+                    Click(words.Length > 1 ? Element(words[1]) : null, output);
                     return;
                 case "select":
-                    Selector selector = Element(words[1]) as Selector;
-                    int index = int.Parse(words[2]);
+                    Selector selector = (words.Length > 1 ? Element(words[1]) : null) as Selector;
+                    int index = words.Length > 2 ? Number(words[2]) : -1;
                     if (selector == null || index < 0 || index >= selector.Items.Count)
                     {
-                        output.WriteLine("Cannot select item " + words[2] + " of element " + words[1] + ".");
+                        output.WriteLine("Cannot select that item.");
                         return;
                     }
                     selector.SelectedIndex = index;
                     return;
                 case "type":
-                    TypeText(Element(words[1]), words.Length > 2 ? words[2] : "", output);
+                    TypeText(words.Length > 1 ? Element(words[1]) : null, words.Length > 2 ? words[2] : "", output);
                     return;
                 case "settings":
                     IList<SettingsCommand> commands = SettingsPane.GetForCurrentView().RaiseCommandsRequested();
@@ -184,10 +184,14 @@ namespace Windows.StandIn
                             output.WriteLine(i + " " + commands[i].Label);
                         }
                     }
+                    else if (Number(words[1]) >= 0 && Number(words[1]) < commands.Count)
+                    {
+                        SettingsCommand chosen = commands[Number(words[1])];
+                        chosen.Invoked(chosen);
+                    }
                     else
                     {
-                        SettingsCommand chosen = commands[int.Parse(words[1])];
-                        chosen.Invoked(chosen);
+                        output.WriteLine("No settings command " + words[1] + ".");
                     }
                     return;
                 case "resume":
@@ -264,14 +268,19 @@ namespace Windows.StandIn
         /// </summary>
         private static UIElement Element(string number)
         {
-            int wanted = int.Parse(number);
             int counter = 0;
-            return Find(Window.Current.Content, wanted, ref counter);
+            return Find(Window.Current.Content, Number(number), ref counter);
+        }
+
+        private static int Number(string text)
+        {
+            int number;
+            return int.TryParse(text, out number) ? number : -1;
         }
 
         private static UIElement Find(UIElement element, int wanted, ref int counter)
         {
-            if (element == null)
+            if (element == null || wanted < 0)
             {
                 return null;
             }
