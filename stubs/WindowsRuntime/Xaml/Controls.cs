@@ -551,6 +551,8 @@ namespace Windows.UI.Xaml.Controls
             DependencyProperty.Register("Child", typeof(UIElement), typeof(Border), null);
         public static readonly DependencyProperty BackgroundProperty =
             DependencyProperty.Register("Background", typeof(Brush), typeof(Border), null);
+        public static readonly DependencyProperty BorderThicknessProperty =
+            DependencyProperty.Register("BorderThickness", typeof(Thickness), typeof(Border), null);
 
         public UIElement Child
         {
@@ -562,6 +564,12 @@ namespace Windows.UI.Xaml.Controls
         {
             get { return (Brush)GetValue(BackgroundProperty); }
             set { SetValue(BackgroundProperty, value); }
+        }
+
+        public Thickness BorderThickness
+        {
+            get { return (Thickness)GetValue(BorderThicknessProperty); }
+            set { SetValue(BorderThicknessProperty, value); }
         }
 
         internal override IEnumerable<UIElement> ChildElements
@@ -651,11 +659,22 @@ namespace Windows.UI.Xaml.Controls
     {
         public static readonly DependencyProperty PasswordProperty =
             DependencyProperty.Register("Password", typeof(string), typeof(PasswordBox), new PropertyMetadata(""));
+        public static readonly DependencyProperty MaxLengthProperty =
+            DependencyProperty.Register("MaxLength", typeof(int), typeof(PasswordBox), null);
 
         public string Password
         {
             get { return (string)GetValue(PasswordProperty); }
             set { SetValue(PasswordProperty, value); }
+        }
+
+        /// <summary>
+        /// Held only (0: no limit); the stand-in's typing does not cut the text.
+        /// </summary>
+        public int MaxLength
+        {
+            get { return (int)GetValue(MaxLengthProperty); }
+            set { SetValue(MaxLengthProperty, value); }
         }
 
         public event RoutedEventHandler PasswordChanged;
