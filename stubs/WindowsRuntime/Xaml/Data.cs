@@ -395,7 +395,15 @@ namespace Windows.UI.Xaml.Data
             if (property != null && property.GetIndexParameters().Length == 0)
             {
                 ListenProperty(source, step);
-                return property.GetValue(source);
+                try
+                {
+                    return property.GetValue(source);
+                }
+                catch (TargetInvocationException)
+                {
+                    found = false;
+                    return null;
+                }
             }
             IDictionary<string, object> map = source as IDictionary<string, object>;
             if (map != null)
