@@ -361,10 +361,13 @@ namespace Windows.StandIn
                 bool? isChecked = ((ToggleButton)element).IsChecked;
                 parts.Add(isChecked == null ? "indeterminate" : isChecked.Value ? "checked" : "unchecked");
             }
+            if (element is ItemsControl)
+            {
+                parts.Add("items=" + ((ItemsControl)element).Items.Count);
+            }
             if (element is Selector)
             {
-                Selector selector = (Selector)element;
-                parts.Add("items=" + selector.Items.Count + " selected=" + selector.SelectedIndex);
+                parts.Add("selected=" + ((Selector)element).SelectedIndex);
             }
             if (element is AppBar)
             {
