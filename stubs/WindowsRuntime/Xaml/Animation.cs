@@ -125,56 +125,9 @@ namespace Windows.UI.Xaml.Media.Animation
 
         public double? To { get; set; }
 
-        public bool EnableDependentAnimation { get; set; }
-
         internal override object FinalValue
         {
             get { return To; }
-        }
-    }
-
-    public sealed class ColorAnimation : Timeline
-    {
-        public Color? To { get; set; }
-
-        internal override object FinalValue
-        {
-            get { return To; }
-        }
-    }
-
-    public abstract class DoubleKeyFrame : DependencyObject
-    {
-        public double Value { get; set; }
-    }
-
-    public sealed class DiscreteDoubleKeyFrame : DoubleKeyFrame
-    {
-    }
-
-    public sealed class LinearDoubleKeyFrame : DoubleKeyFrame
-    {
-    }
-
-    public sealed class EasingDoubleKeyFrame : DoubleKeyFrame
-    {
-    }
-
-    [ContentProperty(Name = "KeyFrames")]
-    public sealed class DoubleAnimationUsingKeyFrames : Timeline
-    {
-        private readonly List<DoubleKeyFrame> _keyFrames = new List<DoubleKeyFrame>();
-
-        public IList<DoubleKeyFrame> KeyFrames
-        {
-            get { return _keyFrames; }
-        }
-
-        public bool EnableDependentAnimation { get; set; }
-
-        internal override object FinalValue
-        {
-            get { return _keyFrames.Count == 0 ? null : (object)_keyFrames[_keyFrames.Count - 1].Value; }
         }
     }
 

@@ -109,14 +109,6 @@ namespace Windows.UI.Xaml
                 Resuming(this, null);
             }
         }
-
-        internal void RaiseSuspending(SuspendingEventArgs args)
-        {
-            if (Suspending != null)
-            {
-                Suspending(this, args);
-            }
-        }
     }
 
     /// <summary>

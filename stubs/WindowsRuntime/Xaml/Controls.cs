@@ -21,12 +21,6 @@ namespace Windows.UI.Xaml.Controls
             DependencyProperty.Register("IsEnabled", typeof(bool), typeof(Control), new PropertyMetadata(true));
         public static readonly DependencyProperty TemplateProperty =
             DependencyProperty.Register("Template", typeof(ControlTemplate), typeof(Control), null);
-        public static readonly DependencyProperty ForegroundProperty =
-            DependencyProperty.Register("Foreground", typeof(Brush), typeof(Control), null);
-        public static readonly DependencyProperty BackgroundProperty =
-            DependencyProperty.Register("Background", typeof(Brush), typeof(Control), null);
-        public static readonly DependencyProperty FontSizeProperty =
-            DependencyProperty.Register("FontSize", typeof(double), typeof(Control), new PropertyMetadata(11.0));
 
         public bool IsEnabled
         {
@@ -39,24 +33,6 @@ namespace Windows.UI.Xaml.Controls
             get { return (ControlTemplate)GetValue(TemplateProperty); }
             set { SetValue(TemplateProperty, value); }
         }
-
-        public Brush Foreground
-        {
-            get { return (Brush)GetValue(ForegroundProperty); }
-            set { SetValue(ForegroundProperty, value); }
-        }
-
-        public Brush Background
-        {
-            get { return (Brush)GetValue(BackgroundProperty); }
-            set { SetValue(BackgroundProperty, value); }
-        }
-
-        public double FontSize
-        {
-            get { return (double)GetValue(FontSizeProperty); }
-            set { SetValue(FontSizeProperty, value); }
-        }
     }
 
     /// <summary>
@@ -65,10 +41,6 @@ namespace Windows.UI.Xaml.Controls
     public sealed class ControlTemplate : FrameworkTemplate
     {
         public Type TargetType { get; set; }
-    }
-
-    public sealed class ItemsPanelTemplate : FrameworkTemplate
-    {
     }
 
     /// <summary>
@@ -177,8 +149,6 @@ namespace Windows.UI.Xaml.Controls
     {
         public static readonly DependencyProperty FrameProperty =
             DependencyProperty.Register("Frame", typeof(Frame), typeof(Page), null);
-        public static readonly DependencyProperty TopAppBarProperty =
-            DependencyProperty.Register("TopAppBar", typeof(AppBar), typeof(Page), null);
         public static readonly DependencyProperty BottomAppBarProperty =
             DependencyProperty.Register("BottomAppBar", typeof(AppBar), typeof(Page), null);
 
@@ -188,12 +158,6 @@ namespace Windows.UI.Xaml.Controls
             internal set { SetValue(FrameProperty, value); }
         }
 
-        public AppBar TopAppBar
-        {
-            get { return (AppBar)GetValue(TopAppBarProperty); }
-            set { SetValue(TopAppBarProperty, value); }
-        }
-
         public AppBar BottomAppBar
         {
             get { return (AppBar)GetValue(BottomAppBarProperty); }
@@ -201,17 +165,13 @@ namespace Windows.UI.Xaml.Controls
         }
 
         /// <summary>
-        /// The content, then the app bars (which the stand-in's screen shows below the page).
+        /// The content, then the app bar (which the stand-in's screen shows below the page).
         /// </summary>
         internal override IEnumerable<UIElement> ChildElements
         {
             get
             {
                 List<UIElement> children = new List<UIElement>(base.ChildElements);
-                if (TopAppBar != null)
-                {
-                    children.Add(TopAppBar);
-                }
                 if (BottomAppBar != null)
                 {
                     children.Add(BottomAppBar);
@@ -223,7 +183,7 @@ namespace Windows.UI.Xaml.Controls
         internal override void OnValueChanged(DependencyProperty dp, object oldValue, object newValue)
         {
             base.OnValueChanged(dp, oldValue, newValue);
-            if (dp == TopAppBarProperty || dp == BottomAppBarProperty)
+            if (dp == BottomAppBarProperty)
             {
                 ReplaceChild((UIElement)oldValue, (UIElement)newValue);
             }
@@ -264,23 +224,13 @@ namespace Windows.UI.Xaml.Controls
             get { return _backStack.Count > 0; }
         }
 
-        public int BackStackDepth
-        {
-            get { return _backStack.Count; }
-        }
-
-        public bool Navigate(Type sourcePageType)
-        {
-            return Navigate(sourcePageType, null);
-        }
-
         public bool Navigate(Type sourcePageType, object parameter)
         {
             if (CurrentSourcePageType != null)
             {
                 _backStack.Add(new KeyValuePair<Type, object>(CurrentSourcePageType, _parameter));
             }
-            Show(sourcePageType, parameter, NavigationMode.New);
+            Show(sourcePageType, parameter);
             return true;
         }
 
@@ -292,14 +242,14 @@ namespace Windows.UI.Xaml.Controls
             }
             KeyValuePair<Type, object> entry = _backStack[_backStack.Count - 1];
             _backStack.RemoveAt(_backStack.Count - 1);
-            Show(entry.Key, entry.Value, NavigationMode.Back);
+            Show(entry.Key, entry.Value);
         }
 
-        private void Show(Type sourcePageType, object parameter, NavigationMode mode)
+        private void Show(Type sourcePageType, object parameter)
         {
             Page page = (Page)Activator.CreateInstance(sourcePageType, true);
             Page old = Content as Page;
-            NavigationEventArgs args = new NavigationEventArgs(page, parameter, sourcePageType, mode);
+            NavigationEventArgs args = new NavigationEventArgs(parameter, sourcePageType);
             if (old != null)
             {
                 old.NavigatedFrom(args);
@@ -502,46 +452,6 @@ namespace Windows.UI.Xaml.Controls
         {
             get { return _columnDefinitions; }
         }
-
-        public static int GetRow(FrameworkElement element)
-        {
-            return (int)element.GetValue(RowProperty);
-        }
-
-        public static void SetRow(FrameworkElement element, int value)
-        {
-            element.SetValue(RowProperty, value);
-        }
-
-        public static int GetColumn(FrameworkElement element)
-        {
-            return (int)element.GetValue(ColumnProperty);
-        }
-
-        public static void SetColumn(FrameworkElement element, int value)
-        {
-            element.SetValue(ColumnProperty, value);
-        }
-
-        public static int GetRowSpan(FrameworkElement element)
-        {
-            return (int)element.GetValue(RowSpanProperty);
-        }
-
-        public static void SetRowSpan(FrameworkElement element, int value)
-        {
-            element.SetValue(RowSpanProperty, value);
-        }
-
-        public static int GetColumnSpan(FrameworkElement element)
-        {
-            return (int)element.GetValue(ColumnSpanProperty);
-        }
-
-        public static void SetColumnSpan(FrameworkElement element, int value)
-        {
-            element.SetValue(ColumnSpanProperty, value);
-        }
     }
 
     [ContentProperty(Name = "Child")]
@@ -736,11 +646,6 @@ namespace Windows.UI.Xaml.Controls
 
     public class Button : Primitives.ButtonBase
     {
-    }
-
-    public class HyperlinkButton : Primitives.ButtonBase
-    {
-        public Uri NavigateUri { get; set; }
     }
 
     public class CheckBox : Primitives.ToggleButton

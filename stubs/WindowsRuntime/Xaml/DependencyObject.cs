@@ -6,24 +6,6 @@ using Windows.UI.Xaml.Data;
 
 namespace Windows.UI.Xaml
 {
-    public delegate void PropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e);
-
-    public sealed class DependencyPropertyChangedEventArgs
-    {
-        internal DependencyPropertyChangedEventArgs(DependencyProperty property, object oldValue, object newValue)
-        {
-            Property = property;
-            OldValue = oldValue;
-            NewValue = newValue;
-        }
-
-        public DependencyProperty Property { get; private set; }
-
-        public object OldValue { get; private set; }
-
-        public object NewValue { get; private set; }
-    }
-
     public class PropertyMetadata
     {
         public PropertyMetadata(object defaultValue)
@@ -31,15 +13,7 @@ namespace Windows.UI.Xaml
             DefaultValue = defaultValue;
         }
 
-        public PropertyMetadata(object defaultValue, PropertyChangedCallback propertyChangedCallback)
-        {
-            DefaultValue = defaultValue;
-            PropertyChangedCallback = propertyChangedCallback;
-        }
-
         public object DefaultValue { get; private set; }
-
-        public PropertyChangedCallback PropertyChangedCallback { get; private set; }
     }
 
     /// <summary>
@@ -84,11 +58,6 @@ namespace Windows.UI.Xaml
             return Add(new DependencyProperty(name, propertyType, ownerType, defaultMetadata, true));
         }
 
-        public PropertyMetadata GetMetadata(global::System.Type forType)
-        {
-            return _metadata;
-        }
-
         /// <summary>
         /// The property of that name declared on the type or one of its bases (or, for an
         /// attached property, on the owner type); null when there is none.
@@ -120,11 +89,6 @@ namespace Windows.UI.Xaml
                 }
                 return PropertyType.IsValueType && global::System.Nullable.GetUnderlyingType(PropertyType) == null ? global::System.Activator.CreateInstance(PropertyType) : null;
             }
-        }
-
-        internal PropertyChangedCallback Changed
-        {
-            get { return _metadata == null ? null : _metadata.PropertyChangedCallback; }
         }
 
         private static DependencyProperty Add(DependencyProperty property)
@@ -194,12 +158,6 @@ namespace Windows.UI.Xaml
                 return InheritanceParent.GetValue(dp);
             }
             return dp.DefaultValue;
-        }
-
-        public object ReadLocalValue(DependencyProperty dp)
-        {
-            object value;
-            return _values.TryGetValue(dp, out value) ? value : DependencyProperty.UnsetValue;
         }
 
         /// <summary>
@@ -332,10 +290,6 @@ namespace Windows.UI.Xaml
             if (_bindings != null && _bindings.TryGetValue(dp, out binding) && !binding.IsUpdatingTarget && binding.Binding.Mode == BindingMode.TwoWay)
             {
                 binding.UpdateSource(GetValue(dp));
-            }
-            if (dp.Changed != null)
-            {
-                dp.Changed(this, new DependencyPropertyChangedEventArgs(dp, oldValue, newValue));
             }
             if (PropertyValueChanged != null)
             {

@@ -55,17 +55,6 @@ namespace Windows.UI.Xaml.Controls
         {
             return index >= 0 && index < _owner.Containers.Count ? _owner.Containers[index] : null;
         }
-
-        public int IndexFromContainer(DependencyObject container)
-        {
-            return _owner.Containers.IndexOf(container);
-        }
-
-        public object ItemFromContainer(DependencyObject container)
-        {
-            int index = IndexFromContainer(container);
-            return index < 0 ? null : _owner.Items[index];
-        }
     }
 
     [ContentProperty(Name = "Items")]
@@ -75,8 +64,6 @@ namespace Windows.UI.Xaml.Controls
             DependencyProperty.Register("ItemsSource", typeof(object), typeof(ItemsControl), null);
         public static readonly DependencyProperty ItemTemplateProperty =
             DependencyProperty.Register("ItemTemplate", typeof(DataTemplate), typeof(ItemsControl), null);
-        public static readonly DependencyProperty ItemsPanelProperty =
-            DependencyProperty.Register("ItemsPanel", typeof(ItemsPanelTemplate), typeof(ItemsControl), null);
 
         private readonly ItemCollection _items = new ItemCollection();
         private readonly List<DependencyObject> _containers = new List<DependencyObject>();
@@ -103,12 +90,6 @@ namespace Windows.UI.Xaml.Controls
         {
             get { return (DataTemplate)GetValue(ItemTemplateProperty); }
             set { SetValue(ItemTemplateProperty, value); }
-        }
-
-        public ItemsPanelTemplate ItemsPanel
-        {
-            get { return (ItemsPanelTemplate)GetValue(ItemsPanelProperty); }
-            set { SetValue(ItemsPanelProperty, value); }
         }
 
         public ItemContainerGenerator ItemContainerGenerator

@@ -43,31 +43,17 @@ namespace Windows.UI.Xaml.Documents
 
 namespace Windows.UI.Xaml.Navigation
 {
-    public enum NavigationMode
-    {
-        New = 0,
-        Back = 1,
-        Forward = 2,
-        Refresh = 3,
-    }
-
     public sealed class NavigationEventArgs
     {
-        internal NavigationEventArgs(object content, object parameter, Type sourcePageType, NavigationMode navigationMode)
+        internal NavigationEventArgs(object parameter, Type sourcePageType)
         {
-            Content = content;
             Parameter = parameter;
             SourcePageType = sourcePageType;
-            NavigationMode = navigationMode;
         }
-
-        public object Content { get; private set; }
 
         public object Parameter { get; private set; }
 
         public Type SourcePageType { get; private set; }
-
-        public NavigationMode NavigationMode { get; private set; }
     }
 }
 

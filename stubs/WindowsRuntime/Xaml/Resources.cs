@@ -127,16 +127,6 @@ namespace Windows.UI.Xaml
     [ContentProperty(Name = "Value")]
     public sealed class Setter : SetterBase
     {
-        public Setter()
-        {
-        }
-
-        public Setter(DependencyProperty property, object value)
-        {
-            Property = property;
-            Value = value;
-        }
-
         public DependencyProperty Property { get; set; }
 
         public object Value { get; set; }
@@ -150,15 +140,6 @@ namespace Windows.UI.Xaml
     public sealed class Style : DependencyObject
     {
         private readonly List<SetterBase> _setters = new List<SetterBase>();
-
-        public Style()
-        {
-        }
-
-        public Style(Type targetType)
-        {
-            TargetType = targetType;
-        }
 
         public Type TargetType { get; set; }
 
