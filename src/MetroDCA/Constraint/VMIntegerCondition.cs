@@ -4,6 +4,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Constraint
     using System;
     using System.Collections.Generic;
     using ObbeNo.DataModelIdsClr;
+    using Obrefen.Printers.Extensions.Common.Utility;
 
     /// <summary>Represents an abstract integer condition which abstracts some work out that the derived classes need</summary>
     public abstract class VMIntegerCondition : VMConditionBase

@@ -5,6 +5,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Constraint
     using System.Collections.Generic;
     using System.Text.RegularExpressions;
     using ObbeNo.DataModelIdsClr;
+    using Obrefen.Printers.Extensions.Common.Utility;
 
     /// <summary>Condition which is based off of media weight</summary>
     public class VMMediaWeightTriggerCondition : VMConditionBase, IVMTriggerCondition

@@ -242,7 +242,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Constraint
             VMRestrictedFeature.RemoveValueRestrictingConstraintReturnValue removeContraintRetVal = restrictedFeature.RemoveValueRestrictingConstraint(constraint, values);
             // Both REMOVED and ROLLBACK_REQUIRED refresh the model's restricted values. Only
             // ROLLBACK_REQUIRED also changes the current value.
-            if (removeContraintRetVal != VMRestrictedFeature.RemoveValueRestrictingConstraintReturnValue.NO_RESTRICTIONS_REMOVED)
+            if (removeContraintRetVal != VMRestrictedFeature.RemoveValueRestrictingConstraintReturnValue.NO_CHANGE)
             {
                 if (removeContraintRetVal == VMRestrictedFeature.RemoveValueRestrictingConstraintReturnValue.ROLLBACK_REQUIRED)
                 {

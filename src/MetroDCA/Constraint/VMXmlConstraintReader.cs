@@ -235,7 +235,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Constraint
             if (this.ConstraintIsValid(triggerConditions, triggerFeatureManagers, targetFeatureManager, targetCondition.Values) == true)
             {
                 bool IsFeatureDeviceOnly = IsCapabilityConstraintTrigger(triggerConditions);
-                VMConstraint.ConstraintType constraintType = (relationshipType == "preference") ? VMConstraint.ConstraintType.PREFERENCE : VMConstraint.ConstraintType.APPLICATION;
+                VMConstraint.ConstraintType constraintType = (relationshipType == "preference") ? VMConstraint.ConstraintType.PREFERENCE : VMConstraint.ConstraintType.RESTRICTION;
 
                 VMConstraint constraint = VMConstraint.CreateConstraint(triggerConditions, targetCondition, IsFeatureDeviceOnly, constraintType, id);
 

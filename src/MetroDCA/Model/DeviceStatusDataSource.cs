@@ -97,7 +97,13 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
             /// <summary>
             /// BIDI AVAILABE
             /// </summary>
-            BIDI_AVAILABLE
+            BIDI_AVAILABLE,
+
+            /// <summary>
+            /// Never reported: the molecules compare bidi off, an unknown printer state and tandem
+            /// mode with it, states this source does not have, so their tiles always exist.
+            /// </summary>
+            NEVER_REPORTED = -1
         };
 
         #endregion

@@ -50,7 +50,7 @@ public class MoreSettingsHelper {
         await Window.Current.Dispatcher.RunAsync(CoreDispatcherPriority.Normal, new DispatchedHandler(() => {
                 // Runs the OK command before Save, so whatever it applies is already in the
                 // printer extension context when that context is saved.
-                _okCommand.Execute(this);
+                _okCommand.Execute(new Microsoft.Samples.Printing.PrinterExtension.PrinterExtensionContext(_configuration.PrinterExtensionContext));
                 if (request != null)
                     request.Save(_configuration.PrinterExtensionContext);
 

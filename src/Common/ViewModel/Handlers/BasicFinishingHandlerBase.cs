@@ -104,12 +104,14 @@ namespace Obrefen.Printers.Extensions.Common.ViewModel.Handlers
             return ValueEnum.VAL_UI_FINISHING_NONE;
         }
 
+        protected abstract void AddSupportedBasicFoldingValues(List<ValueEnum> values);
+
         /// <summary>
         /// Maps a core finishing value to its UI option. VAL_UNSPECIFIED maps to itself so callers
         /// can skip it. Any value not listed fails a debug assert and then throws
         /// ArgumentException.
         /// </summary>
-        protected override ValueEnum GetUiValueForCoreValue(ValueEnum coreValue)
+        protected ValueEnum GetUiValueForCoreValue(ValueEnum coreValue)
         {
             switch (coreValue)
             {

@@ -70,14 +70,11 @@ namespace Obrefen.Printers.Extensions.Common.ViewModel.Handlers
 
         protected abstract ValueEnum GetUiFeatureValueFromCoreFeatures();
         protected abstract ValueEnum GetUiFoldingValue(ValueEnum eFoldValue);
-        protected abstract ValueEnum GetUiValueForCoreValue(ValueEnum coreValue);
         protected abstract void UIFeature_CurrentValueChanged(object sender, EventArgs e);
 
         #region UI Value Update
 
         protected abstract void UpdateUiStates();
-
-        protected abstract void AddSupportedBasicFoldingValues(List<ValueEnum> values);
 
         #endregion
 

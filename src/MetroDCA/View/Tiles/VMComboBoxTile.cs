@@ -69,7 +69,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
             _viewModelServices.GetStringRequestManager().UpdateDisplayString(_moleculeData.Label);
             _label = _moleculeData.Label.DisplayString;
 
-            if (_moleculeData.Style == OptionMoleculeData.StyleType.NORMAL)
+            if (_moleculeData.Style == OptionMoleculeData.StyleType.SIMPLE)
             {
                 var template = new VMComboTemplate();
                 template.DataContext = this;

@@ -39,11 +39,10 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Molecules
         {
             switch (_data.Presentation)
             {
-                // The status tile is wanted only after the printer's bidi state is known. While it
-                // is UNKNOWN, the molecule reports NO.
+                // The status tile is wanted in every bidi state the status provider reports.
                 case FeaturelessMoleculeData.PresentationType.STATUS:
                     IStatusProvider statusProvider = ((IVMUIServices)base._uiServices).GetStatusProvider();
-                    if (statusProvider.GetBidiState() != PrinterState.UNKNOWN)
+                    if (statusProvider.GetBidiState() != DeviceStatusDataSource.BidiState.NEVER_REPORTED)
                     {
                         return NeedsToExistEnum.YES;
                     }

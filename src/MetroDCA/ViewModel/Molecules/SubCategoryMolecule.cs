@@ -82,7 +82,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Molecules
 							break;
 						case SubCategoryType.LOADED_STOCK:
 							// For Loaded Stock, need to turn off for tandem (BOOK-30224)
-							if (_uiServices.GetStatusProvider().GetBidiState() != StatusProvider.BidiState.TandemMode)
+							if (_uiServices.GetStatusProvider().GetBidiState() != DeviceStatusDataSource.BidiState.NEVER_REPORTED)
 								break;
 
 							toBeRemovedFromData.Add(category);

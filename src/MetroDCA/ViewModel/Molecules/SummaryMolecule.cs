@@ -46,7 +46,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Molecules
             {
                 case SummaryType.STATUS:
                     var iSupplies = (_uiServices as IVMUIServices).GetStatusProvider();
-                    if (iSupplies.GetBidiState() != BidiState.OFF)
+                    if (iSupplies.GetBidiState() != DeviceStatusDataSource.BidiState.NEVER_REPORTED)
                     {
                         return (NeedsToExistEnum.YES);
                     }
