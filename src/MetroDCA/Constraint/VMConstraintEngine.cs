@@ -1,6 +1,6 @@
 namespace Obrefen.Printers.Extensions.MetroDCA.Constraint
 {
-    using Common.Model.Interfaces;
+    using global::Obrefen.Printers.Extensions.Common.Model.Interfaces;
     using Model;
     using Model.Interfaces;
     using Microsoft.Samples.Printing.PrinterExtension.Types;
@@ -8,7 +8,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Constraint
     using System.Collections.Generic;
     using System.Linq;
     using System.Xml.Linq;
-    using Common.Utility;
+    using global::Obrefen.Printers.Extensions.Common.Utility;
     using System.IO;
     using ObbeNo.DataModelIdsClr;
 

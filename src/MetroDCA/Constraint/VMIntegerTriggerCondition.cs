@@ -1,6 +1,6 @@
 namespace Obrefen.Printers.Extensions.MetroDCA.Constraint
 {
-    using Common.Model.Interfaces;
+    using global::Obrefen.Printers.Extensions.Common.Model.Interfaces;
     using System;
     using ObbeNo.DataModelIdsClr;
 

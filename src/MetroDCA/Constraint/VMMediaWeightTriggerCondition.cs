@@ -1,6 +1,6 @@
 namespace Obrefen.Printers.Extensions.MetroDCA.Constraint
 {
-    using Common.Model.Interfaces;
+    using global::Obrefen.Printers.Extensions.Common.Model.Interfaces;
     using System;
     using System.Collections.Generic;
     using System.Text.RegularExpressions;
@@ -22,7 +22,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Constraint
         /// <param name="range">Range to be evaluated by condition. Both values are inclusive</param>
         public VMMediaWeightTriggerCondition(
             VMRestrictionManager restrictionManager,
-            Common.Model.Interfaces.IFeatureManager featureManager,
+            global::Obrefen.Printers.Extensions.Common.Model.Interfaces.IFeatureManager featureManager,
             Operator op,
             Tuple<int, int> range) : base(featureManager, op)
         {

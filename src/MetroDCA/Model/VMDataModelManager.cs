@@ -152,7 +152,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
             }
         }
 
-        public Common.Model.StringOverrideUtility GetStringOverrideUtility()
+        public global::Obrefen.Printers.Extensions.Common.Model.StringOverrideUtility GetStringOverrideUtility()
         {
             if (m_StringOverrideUtility == null)
             {

@@ -212,7 +212,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel
         #endregion
         #region Public Methods
 
-        public void SetUIBuilder(Common.Interfaces.IUIBuilder uiBuilder)
+        public void SetUIBuilder(global::Obrefen.Printers.Extensions.Common.Interfaces.IUIBuilder uiBuilder)
         {
             _uiBuilder = uiBuilder;
         }

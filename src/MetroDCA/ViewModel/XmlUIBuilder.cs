@@ -311,7 +311,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel
         /// and activated later by ReadDataFile. Later calls build synchronously from the cached
         /// document.
         /// </summary>
-        public Common.Molecules.MoleculeContainer BuildUI(string sContainerId)
+        public global::Obrefen.Printers.Extensions.Common.Molecules.MoleculeContainer BuildUI(string sContainerId)
         {
             // if the data file is already loaded, go ahead with constructing the UI. otherwise,
             // read the data file.

@@ -11,7 +11,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
     public class LoadedStock
 
     {
-        public LoadedStock(Common.ViewModel.LoadedStockData stockData,
+        public LoadedStock(global::Obrefen.Printers.Extensions.Common.ViewModel.LoadedStockData stockData,
             string size,
             string type,
             string color,
@@ -27,7 +27,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
             IsSelected = false;
         }
 
-        public Common.ViewModel.LoadedStockData StockData
+        public global::Obrefen.Printers.Extensions.Common.ViewModel.LoadedStockData StockData
         {
             get;
             private set;

@@ -30,7 +30,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
         private VMPresentationProvider _presentationProvider;
         private SubCategoryData _parentSubCategoryData;
 
-        public VMListBoxTile(OptionMoleculeData data, OptionFeatureDataBinding dataBinding, Common.Interfaces.IViewModelServices viewModelServices, VMPresentationProvider presentationProvider)
+        public VMListBoxTile(OptionMoleculeData data, OptionFeatureDataBinding dataBinding, global::Obrefen.Printers.Extensions.Common.Interfaces.IViewModelServices viewModelServices, VMPresentationProvider presentationProvider)
             : base(data, dataBinding, viewModelServices)
         {
             this._presentationProvider = presentationProvider;

@@ -56,7 +56,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
         /// </summary>
         LoadedStock _currentSelectedStock;
 
-        public VMLoadedStockTile(SummaryMoleculeData data, Dictionary<ObbeNo.DataModelIdsClr.FeatureEnum, DataBindingBase> dataBindings, Common.Interfaces.IViewModelServices viewModelServices, VMPresentationProvider presentationProvider)
+        public VMLoadedStockTile(SummaryMoleculeData data, Dictionary<ObbeNo.DataModelIdsClr.FeatureEnum, DataBindingBase> dataBindings, global::Obrefen.Printers.Extensions.Common.Interfaces.IViewModelServices viewModelServices, VMPresentationProvider presentationProvider)
             : base(viewModelServices)
         {
             _data = data;
@@ -305,13 +305,13 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
         private void LoadStockData()
         {
             // A null list means no data yet, and the collection is left as it is.
-            List<Common.ViewModel.LoadedStockData> loadedStocks = _viewModelServices.GetStatusProvider().GetLoadedStocks();
+            List<global::Obrefen.Printers.Extensions.Common.ViewModel.LoadedStockData> loadedStocks = _viewModelServices.GetStatusProvider().GetLoadedStocks();
             if (loadedStocks == null)
             {
                 return;
             }
 
-            foreach (Common.ViewModel.LoadedStockData loadedStock in loadedStocks)
+            foreach (global::Obrefen.Printers.Extensions.Common.ViewModel.LoadedStockData loadedStock in loadedStocks)
             {
                 // Skips duplicates and stock whose tray the tray binding does not support.
                 if (IsUniqueLoadedStock(loadedStock))
@@ -377,7 +377,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
         /// <summary>
         /// If the loadedStock is not already in the LoadedStocks collection, the answer is True
         /// </summary>
-        private bool IsUniqueLoadedStock(Common.ViewModel.LoadedStockData loadedStockToTest)
+        private bool IsUniqueLoadedStock(global::Obrefen.Printers.Extensions.Common.ViewModel.LoadedStockData loadedStockToTest)
         {
             foreach (LoadedStock stock in _loadedStocks)
             {
@@ -453,8 +453,8 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
         /// </summary>
         private void ProcessListBoxItemSelection(LoadedStock selection)
         {
-            Common.Data.ActionData data = new Common.Data.ActionData();
-            data.Request = Common.Data.ActionRequest.SELECT_LOADED_STOCK;
+            global::Obrefen.Printers.Extensions.Common.Data.ActionData data = new global::Obrefen.Printers.Extensions.Common.Data.ActionData();
+            data.Request = global::Obrefen.Printers.Extensions.Common.Data.ActionRequest.SELECT_LOADED_STOCK;
             data.Param = selection.StockData;
             _viewModelServices.GetActionCenter().TakeAction(data);
         }

@@ -1,10 +1,10 @@
 namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
 {
-    using Common.Data;
-    using Common.Interfaces;
-    using Common.Molecules;
-    using Common.Utility;
-    using Common.ViewModel.Interfaces;
+    using global::Obrefen.Printers.Extensions.Common.Data;
+    using global::Obrefen.Printers.Extensions.Common.Interfaces;
+    using global::Obrefen.Printers.Extensions.Common.Molecules;
+    using global::Obrefen.Printers.Extensions.Common.Utility;
+    using global::Obrefen.Printers.Extensions.Common.ViewModel.Interfaces;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;

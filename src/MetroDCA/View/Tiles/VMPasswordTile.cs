@@ -21,7 +21,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
         StringFeatureDataBinding _passwordDataBinding;
         VMPasswordTemplate _passwordControl;
         private string _capabilitiesString = "";
-        public VMPasswordTile(PasswordMoleculeData data, StringFeatureDataBinding passwordDataBinding, Common.Interfaces.IViewModelServices viewModelServices)
+        public VMPasswordTile(PasswordMoleculeData data, StringFeatureDataBinding passwordDataBinding, global::Obrefen.Printers.Extensions.Common.Interfaces.IViewModelServices viewModelServices)
             : base(viewModelServices)
         {
             _data = data;

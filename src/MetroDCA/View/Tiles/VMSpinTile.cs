@@ -125,7 +125,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
 
             if (this._data.Image != null)
             {
-                this.SelectedImage = Common.Data.ImageData.GetBitmapImage(this._data.Image.Source, false);
+                this.SelectedImage = global::Obrefen.Printers.Extensions.Common.Data.ImageData.GetBitmapImage(this._data.Image.Source, false);
             }
 
             this._panel.Children.Add(spinMoleculeControl);
@@ -202,7 +202,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
 
 
 
-        public Common.Data.ImageData imageData = null;
+        public global::Obrefen.Printers.Extensions.Common.Data.ImageData imageData = null;
         private TextBox spin = null;
 
         /// <summary>
