@@ -17,4 +17,5 @@ namespace Obrefen.Printers.Extensions.Common.ViewModel.Data { }
 namespace Obrefen.Printers.Extensions.DCAMode { }
 namespace Obrefen.Printers.Extensions.MetroDCA.Presentation { }
 namespace Obrefen.Printers.Extensions.MetroDCA.UserOption { }
+namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Devices { }
 namespace Obrefen.Printing.Engine { }
