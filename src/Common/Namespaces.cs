@@ -15,7 +15,10 @@ namespace Obrefen.Printers.Extensions.Common.Utils { }
 namespace Obrefen.Printers.Extensions.Common.ViewModel.Constraints { }
 namespace Obrefen.Printers.Extensions.Common.ViewModel.Data { }
 namespace Obrefen.Printers.Extensions.DCAMode { }
+namespace Obrefen.Printers.Extensions.MetroDCA.Data { }
 namespace Obrefen.Printers.Extensions.MetroDCA.Presentation { }
 namespace Obrefen.Printers.Extensions.MetroDCA.UserOption { }
+namespace Obrefen.Printers.Extensions.MetroDCA.View.Molecules { }
+namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles.Enums { }
 namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Devices { }
 namespace Obrefen.Printing.Engine { }

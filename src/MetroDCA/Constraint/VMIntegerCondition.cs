@@ -1,6 +1,7 @@
 namespace Obrefen.Printers.Extensions.MetroDCA.Constraint
 {
     using global::Obrefen.Printers.Extensions.Common.Model.Interfaces;
+    using global::Obrefen.Printers.Extensions.Common.Utility;
     using System;
     using System.Collections.Generic;
     using ObbeNo.DataModelIdsClr;

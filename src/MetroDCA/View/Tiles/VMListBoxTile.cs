@@ -185,8 +185,8 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
                         // EXTEND_PRESENTATION always gets an extension. The conditional request
                         // gets one only when the extension manager reports its container as
                         // needed.
-                        if (itm.Data.Action.Request == Data.ActionRequest.EXTEND_PRESENTATION ||
-                            (itm.Data.Action.Request == Data.ActionRequest.EXTEND_PRESENTATION_CONDITIONAL &&
+                        if (itm.Data.Action.Request == ActionRequest.EXTEND_PRESENTATION ||
+                            (itm.Data.Action.Request == ActionRequest.EXTEND_PRESENTATION_CONDITIONAL &&
                                 this._viewModelServices.GetExtensionManager().IsExtensionNeeded(itm.Data.Action.ContainerId)))
                         {
                             ListBoxItem lbi = (ListBoxItem)_listBox.ItemContainerGenerator.ContainerFromItem(itm);
@@ -291,7 +291,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
         /// </summary>
         private void ProcessListBoxItemSelection(OptionItem selection)
         {
-            if (selection.Data.Action != null && selection.Data.Action.Request != Data.ActionRequest.EXTEND_PRESENTATION)
+            if (selection.Data.Action != null && selection.Data.Action.Request != ActionRequest.EXTEND_PRESENTATION)
             {
                 HandleOptionAction(selection.Data.Action); 
             }
