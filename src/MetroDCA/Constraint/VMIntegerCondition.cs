@@ -1,10 +1,10 @@
 namespace Obrefen.Printers.Extensions.MetroDCA.Constraint
 {
-    using Common.Model.Interfaces;
+    using global::Obrefen.Printers.Extensions.Common.Model.Interfaces;
+    using global::Obrefen.Printers.Extensions.Common.Utility;
     using System;
     using System.Collections.Generic;
     using ObbeNo.DataModelIdsClr;
-    using Obrefen.Printers.Extensions.Common.Utility;
 
     /// <summary>Represents an abstract integer condition which abstracts some work out that the derived classes need</summary>
     public abstract class VMIntegerCondition : VMConditionBase

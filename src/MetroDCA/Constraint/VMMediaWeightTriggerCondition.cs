@@ -1,11 +1,11 @@
 namespace Obrefen.Printers.Extensions.MetroDCA.Constraint
 {
-    using Common.Model.Interfaces;
+    using global::Obrefen.Printers.Extensions.Common.Model.Interfaces;
+    using global::Obrefen.Printers.Extensions.Common.Utility;
     using System;
     using System.Collections.Generic;
     using System.Text.RegularExpressions;
     using ObbeNo.DataModelIdsClr;
-    using Obrefen.Printers.Extensions.Common.Utility;
 
     /// <summary>Condition which is based off of media weight</summary>
     public class VMMediaWeightTriggerCondition : VMConditionBase, IVMTriggerCondition
@@ -23,7 +23,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Constraint
         /// <param name="range">Range to be evaluated by condition. Both values are inclusive</param>
         public VMMediaWeightTriggerCondition(
             VMRestrictionManager restrictionManager,
-            Common.Model.Interfaces.IFeatureManager featureManager,
+            global::Obrefen.Printers.Extensions.Common.Model.Interfaces.IFeatureManager featureManager,
             Operator op,
             Tuple<int, int> range) : base(featureManager, op)
         {
