@@ -1,0 +1,16 @@
+using Windows.UI.Xaml.Controls;
+
+namespace Obrefen.Printers.Extensions.MetroDCA.View.Templates
+{
+    /// <summary>
+    /// The drop-down tile's view (NORMAL style): label, picture of the chosen value and the list
+    /// (DataContext: VMComboBoxTile).
+    /// </summary>
+    internal sealed partial class VMComboTemplate : UserControl
+    {
+        public VMComboTemplate()
+        {
+            this.InitializeComponent();
+        }
+    }
+}
