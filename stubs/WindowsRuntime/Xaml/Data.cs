@@ -154,9 +154,13 @@ namespace Windows.UI.Xaml.Data
 
         internal bool IsUpdatingTarget { get; private set; }
 
+        /// <summary>
+        /// Whether the source depends on where the target is in the tree (DataContext or
+        /// ElementName), so that the binding is read again when that changes.
+        /// </summary>
         internal bool UsesDataContext
         {
-            get { return Binding.Source == null && Binding.RelativeSource == null && Binding.ElementName == null; }
+            get { return Binding.Source == null && Binding.RelativeSource == null; }
         }
 
         internal void Attach()
@@ -188,10 +192,18 @@ namespace Windows.UI.Xaml.Data
             {
                 value = Binding.FallbackValue ?? _property.DefaultValue;
             }
+            try
+            {
+                value = Markup.XamlLoader.ConvertValue(value, _property.PropertyType);
+            }
+            catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException)
+            {
+                value = _property.DefaultValue;
+            }
             IsUpdatingTarget = true;
             try
             {
-                _target.SetValueCore(_property, Markup.XamlLoader.ConvertValue(value, _property.PropertyType));
+                _target.SetValueCore(_property, value);
             }
             finally
             {
@@ -243,7 +255,7 @@ namespace Windows.UI.Xaml.Data
             if (Binding.Source != null)
             {
                 current = Binding.Source;
-                Data.CollectionViewSource viewSource = current as CollectionViewSource;
+                CollectionViewSource viewSource = current as CollectionViewSource;
                 if (viewSource != null)
                 {
                     Listen(viewSource, CollectionViewSource.SourceProperty);
