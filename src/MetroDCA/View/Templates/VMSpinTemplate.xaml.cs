@@ -41,8 +41,8 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Templates
         /// </summary>
         private void Step(int delta)
         {
-            int value;
-            value = int.TryParse(TemplateSpin.Text, out value) ? value + delta : MinValue;
+            int current;
+            int value = int.TryParse(TemplateSpin.Text, out current) ? current + delta : MinValue;
             TemplateSpin.Text = Math.Max(MinValue, Math.Min(MaxValue, value)).ToString();
         }
     }
