@@ -19,7 +19,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA
                 return;
             }
             _contentLoaded = true;
-            global::Windows.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///App.xaml"));
+            global::Windows.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///MetroDCA/App.xaml"));
         }
     }
 

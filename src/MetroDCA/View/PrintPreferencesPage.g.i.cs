@@ -15,7 +15,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View
                 return;
 
             _contentLoaded = true;
-            global::Windows.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///View/PrintPreferencesPage.xaml"));
+            global::Windows.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///MetroDCA/View/PrintPreferencesPage.xaml"));
 
             MainWindowScrollViewer = (global::Windows.UI.Xaml.Controls.ScrollViewer)this.FindName("MainWindowScrollViewer");
         }

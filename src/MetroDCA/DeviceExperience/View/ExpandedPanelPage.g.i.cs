@@ -35,7 +35,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.DeviceExperience.View
                 return;
             }
             _contentLoaded = true;
-            global::Windows.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///DeviceExperience/View/ExpandedPanelPage.xaml"));
+            global::Windows.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///MetroDCA/DeviceExperience/View/ExpandedPanelPage.xaml"));
 
             expansionPanelViewSource = (global::Windows.UI.Xaml.Data.CollectionViewSource)this.FindName("expansionPanelViewSource");
             mainGrid = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("mainGrid");

@@ -19,7 +19,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.DeviceExperience.View
                 return;
             }
             _contentLoaded = true;
-            global::Windows.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///DeviceExperience/View/PrinterSelectionPage.xaml"));
+            global::Windows.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///MetroDCA/DeviceExperience/View/PrinterSelectionPage.xaml"));
         }
     }
 }
