@@ -47,7 +47,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Common
 
         /// <summary>
         /// Puts the sender, a control (usually the page or a UserControl of a template), into the
-        /// visual state that matches the window's view.
+        /// visual state of the window's view, which is full-screen landscape.
         /// </summary>
         public void StartLayoutUpdates(object sender, RoutedEventArgs e)
         {
@@ -56,23 +56,15 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Common
             {
                 return;
             }
-            VisualStateManager.GoToState(control, DetermineVisualState(), false);
+            VisualStateManager.GoToState(control, "FullScreenLandscape", false);
         }
 
         /// <summary>
-        /// Ends the sender's view-state updates. The stand-in window's view never changes (it is
-        /// always full-screen landscape), so no update is pending that would have to be stopped.
+        /// Ends the sender's view-state updates. The window's view does not change while the app
+        /// runs, so no update is pending.
         /// </summary>
         public void StopLayoutUpdates(object sender, RoutedEventArgs e)
         {
-        }
-
-        /// <summary>
-        /// The visual state name of the window's view.
-        /// </summary>
-        protected string DetermineVisualState()
-        {
-            return "FullScreenLandscape";
         }
 
         /// <summary>
