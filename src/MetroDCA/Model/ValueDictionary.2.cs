@@ -24,6 +24,11 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
             AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_COLLATION, "Collated", "collated", ValueEnum.VAL_COLLATED, "VAL_COLLATED"));
             AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_COLLATION, "Uncollated", "uncollated", ValueEnum.VAL_UNCOLLATED, "VAL_UNCOLLATED"));
 
+            // Print ticket: PageOutputColor.
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_COLOR_EFFECTS, "Color", "color", ValueEnum.VAL_COLOR_EFFECTS_COLOR, "VAL_COLOR_EFFECTS_COLOR"));
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_COLOR_EFFECTS, "Grayscale", "grayscale", ValueEnum.VAL_COLOR_EFFECTS_GRAYSCALE, "VAL_COLOR_EFFECTS_GRAYSCALE"));
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_COLOR_EFFECTS, "Monochrome", "monochrome", ValueEnum.VAL_COLOR_EFFECTS_MONOCHROME, "VAL_COLOR_EFFECTS_MONOCHROME"));
+
             // Print ticket: PageMediaSize. The ticket id is the Print Schema keyword where the size has
             // one, and otherwise the driver's own option name, which is the core id. The core ids are the
             // self-describing media size names the XCAP defaults and the device status use.
@@ -126,14 +131,24 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
             AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_EFFECTIVE_MEDIA_TYPE, "media-type-device-default", "media-type-device-default", ValueEnum.VAL_MEDIA_TYPE_DEVICE_DEFAULT, "VAL_MEDIA_TYPE_DEVICE_DEFAULT"));
             AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_EFFECTIVE_MEDIA_TYPE, "media-type-use-ready", "media-type-use-ready", ValueEnum.VAL_MEDIA_TYPE_USE_READY, "VAL_MEDIA_TYPE_USE_READY"));
             AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_EFFECTIVE_MEDIA_TYPE, "media-type-print-ticket-custom", "media-type-print-ticket-custom", ValueEnum.VAL_MEDIA_TYPE_PRINT_TICKET_CUSTOM, "VAL_MEDIA_TYPE_PRINT_TICKET_CUSTOM"));
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_EFFECTIVE_MEDIA_TYPE, "Plain", "plain", ValueEnum.VAL_MEDIA_TYPE_PLAIN, "VAL_MEDIA_TYPE_PLAIN"));
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_EFFECTIVE_MEDIA_TYPE, "CardStock", "card-stock", ValueEnum.VAL_MEDIA_TYPE_CARD_STOCK, "VAL_MEDIA_TYPE_CARD_STOCK"));
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_EFFECTIVE_MEDIA_TYPE, "Label", "labels", ValueEnum.VAL_MEDIA_TYPE_LABELS, "VAL_MEDIA_TYPE_LABELS"));
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_EFFECTIVE_MEDIA_TYPE, "Transparency", "transparency", ValueEnum.VAL_MEDIA_TYPE_TRANSPARENCY, "VAL_MEDIA_TYPE_TRANSPARENCY"));
 
             // Print ticket: PageMediaColor.
             AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_MEDIA_COLOR, "media-color-device-default", "media-color-device-default", ValueEnum.VAL_MEDIA_COLOR_DEVICE_DEFAULT, "VAL_MEDIA_COLOR_DEVICE_DEFAULT"));
             AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_MEDIA_COLOR, "media-color-use-ready", "media-color-use-ready", ValueEnum.VAL_MEDIA_COLOR_USE_READY, "VAL_MEDIA_COLOR_USE_READY"));
             AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_MEDIA_COLOR, "media-color-print-ticket-custom", "media-color-print-ticket-custom", ValueEnum.VAL_MEDIA_COLOR_PRINT_TICKET_CUSTOM, "VAL_MEDIA_COLOR_PRINT_TICKET_CUSTOM"));
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_MEDIA_COLOR, "White", "white", ValueEnum.VAL_MEDIA_COLOR_WHITE, "VAL_MEDIA_COLOR_WHITE"));
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_MEDIA_COLOR, "Yellow", "yellow", ValueEnum.VAL_MEDIA_COLOR_YELLOW, "VAL_MEDIA_COLOR_YELLOW"));
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_MEDIA_COLOR, "Blue", "blue", ValueEnum.VAL_MEDIA_COLOR_BLUE, "VAL_MEDIA_COLOR_BLUE"));
 
             // Print ticket: PageInputBin.
             AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_INPUT_TRAY, "AutoSelect", "auto", ValueEnum.VAL_TRAY_SOURCE_AUTOMATIC, "VAL_TRAY_SOURCE_AUTOMATIC"));
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_INPUT_TRAY, "Tray1", "tray-1", ValueEnum.VAL_TRAY_SOURCE_TRAY_1, "VAL_TRAY_SOURCE_TRAY_1"));
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_INPUT_TRAY, "Tray2", "tray-2", ValueEnum.VAL_TRAY_SOURCE_TRAY_2, "VAL_TRAY_SOURCE_TRAY_2"));
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_INPUT_TRAY, "Manual", "manual", ValueEnum.VAL_TRAY_SOURCE_MANUAL, "VAL_TRAY_SOURCE_MANUAL"));
 
             // Print ticket: JobStapleAllDocuments as one feature.
             AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_FINISHING_STAPLE, "None", "unspecified", ValueEnum.VAL_UNSPECIFIED, "VAL_UNSPECIFIED"));
@@ -157,9 +172,14 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
             // Print ticket: JobNUpAllDocumentsContiguously or DocumentNUp. The ticket id is the
             // pages-per-sheet count.
             AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_PAGE_LAYOUT, "1", "1", ValueEnum.VAL_PAGE_LAYOUT_NUP_1, "VAL_PAGE_LAYOUT_NUP_1"));
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_PAGE_LAYOUT, "2", "2", ValueEnum.VAL_PAGE_LAYOUT_NUP_2, "VAL_PAGE_LAYOUT_NUP_2"));
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_PAGE_LAYOUT, "4", "4", ValueEnum.VAL_PAGE_LAYOUT_NUP_4, "VAL_PAGE_LAYOUT_NUP_4"));
 
             // Print ticket: PageOrientation.
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_MS_ORIENTATION, "Portrait", "portrait", ValueEnum.VAL_MS_ORIENTATION_PORTRAIT, "VAL_MS_ORIENTATION_PORTRAIT"));
             AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_MS_ORIENTATION, "Landscape", "landscape", ValueEnum.VAL_MS_ORIENTATION_LANDSCAPE, "VAL_MS_ORIENTATION_LANDSCAPE"));
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_MS_ORIENTATION, "ReversePortrait", "reverse-portrait", ValueEnum.VAL_MS_ORIENTATION_REVERSE_PORTRAIT, "VAL_MS_ORIENTATION_REVERSE_PORTRAIT"));
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_MS_ORIENTATION, "ReverseLandscape", "reverse-landscape", ValueEnum.VAL_MS_ORIENTATION_REVERSE_LANDSCAPE, "VAL_MS_ORIENTATION_REVERSE_LANDSCAPE"));
 
             // Print ticket: JobPasscode (Print Schema keywords v1.1).
             AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_MS_PIN_PRINTING, "On", "on", ValueEnum.VAL_PIN_PRINTING_ON, "VAL_PIN_PRINTING_ON"));
