@@ -231,13 +231,14 @@ namespace Windows.StandIn
         }
 
         /// <summary>
-        /// Types the text into a text box (or password box), then leaves it (LostFocus).
+        /// Types the text into a text box (or password box), then leaves it (LostFocus). As on
+        /// Windows, the user's typing keeps a one-way binding on the text box's text.
         /// </summary>
         private static void TypeText(UIElement element, string text, TextWriter output)
         {
             if (element is TextBox && IsEnabled(element))
             {
-                ((TextBox)element).Text = text;
+                element.SetValueCore(TextBox.TextProperty, text);
             }
             else if (element is PasswordBox && IsEnabled(element))
             {

@@ -25,6 +25,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
         public void BuildUI()
         {
             // Has to be some string
+            _viewModelServices.GetStringRequestManager().UpdateDisplayString(_data.Text);
             Content = _data.Text.DisplayString;
             // Has to be an existing style as specified in the style and presentation provider
             TextStyle = (Style)Application.Current.Resources[_data.Style];
