@@ -320,6 +320,11 @@ namespace ObbeNo.DataModelIdsClr
         VAL_UI_FINISHING_Z_FOLD = 201,
         VAL_UNCOLLATED = 202,
 
+        // Secure print and the private API settings: the XCAP print quality levels (numbered apart
+        // from the rest).
+        VAL_PRINT_QUALITY_STANDARD = 1000,
+        VAL_PRINT_QUALITY_HIGH = 1001,
+
         /// <summary>
         /// The fold capability check spells the half-sheet Z folds this way; they are the same
         /// values, so ToString on them may give either name.

@@ -247,6 +247,10 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
 
             AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_PRINT_QUALITY_LEVEL, "unspecified", "unspecified", ValueEnum.VAL_UNSPECIFIED, "VAL_UNSPECIFIED"));
 
+            // Secure print and the private API settings: the XCAP print quality levels.
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_PRINT_QUALITY_LEVEL, "standard", "standard", ValueEnum.VAL_PRINT_QUALITY_STANDARD, "VAL_PRINT_QUALITY_STANDARD"));
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_PRINT_QUALITY_LEVEL, "high", "high", ValueEnum.VAL_PRINT_QUALITY_HIGH, "VAL_PRINT_QUALITY_HIGH"));
+
             AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_APPLICATION_UI_MODE, "print", "print", ValueEnum.VAL_APPLICATION_MODE_PRINT, "VAL_APPLICATION_MODE_PRINT"));
             AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_APPLICATION_UI_MODE, "unspecified", "unspecified", ValueEnum.VAL_UNSPECIFIED, "VAL_UNSPECIFIED"));
 

@@ -79,6 +79,8 @@ namespace Windows.StandIn
                 Host.LocalFolder = Path.GetFullPath(local);
             }
             int printSettings = arguments.IndexOf("print-settings");
+            // Windows offers its code pages (such as Windows-1252) to every app.
+            global::System.Text.Encoding.RegisterProvider(global::System.Text.CodePagesEncodingProvider.Instance);
             Screen screen = new Screen();
             screen._uiThread.Invoke(() =>
             {
