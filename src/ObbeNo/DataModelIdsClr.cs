@@ -338,6 +338,11 @@ namespace ObbeNo.DataModelIdsClr
         VAL_TRAY_SOURCE_TRAY_1 = 219,
         VAL_TRAY_SOURCE_TRAY_2 = 220,
 
+        // Secure print and the private API settings: the XCAP print quality levels (numbered apart
+        // from the rest).
+        VAL_PRINT_QUALITY_STANDARD = 1000,
+        VAL_PRINT_QUALITY_HIGH = 1001,
+
         /// <summary>
         /// The fold capability check spells the half-sheet Z folds this way; they are the same
         /// values, so ToString on them may give either name.
