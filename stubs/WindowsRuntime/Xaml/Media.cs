@@ -1,7 +1,8 @@
 // Stand-in for the Windows Runtime's XAML framework (no rendering): the element tree walker,
-// brushes and image sources (an image keeps its address; nothing is decoded or drawn).
+// brushes and image sources (an image keeps its address or bytes; nothing is decoded or drawn).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Windows.Storage.Streams;
 
 namespace Windows.UI.Xaml.Media
@@ -65,11 +66,20 @@ namespace Windows.UI.Xaml.Media.Imaging
     public class BitmapSource : ImageSource
     {
         /// <summary>
-        /// The image would be read from the stream; the stand-in draws nothing, so it reads nothing.
+        /// Reads the image from the stream's position to its end; the stand-in keeps its bytes
+        /// and draws nothing.
         /// </summary>
         public void SetSource(IRandomAccessStream streamSource)
         {
+            MemoryStream data = new MemoryStream();
+            streamSource.Source.CopyTo(data);
+            Data = data.ToArray();
         }
+
+        /// <summary>
+        /// The image's bytes as SetSource read them (null before).
+        /// </summary>
+        internal byte[] Data { get; private set; }
     }
 
     public sealed class BitmapImage : BitmapSource

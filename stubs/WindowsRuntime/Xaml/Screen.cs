@@ -354,7 +354,8 @@ namespace Windows.StandIn
             }
             if (element is Image && ((Image)element).Source is BitmapImage)
             {
-                parts.Add("source=" + ((BitmapImage)((Image)element).Source).UriSource);
+                BitmapImage image = (BitmapImage)((Image)element).Source;
+                parts.Add("source=" + (image.Data != null ? image.Data.Length + " bytes" : image.UriSource));
             }
             if (element is ToggleButton)
             {
