@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using Obrefen.Printers.Extensions.MetroDCA;
 using Windows.StandIn;
 using Windows.UI.Xaml;
@@ -8,31 +11,243 @@ using Xunit;
 namespace MetroDCA.Tests
 {
     /// <summary>
-    /// The device experience's start (App.OnLaunched), through the stand-in Windows.
+    /// The device experience (App.OnLaunched), through the stand-in Windows, with some of the
+    /// printers of stubs/printers installed.
     /// </summary>
-    public class LaunchTests
+    public class LaunchTests : IDisposable
     {
-        [Fact]
-        public void FirstLaunchShowsTheWelcomePanel()
-        {
-            string local = Path.Combine(Path.GetTempPath(), "MetroDCA.Tests." + Guid.NewGuid().ToString("N"));
-            Screen screen = Application.StartForTest(() => new App(), new[] { "launch", "--local", local });
-            try
-            {
-                string tree = screen.Run("tree");
+        private readonly string _printers = Path.Combine(Path.GetTempPath(), "MetroDCA.Tests." + Guid.NewGuid().ToString("N"));
+        private readonly string _local = Path.Combine(Path.GetTempPath(), "MetroDCA.Tests." + Guid.NewGuid().ToString("N"));
+        private Screen _screen;
 
-                Assert.Contains("ExpandedPanelPage", tree);
-                Assert.Contains("#flipView items=1 selected=0", tree);
-                Assert.Contains("#TitleGrid collapsed", tree);
-            }
-            finally
+        public LaunchTests()
+        {
+            Directory.CreateDirectory(_printers);
+        }
+
+        public void Dispose()
+        {
+            Quit();
+            Directory.Delete(_printers, true);
+            if (Directory.Exists(_local))
             {
-                screen.Stop();
-                if (Directory.Exists(local))
+                Directory.Delete(_local, true);
+            }
+        }
+
+        [Fact]
+        public void LaunchListsTheAssociatedPrintersWithTheirDriverData()
+        {
+            Install("Obrefen Colour Printer", "Obrefen Mono Printer", "Other Vendor Printer");
+            using (OnTheNetwork("127.0.0.2"))
+            {
+                string tree = Launch();
+                Assert.Contains("#flipView items=1 selected=0", tree);
+                Assert.Contains("FlipViewItem label=\"Welcome\"", tree);
+
+                // The welcome page stored "do not show again" (its box starts checked).
+                tree = Launch();
+                Assert.Contains("PrinterSelectionPage", tree);
+                Assert.Contains("items=2", tree);
+                Assert.Contains("label=\"Obrefen Colour Printer\"", tree);
+                Assert.Contains("label=\"Obrefen Mono Printer\"", tree);
+                Assert.DoesNotContain("Other Vendor Printer", tree);
+                Assert.Contains("Image source=74 bytes", tree);
+
+                tree = Choose("Obrefen Mono Printer");
+                Assert.Contains("#deviceName \"Obrefen Mono Printer\"", tree);
+                Assert.Contains("#flipView items=4 selected=0", tree);
+                Assert.Contains("label=\"Device\"", tree);
+                Assert.Contains("Button \"Product page\"", tree);
+                Assert.DoesNotContain("Register your printer", tree);
+
+                Choose("Device");
+                Assert.Equal("Launch: http://127.0.0.2/\n", Click("Button \"Printer home page\""));
+            }
+        }
+
+        [Fact]
+        public void NoPrinterShowsTheNoQueuesPanel()
+        {
+            string tree = Launch();
+
+            Assert.Contains("#flipView items=1 selected=0", tree);
+            Assert.Contains("\"No printer that works with this app is installed.", tree);
+            Assert.Contains("Button \"Find your printer\"", tree);
+            Assert.Contains("#TitleGrid collapsed", tree);
+        }
+
+        [Fact]
+        public void RefreshAndResumeFindThePrintersInstalledMeanwhile()
+        {
+            Launch();
+
+            Install("Obrefen Colour Printer");
+            Click("Button \"Refresh\"");
+            string tree = _screen.Run("tree");
+            Assert.Contains("PanelPage", tree);
+            Assert.Contains("\"Obrefen Colour Printer\"", tree);
+
+            Install("Obrefen Mono Printer");
+            _screen.Run("resume");
+            tree = _screen.Run("tree");
+            Assert.Contains("PrinterSelectionPage", tree);
+            Assert.Contains("items=2", tree);
+        }
+
+        [Fact]
+        public void FlippingThroughThePanelsChangesTheTitle()
+        {
+            string tree = OpenPanel("Support");
+            Assert.Contains("#deviceName \"Obrefen Colour Printer\"", tree);
+            Assert.Contains("#panelName \"Support\"", tree);
+
+            tree = Choose("My printer");
+            Assert.Contains("#panelName \"My printer\"", tree);
+        }
+
+        [Fact]
+        public void PanelLinksAndTheSupportLinkOpenTheirAddresses()
+        {
+            OpenPanel("Support");
+            Assert.Equal("Launch: http://www.support.vendor.example/support/enus.html\n", Click("Button \"Support web site\""));
+            // A link of a panel that is not the one shown does nothing.
+            Assert.Equal("", Click("Button \"Paper\""));
+
+            Choose("Supplies");
+            Assert.Equal("Launch: http://127.0.0.1/support\n", Click("Button \"Paper\""));
+            Choose("My printer");
+            Assert.Equal("Launch: http://127.0.0.1/register\n", Click("Button \"Register your printer\""));
+        }
+
+        [Fact]
+        public void TheSettingsPaneOffersThePrivacyPolicyOnce()
+        {
+            Install("Obrefen Colour Printer");
+            Launch();
+            _screen.Run("resume");
+            _screen.Run("resume");
+
+            Assert.Equal("0 Privacy policy\n", _screen.Run("settings"));
+            Assert.Equal("Launch: http://www.printvendor.example/privacy-policy/\n", _screen.Run("settings 0"));
+        }
+
+        [Fact]
+        public void DoNotShowAgainIsKeptForTheNextRun()
+        {
+            Install("Obrefen Colour Printer");
+            string tree = Launch();
+            Assert.Contains("CheckBox \"Do not show again\" checked", tree);
+            Click("CheckBox \"Do not show again\"");
+            Click("Button \"Continue\"");
+            Assert.Contains("PanelPage", _screen.Run("tree"));
+
+            tree = Launch();
+            Assert.Contains("CheckBox \"Do not show again\" unchecked", tree);
+            Click("CheckBox \"Do not show again\"");
+
+            Assert.Contains("PanelPage", Launch());
+        }
+
+        [Fact]
+        public void BackReturnsToThePreviousPage()
+        {
+            OpenPanel("Supplies");
+
+            Click("#backButton");
+
+            Assert.Contains("PanelPage", _screen.Run("tree"));
+        }
+
+        /// <summary>
+        /// Installs the Colour printer, goes past the welcome page to the printer's panels and
+        /// opens the one with that title; answers the tree.
+        /// </summary>
+        private string OpenPanel(string title)
+        {
+            Install("Obrefen Colour Printer");
+            Launch();
+            Click("Button \"Continue\"");
+            return Choose(title);
+        }
+
+        /// <summary>
+        /// Selects the item with that label in the page's list (printers, panels or flip view);
+        /// answers the tree.
+        /// </summary>
+        private string Choose(string label)
+        {
+            string[] lines = _screen.Run("tree").Split('\n');
+            string[] items = lines.Where(l => l.Contains("Item label=")).ToArray();
+            int index = Array.FindIndex(items, l => l.Contains("Item label=\"" + label + "\""));
+            _screen.Run("select " + Number(lines.First(l => l.Contains(" selected=")), "") + " " + index);
+            return _screen.Run("tree");
+        }
+
+        /// <summary>
+        /// Copies these printers of stubs/printers into the test's printers folder.
+        /// </summary>
+        private void Install(params string[] queues)
+        {
+            string stubs = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(stubs, "stubs", "printers")))
+            {
+                stubs = Path.GetDirectoryName(stubs.TrimEnd(Path.DirectorySeparatorChar));
+            }
+            foreach (string queue in queues)
+            {
+                string from = Path.Combine(stubs, "stubs", "printers", queue);
+                foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
                 {
-                    Directory.Delete(local, true);
+                    string to = Path.Combine(_printers, queue, Path.GetRelativePath(from, file));
+                    Directory.CreateDirectory(Path.GetDirectoryName(to));
+                    File.Copy(file, to);
                 }
             }
+        }
+
+        /// <summary>
+        /// Starts the app anew (as from the Start menu) and answers the tree of its first page.
+        /// </summary>
+        private string Launch()
+        {
+            Quit();
+            _screen = Application.StartForTest(() => new App(), new[] { "launch", "--printers", _printers, "--local", _local });
+            return _screen.Run("tree");
+        }
+
+        private void Quit()
+        {
+            if (_screen != null)
+            {
+                _screen.Stop();
+                _screen = null;
+            }
+        }
+
+        /// <summary>
+        /// Clicks the first element whose tree line holds that text; answers what was printed.
+        /// </summary>
+        private string Click(string text)
+        {
+            return _screen.Run("click " + Number(_screen.Run("tree"), text));
+        }
+
+        private static int Number(string tree, string text)
+        {
+            string line = tree.Split('\n').First(l => l.Contains(text));
+            return int.Parse(line.Trim().Split(' ')[0]);
+        }
+
+        /// <summary>
+        /// Puts a printer on the network: its address answers on port 80, where the app checks
+        /// that it is reachable.
+        /// </summary>
+        private static IDisposable OnTheNetwork(string address)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Parse(address), 80);
+            listener.Start();
+            return listener;
         }
     }
 }
