@@ -48,7 +48,7 @@ namespace MetroDCA.Tests
                 // The welcome page stored "do not show again" (its box starts checked).
                 tree = Launch();
                 Assert.Contains("PrinterSelectionPage", tree);
-                Assert.Contains("items=2", tree);
+                Assert.Contains("CustomListView items=2", tree);
                 Assert.Contains("label=\"Obrefen Colour Printer\"", tree);
                 Assert.Contains("label=\"Obrefen Mono Printer\"", tree);
                 Assert.DoesNotContain("Other Vendor Printer", tree);
@@ -92,7 +92,7 @@ namespace MetroDCA.Tests
             _screen.Run("resume");
             tree = _screen.Run("tree");
             Assert.Contains("PrinterSelectionPage", tree);
-            Assert.Contains("items=2", tree);
+            Assert.Contains("CustomListView items=2", tree);
         }
 
         [Fact]
@@ -177,10 +177,10 @@ namespace MetroDCA.Tests
         /// </summary>
         private string Choose(string label)
         {
-            string[] lines = _screen.Run("tree").Split('\n');
-            string[] items = lines.Where(l => l.Contains("Item label=")).ToArray();
+            string tree = _screen.Run("tree");
+            string[] items = tree.Split('\n').Where(l => l.Contains("Item label=")).ToArray();
             int index = Array.FindIndex(items, l => l.Contains("Item label=\"" + label + "\""));
-            _screen.Run("select " + Number(lines.First(l => l.Contains(" selected=")), "") + " " + index);
+            _screen.Run("select " + Number(tree, " selected=") + " " + index);
             return _screen.Run("tree");
         }
 
