@@ -241,12 +241,18 @@ namespace MetroDCA.Tests
 
         /// <summary>
         /// Puts a printer on the network: its address answers on port 80, where the app checks
-        /// that it is reachable.
+        /// that it is reachable (unless something answers there already).
         /// </summary>
         private static IDisposable OnTheNetwork(string address)
         {
             TcpListener listener = new TcpListener(IPAddress.Parse(address), 80);
-            listener.Start();
+            try
+            {
+                listener.Start();
+            }
+            catch (SocketException e) when (e.SocketErrorCode == SocketError.AddressAlreadyInUse)
+            {
+            }
             return listener;
         }
     }
