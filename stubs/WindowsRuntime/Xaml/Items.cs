@@ -73,6 +73,9 @@ namespace Windows.UI.Xaml.Controls
         {
             _generator = new ItemContainerGenerator(this);
             _items.CollectionChanged += ItemsCollectionChanged;
+            // The theme's default template: setting Template to null and back re-applies it, which
+            // prepares the item containers again.
+            Template = new ControlTemplate { TargetType = GetType() };
         }
 
         public ItemCollection Items

@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Obrefen.Printers.Extensions.Common.Interfaces;
 
@@ -48,6 +49,17 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
                 if (_isHidden != value)
                 {
                     _isHidden = value;
+                    // The tile's template is the panel's child bound to this tile.
+                    if (_panel != null)
+                    {
+                        foreach (UIElement child in _panel.Children)
+                        {
+                            if (child is FrameworkElement && ((FrameworkElement)child).DataContext == this)
+                            {
+                                child.Visibility = value ? Visibility.Collapsed : Visibility.Visible;
+                            }
+                        }
+                    }
                     OnPropertyChanged("IsHidden");
                 }
             }
