@@ -30,6 +30,7 @@ namespace Windows.StandIn
         private readonly UIThread _uiThread = new UIThread();
         private Application _application;
         private PrintTaskConfiguration _configuration;
+        private PrinterWebServer _printerWebServer;
 
         private Screen()
         {
@@ -80,6 +81,7 @@ namespace Windows.StandIn
             }
             int printSettings = arguments.IndexOf("print-settings");
             Screen screen = new Screen();
+            screen._printerWebServer = PrinterWebServer.Start(Host.PrintersFolder);
             screen._uiThread.Invoke(() =>
             {
                 LayoutManager.Reset();
@@ -121,11 +123,12 @@ namespace Windows.StandIn
         }
 
         /// <summary>
-        /// Ends the UI thread.
+        /// Ends the UI thread and the printers' web server.
         /// </summary>
         public void Stop()
         {
             _uiThread.Stop();
+            _printerWebServer.Stop();
         }
 
         private void Execute(string command)
