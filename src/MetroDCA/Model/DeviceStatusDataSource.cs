@@ -136,6 +136,9 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
             // DEVICE_STATUS_NOT_POSSIBLE.
             if (productDataUtility.GetXbdsCapabilityFromProductData() == true)
             {
+                // The status is being checked from here on, while the address is looked up: the
+                // tiles built meanwhile wait for DeviceStatusDataChanged.
+                m_eBidiState = BidiState.CHECKING_DEVICE_STATUS;
                 String sBidiValue = "bidi-communication-auto";
                 String sPortVal = "";
 
@@ -177,17 +180,23 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
                 catch
                 {
                     // Auto with an empty address fails the check below, so no request is made and
-                    // the state stays DEVICE_STATUS_NOT_POSSIBLE.
+                    // the state goes back to DEVICE_STATUS_NOT_POSSIBLE.
                     sBidiValue = "bidi-communication-auto";
                     sPortVal = "";
                 }
 
-                if (!sPortVal.Equals("") && !sBidiValue.Equals("bidi-communication-off"))
+                if (sPortVal.Equals("") || sBidiValue.Equals("bidi-communication-off"))
                 {
-                    // When an await above was hit, this runs after Initialize has already returned
-                    // to its caller, because the method is async void.
-                    m_eBidiState = BidiState.CHECKING_DEVICE_STATUS;
-
+                    // No address, or bidi is off: the waiting tiles are told the status is not
+                    // possible.
+                    m_eBidiState = BidiState.DEVICE_STATUS_NOT_POSSIBLE;
+                    if (_DeviceStatusDataChanged != null)
+                    {
+                        _DeviceStatusDataChanged(this, EventArgs.Empty);
+                    }
+                }
+                else
+                {
                     WorkItemHandler firmwareWorkItemDelegate = new WorkItemHandler(
                         delegate(IAsyncAction workItem)
                         {
@@ -736,9 +745,9 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
         #region Public methods
 
         /// <summary>
-        /// The state only moves forward: NOT_POSSIBLE, then CHECKING once a request starts, then
-        /// BIDI_AVAILABLE after a reply parses. A failed or cancelled request leaves it at
-        /// CHECKING.
+        /// NOT_POSSIBLE, then CHECKING while the address is looked up and the request runs (back
+        /// to NOT_POSSIBLE when no address is found), then BIDI_AVAILABLE after a reply parses. A
+        /// failed or cancelled request leaves it at CHECKING.
         /// </summary>
         public BidiState GetBidiState()
         {
