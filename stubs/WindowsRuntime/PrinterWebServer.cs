@@ -45,9 +45,19 @@ namespace Windows.StandIn
                     continue;
                 }
                 TcpListener listener = new TcpListener(IPAddress.Parse(address.Host), 80);
-                listener.Start();
+                try
+                {
+                    listener.Start();
+                }
+                catch (SocketException e) when (e.SocketErrorCode == SocketError.AddressAlreadyInUse)
+                {
+                    // Another run of the stand-in already has the printer on the network.
+                    continue;
+                }
                 server._listeners.Add(listener);
-                server.Accept(listener, page);
+                // On the thread pool, not in the caller's synchronization context (a test
+                // framework's would wait for the loop to end).
+                Task.Run(() => Accept(listener, page));
             }
             return server;
         }
@@ -63,7 +73,7 @@ namespace Windows.StandIn
             }
         }
 
-        private async void Accept(TcpListener listener, string page)
+        private static async Task Accept(TcpListener listener, string page)
         {
             while (true)
             {
