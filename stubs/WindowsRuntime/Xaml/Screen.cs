@@ -30,6 +30,7 @@ namespace Windows.StandIn
         private readonly UIThread _uiThread = new UIThread();
         private Application _application;
         private PrintTaskConfiguration _configuration;
+        private PrinterWebServer _printerWebServer;
 
         private Screen()
         {
@@ -82,6 +83,7 @@ namespace Windows.StandIn
             // Windows offers its code pages (such as Windows-1252) to every app.
             global::System.Text.Encoding.RegisterProvider(global::System.Text.CodePagesEncodingProvider.Instance);
             Screen screen = new Screen();
+            screen._printerWebServer = PrinterWebServer.Start(Host.PrintersFolder);
             screen._uiThread.Invoke(() =>
             {
                 LayoutManager.Reset();
@@ -123,11 +125,12 @@ namespace Windows.StandIn
         }
 
         /// <summary>
-        /// Ends the UI thread.
+        /// Ends the UI thread and the printers' web server.
         /// </summary>
         public void Stop()
         {
             _uiThread.Stop();
+            _printerWebServer.Stop();
         }
 
         private void Execute(string command)
