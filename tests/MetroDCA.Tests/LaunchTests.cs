@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Obrefen.Printers.Extensions.MetroDCA;
 using Windows.StandIn;
 using Windows.UI.Xaml;
@@ -39,31 +37,28 @@ namespace MetroDCA.Tests
         public void LaunchListsTheAssociatedPrintersWithTheirDriverData()
         {
             Install("Obrefen Colour Printer", "Obrefen Mono Printer", "Other Vendor Printer");
-            using (OnTheNetwork("127.0.0.2"))
-            {
-                string tree = Launch();
-                Assert.Contains("#flipView items=1 selected=0", tree);
-                Assert.Contains("FlipViewItem label=\"Welcome\"", tree);
+            string tree = Launch();
+            Assert.Contains("#flipView items=1 selected=0", tree);
+            Assert.Contains("FlipViewItem label=\"Welcome\"", tree);
 
-                // The welcome page stored "do not show again" (its box starts checked).
-                tree = Launch();
-                Assert.Contains("PrinterSelectionPage", tree);
-                Assert.Contains("CustomListView items=2", tree);
-                Assert.Contains("label=\"Obrefen Colour Printer\"", tree);
-                Assert.Contains("label=\"Obrefen Mono Printer\"", tree);
-                Assert.DoesNotContain("Other Vendor Printer", tree);
-                Assert.Contains("Image source=74 bytes", tree);
+            // The welcome page stored "do not show again" (its box starts checked).
+            tree = Launch();
+            Assert.Contains("PrinterSelectionPage", tree);
+            Assert.Contains("CustomListView items=2", tree);
+            Assert.Contains("label=\"Obrefen Colour Printer\"", tree);
+            Assert.Contains("label=\"Obrefen Mono Printer\"", tree);
+            Assert.DoesNotContain("Other Vendor Printer", tree);
+            Assert.Contains("Image source=74 bytes", tree);
 
-                tree = Choose("Obrefen Mono Printer");
-                Assert.Contains("#deviceName \"Obrefen Mono Printer\"", tree);
-                Assert.Contains("#flipView items=4 selected=0", tree);
-                Assert.Contains("label=\"Device\"", tree);
-                Assert.Contains("Button \"Product page\"", tree);
-                Assert.DoesNotContain("Register your printer", tree);
+            tree = Choose("Obrefen Mono Printer");
+            Assert.Contains("#deviceName \"Obrefen Mono Printer\"", tree);
+            Assert.Contains("#flipView items=4 selected=0", tree);
+            Assert.Contains("label=\"Device\"", tree);
+            Assert.Contains("Button \"Product page\"", tree);
+            Assert.DoesNotContain("Register your printer", tree);
 
-                Choose("Device");
-                Assert.Equal("Launch: http://127.0.0.2/\n", Click("Button \"Printer home page\""));
-            }
+            Choose("Device");
+            Assert.Equal("Launch: http://127.0.0.2/\n", Click("Button \"Printer home page\""));
         }
 
         [Fact]
@@ -237,23 +232,6 @@ namespace MetroDCA.Tests
         {
             string line = tree.Split('\n').First(l => l.Contains(text));
             return int.Parse(line.Trim().Split(' ')[0]);
-        }
-
-        /// <summary>
-        /// Puts a printer on the network: its address answers on port 80, where the app checks
-        /// that it is reachable (unless something answers there already).
-        /// </summary>
-        private static IDisposable OnTheNetwork(string address)
-        {
-            TcpListener listener = new TcpListener(IPAddress.Parse(address), 80);
-            try
-            {
-                listener.Start();
-            }
-            catch (SocketException e) when (e.SocketErrorCode == SocketError.AddressAlreadyInUse)
-            {
-            }
-            return listener;
         }
     }
 }
