@@ -17,7 +17,7 @@ namespace MetroDCA.Tests
         }
 
         [Fact]
-        public void CompareHoldsOrderAndRestrictionFlag()
+        public void CompareHoldsOrderAndRestrictionFlagAndNull()
         {
             OptionWithStateCS on = new OptionWithStateCS(ValueEnum.VAL_BOOKLET_ON);
             OptionWithStateCS off = new OptionWithStateCS(ValueEnum.VAL_BOOKLET_OFF);
@@ -25,11 +25,6 @@ namespace MetroDCA.Tests
             Assert.True(OptionWithStateCS.Compare(List(on, off), List(new OptionWithStateCS(ValueEnum.VAL_BOOKLET_ON), off)));
             Assert.False(OptionWithStateCS.Compare(List(on, off), List(off, on)));
             Assert.False(OptionWithStateCS.Compare(List(on, off), List(new OptionWithStateCS(ValueEnum.VAL_BOOKLET_ON, true), off)));
-        }
-
-        [Fact]
-        public void CompareTakesTwoNullListsAsEqualAndOneAsDifferent()
-        {
             Assert.True(OptionWithStateCS.Compare(null, null));
             Assert.False(OptionWithStateCS.Compare(List(), null));
         }

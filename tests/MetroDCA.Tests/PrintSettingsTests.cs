@@ -16,7 +16,7 @@ namespace MetroDCA.Tests
     public class PrintSettingsTests
     {
         [Fact]
-        public void PrintSettingsShowsThePreferencesPageWithTheMainWindow()
+        public void OpenShowsTheMainWindowWithTheTicketsCurrentValuesOnTheSummaries()
         {
             WithPreferences(screen =>
             {
@@ -25,16 +25,6 @@ namespace MetroDCA.Tests
                 Assert.StartsWith("0 PrintPreferencesPage", tree);
                 Assert.Contains("ScrollViewer #MainWindowScrollViewer", tree);
                 Assert.Contains("ColumnContainer", tree);
-            });
-        }
-
-        [Fact]
-        public void OpenShowsTheTicketsCurrentValuesOnTheSummaries()
-        {
-            WithPreferences(screen =>
-            {
-                string tree = screen.Run("tree");
-
                 Assert.Contains("TextBlock \"Printing\"", tree);
                 Assert.Contains("#Line1Text \"1-Sided\"", tree);
                 Assert.Contains("#Line2Text \"Color\"", tree);

@@ -37,6 +37,7 @@ namespace MetroDCA.Tests
             Assert.Contains("<print-quality-level>high</print-quality-level>", saved);
             Assert.Contains("<job-type-api>normal-print</job-type-api>", saved);
             Assert.Contains("<creator-version-attributes xml:space=\"preserve\">ModernUI 6.159.5.3V 2015.07.30</creator-version-attributes>", saved);
+            // Held for authentication by user id: no passcode extension for secure print.
             Assert.DoesNotContain("VMPasswordTemplate", _screen.Run("tree"));
         }
 
