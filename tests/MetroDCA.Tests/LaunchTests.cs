@@ -1,9 +1,6 @@
 using System;
-using System.IO;
 using System.Linq;
-using Obrefen.Printers.Extensions.MetroDCA;
 using Windows.StandIn;
-using Windows.UI.Xaml;
 using Xunit;
 
 namespace MetroDCA.Tests
@@ -14,29 +11,24 @@ namespace MetroDCA.Tests
     /// </summary>
     public class LaunchTests : IDisposable
     {
-        private readonly string _printers = Path.Combine(Path.GetTempPath(), "MetroDCA.Tests." + Guid.NewGuid().ToString("N"));
-        private readonly string _local = Path.Combine(Path.GetTempPath(), "MetroDCA.Tests." + Guid.NewGuid().ToString("N"));
+        private readonly AppRun _run = new AppRun();
         private Screen _screen;
 
         public LaunchTests()
         {
-            Directory.CreateDirectory(_printers);
+            // No printer is installed until the test installs one.
+            _run.Install();
         }
 
         public void Dispose()
         {
-            Quit();
-            Directory.Delete(_printers, true);
-            if (Directory.Exists(_local))
-            {
-                Directory.Delete(_local, true);
-            }
+            _run.Dispose();
         }
 
         [Fact]
         public void LaunchListsTheAssociatedPrintersWithTheirDriverData()
         {
-            Install("Obrefen Colour Printer", "Obrefen Mono Printer", "Other Vendor Printer");
+            _run.Install("Obrefen Colour Printer", "Obrefen Mono Printer", "Other Vendor Printer");
             string tree = Launch();
             Assert.Contains("#flipView items=1 selected=0", tree);
             Assert.Contains("FlipViewItem label=\"Welcome\"", tree);
@@ -77,13 +69,13 @@ namespace MetroDCA.Tests
         {
             Launch();
 
-            Install("Obrefen Colour Printer");
+            _run.Install("Obrefen Colour Printer");
             Click("Button \"Refresh\"");
             string tree = _screen.Run("tree");
             Assert.Contains("PanelPage", tree);
             Assert.Contains("\"Obrefen Colour Printer\"", tree);
 
-            Install("Obrefen Mono Printer");
+            _run.Install("Obrefen Mono Printer");
             _screen.Run("resume");
             tree = _screen.Run("tree");
             Assert.Contains("PrinterSelectionPage", tree);
@@ -118,7 +110,7 @@ namespace MetroDCA.Tests
         [Fact]
         public void TheSettingsPaneOffersThePrivacyPolicyOnce()
         {
-            Install("Obrefen Colour Printer");
+            _run.Install("Obrefen Colour Printer");
             Launch();
             _screen.Run("resume");
             _screen.Run("resume");
@@ -130,7 +122,7 @@ namespace MetroDCA.Tests
         [Fact]
         public void DoNotShowAgainIsKeptForTheNextRun()
         {
-            Install("Obrefen Colour Printer");
+            _run.Install("Obrefen Colour Printer");
             string tree = Launch();
             Assert.Contains("CheckBox \"Do not show again\" checked", tree);
             Click("CheckBox \"Do not show again\"");
@@ -160,7 +152,7 @@ namespace MetroDCA.Tests
         /// </summary>
         private string OpenPanel(string title)
         {
-            Install("Obrefen Colour Printer");
+            _run.Install("Obrefen Colour Printer");
             Launch();
             Click("Button \"Continue\"");
             return Choose(title);
@@ -180,44 +172,12 @@ namespace MetroDCA.Tests
         }
 
         /// <summary>
-        /// Copies these printers of stubs/printers into the test's printers folder.
-        /// </summary>
-        private void Install(params string[] queues)
-        {
-            string stubs = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(stubs, "stubs", "printers")))
-            {
-                stubs = Path.GetDirectoryName(stubs.TrimEnd(Path.DirectorySeparatorChar));
-            }
-            foreach (string queue in queues)
-            {
-                string from = Path.Combine(stubs, "stubs", "printers", queue);
-                foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-                {
-                    string to = Path.Combine(_printers, queue, Path.GetRelativePath(from, file));
-                    Directory.CreateDirectory(Path.GetDirectoryName(to));
-                    File.Copy(file, to);
-                }
-            }
-        }
-
-        /// <summary>
         /// Starts the app anew (as from the Start menu) and answers the tree of its first page.
         /// </summary>
         private string Launch()
         {
-            Quit();
-            _screen = Application.StartForTest(() => new App(), new[] { "launch", "--printers", _printers, "--local", _local });
+            _screen = _run.Start("launch");
             return _screen.Run("tree");
-        }
-
-        private void Quit()
-        {
-            if (_screen != null)
-            {
-                _screen.Stop();
-                _screen = null;
-            }
         }
 
         /// <summary>

@@ -1,9 +1,6 @@
 using System;
-using System.IO;
 using System.Linq;
-using Obrefen.Printers.Extensions.MetroDCA;
 using Windows.StandIn;
-using Windows.UI.Xaml;
 using Xunit;
 
 namespace MetroDCA.Tests
@@ -84,19 +81,9 @@ namespace MetroDCA.Tests
         /// </summary>
         private static void WithPreferences(Action<Screen> use)
         {
-            string local = Path.Combine(Path.GetTempPath(), "MetroDCA.Tests." + Guid.NewGuid().ToString("N"));
-            Screen screen = Application.StartForTest(() => new App(), new[] { "print-settings", "Obrefen Colour Printer", "--local", local });
-            try
+            using (AppRun run = new AppRun())
             {
-                use(screen);
-            }
-            finally
-            {
-                screen.Stop();
-                if (Directory.Exists(local))
-                {
-                    Directory.Delete(local, true);
-                }
+                use(run.Start("print-settings", "Obrefen Colour Printer"));
             }
         }
 

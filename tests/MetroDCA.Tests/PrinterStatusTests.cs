@@ -2,9 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using Obrefen.Printers.Extensions.MetroDCA;
 using Windows.StandIn;
-using Windows.UI.Xaml;
 using Xunit;
 
 namespace MetroDCA.Tests
@@ -20,7 +18,7 @@ namespace MetroDCA.Tests
         [Fact]
         public void StatusSummaryShowsTheOverallTonerAndTrayImagesFromThePrinter()
         {
-            Run(null, screen =>
+            Run(screen =>
             {
                 string tree = WaitFor(screen, "Toner_K_0.png");
 
@@ -34,7 +32,7 @@ namespace MetroDCA.Tests
         [Fact]
         public void ExtendedStatusListsAlertsTonerInCmykOrderAndTrayLevels()
         {
-            Run(null, screen =>
+            Run(screen =>
             {
                 screen.Run("click " + Number(WaitFor(screen, "Toner_K_0.png"), "label=\"Printer Status\""));
                 string tree = screen.Run("tree");
@@ -52,7 +50,7 @@ namespace MetroDCA.Tests
         [Fact]
         public void ChoosingLoadedPaperSetsSizeTypeAndColour()
         {
-            Run(null, screen =>
+            Run(screen =>
             {
                 screen.Run("click " + Number(WaitFor(screen, "Toner_K_0.png"), "TextBlock \"Paper\""));
                 screen.Run("select " + Number(screen.Run("tree"), "ListBox #TemplateListBox items=3") + " 1");
@@ -67,55 +65,32 @@ namespace MetroDCA.Tests
         [Fact]
         public void UnreachablePrinterSaysTheStatusIsNotAvailable()
         {
-            string printers = Path.Combine(Path.GetTempPath(), "MetroDCA.Tests." + Guid.NewGuid().ToString("N"));
-            string folder = Path.Combine(printers, Printer);
-            string source = Path.Combine(FindPrinters(), Printer);
-            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            using (AppRun run = new AppRun())
             {
-                string copy = Path.Combine(folder, Path.GetRelativePath(source, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(copy));
-                File.Copy(file, copy);
-            }
-            File.Delete(Path.Combine(folder, "StatusPage.xml"));
-            try
-            {
-                Run(printers, screen =>
-                {
-                    string tree = WaitFor(screen, "\"Printer status is not available\"");
+                // No status page, so nothing answers at the printer's address (one no other run of
+                // the stand-in serves).
+                string folder = run.Install(Printer);
+                File.Delete(Path.Combine(folder, "StatusPage.xml"));
+                string bidi = Path.Combine(folder, "Bidi.xml");
+                File.WriteAllText(bidi, File.ReadAllText(bidi).Replace("http://127.0.0.1/", "http://127.0.0.9/"));
+                Screen screen = run.Start("print-settings", Printer);
+                string tree = WaitFor(screen, "\"Printer status is not available\"");
 
-                    screen.Run("click " + Number(tree, "TextBlock \"Paper\""));
+                screen.Run("click " + Number(tree, "TextBlock \"Paper\""));
 
-                    Assert.DoesNotContain("Toner_", tree);
-                    Assert.DoesNotContain("Paper in the Printer", screen.Run("tree"));
-                });
-            }
-            finally
-            {
-                Directory.Delete(printers, true);
+                Assert.DoesNotContain("Toner_", tree);
+                Assert.DoesNotContain("Paper in the Printer", screen.Run("tree"));
             }
         }
 
         /// <summary>
-        /// Opens the printer's preferences (from this printers folder, or the default one).
+        /// Opens the printer's preferences.
         /// </summary>
-        private static void Run(string printers, Action<Screen> test)
+        private static void Run(Action<Screen> test)
         {
-            string local = Path.Combine(Path.GetTempPath(), "MetroDCA.Tests." + Guid.NewGuid().ToString("N"));
-            string[] args = printers == null
-                ? new[] { "print-settings", Printer, "--local", local }
-                : new[] { "print-settings", Printer, "--local", local, "--printers", printers };
-            Screen screen = Application.StartForTest(() => new App(), args);
-            try
+            using (AppRun run = new AppRun())
             {
-                test(screen);
-            }
-            finally
-            {
-                screen.Stop();
-                if (Directory.Exists(local))
-                {
-                    Directory.Delete(local, true);
-                }
+                test(run.Start("print-settings", Printer));
             }
         }
 
@@ -139,16 +114,6 @@ namespace MetroDCA.Tests
         private static string Number(string tree, string text)
         {
             return tree.Split('\n').First(line => line.Contains(text)).Trim().Split(' ')[0];
-        }
-
-        private static string FindPrinters()
-        {
-            DirectoryInfo folder = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(folder.FullName, "stubs", "printers")))
-            {
-                folder = folder.Parent;
-            }
-            return Path.Combine(folder.FullName, "stubs", "printers");
         }
     }
 }

@@ -3,9 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
-using Obrefen.Printers.Extensions.MetroDCA;
 using Windows.StandIn;
-using Windows.UI.Xaml;
 using Xunit;
 
 namespace MetroDCA.Tests
@@ -17,18 +15,18 @@ namespace MetroDCA.Tests
     public class SecurePrintTests : IDisposable
     {
         private const string Queue = "Obrefen Colour Printer";
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "MetroDCA.Tests." + Guid.NewGuid().ToString("N"));
+        private readonly AppRun _run = new AppRun();
         private Screen _screen;
 
         [Fact]
         public void SaveWritesTheApiSettingsFromTheTicketAndTheXcapAndTheInstalledOptionsCount()
         {
-            string printers = CopyPrinter(ticket => ticket.Replace("</psf:PrintTicket>",
+            CopyPrinter(ticket => ticket.Replace("</psf:PrintTicket>",
                 "<psf:ParameterInit name=\"ns0000:JobObrefenPublicDocSettings\"><psf:Value xsi:type=\"xsd:string\">"
                 + WebUtility.HtmlEncode("<ObrefenPublicDocSettings><print-quality-level>high</print-quality-level></ObrefenPublicDocSettings>")
                 + "</psf:Value></psf:ParameterInit></psf:PrintTicket>"),
                 "<Option Name=\"installable-hold-for-authentication-actual\">user-id</Option>");
-            Start(printers);
+            Start();
 
             string saved = WebUtility.HtmlDecode(_screen.Run("save"));
             OpenSummary("Job Type");
@@ -44,7 +42,7 @@ namespace MetroDCA.Tests
         [Fact]
         public void TheSecurePrintTileSavesTheValidPasscodeEncrypted()
         {
-            Start(null);
+            Start();
             string tree = OpenSummary("Job Type");
 
             _screen.Run("click " + Number(tree, "CheckBox \"Secure Print\""));
@@ -55,13 +53,13 @@ namespace MetroDCA.Tests
             Assert.Matches("JobPasscode\">\\s*<psf:Option name=\"psk:On\"", saved);
             Assert.Matches("JobPasscodeString\">\\s*<psf:Value xsi:type=\"xsd:string\">1234<", saved);
             Assert.Contains("<String Name=\"DefaultSecurePrintPasswordMin4Max10\">41595751</String>",
-                File.ReadAllText(Path.Combine(_folder, "local", Queue, "UserProperties.xml")));
+                File.ReadAllText(Path.Combine(_run.Local, Queue, "UserProperties.xml")));
         }
 
         [Fact]
         public void AnInvalidPasscodeShowsItsErrorAndIsNotSaved()
         {
-            Start(null);
+            Start();
             string tree = OpenSummary("Job Type");
 
             _screen.Run("click " + Number(tree, "CheckBox \"Secure Print\""));
@@ -76,7 +74,7 @@ namespace MetroDCA.Tests
         [Fact]
         public void ThePasscodeTileTakesDigitsUpToTheMaximumLength()
         {
-            Start(null);
+            Start();
             OpenSummary("Job Type");
             _screen.Run("select " + Number(_screen.Run("tree"), "ExtendedListBox") + " 1");
             int passcode = Number(_screen.Run("tree"), "PasswordBox #PasscodeBox");
@@ -93,7 +91,7 @@ namespace MetroDCA.Tests
         [Fact]
         public void APasscodeWithALetterIsRefused()
         {
-            Start(null);
+            Start();
             OpenSummary("Job Type");
             _screen.Run("select " + Number(_screen.Run("tree"), "ExtendedListBox") + " 1");
 
@@ -106,14 +104,14 @@ namespace MetroDCA.Tests
         [Fact]
         public void OpeningWithSecurePrintOnAndAShortPasscodeWarns()
         {
-            string printers = CopyPrinter(ticket => ticket.Replace("<psf:Option name=\"psk:Off\"/>", "<psf:Option name=\"psk:On\"/>")
+            CopyPrinter(ticket => ticket.Replace("<psf:Option name=\"psk:Off\"/>", "<psf:Option name=\"psk:On\"/>")
                 .Replace("</psf:PrintTicket>", "<psf:ParameterInit name=\"psk11:JobPasscodeString\"><psf:Value xsi:type=\"xsd:string\">12</psf:Value></psf:ParameterInit></psf:PrintTicket>"), null);
             TextWriter output = Host.Output;
             StringWriter start = new StringWriter();
             Host.Output = start;
             try
             {
-                Start(printers);
+                Start();
             }
             finally
             {
@@ -126,7 +124,7 @@ namespace MetroDCA.Tests
         [Fact]
         public void TheDriversAnnotationsAreOfferedAndTheChosenOneSaved()
         {
-            Start(null);
+            Start();
             string tree = OpenSummary("Watermark");
 
             _screen.Run("select " + Number(tree, "ExtendedComboBox") + " 2");
@@ -139,12 +137,12 @@ namespace MetroDCA.Tests
         [Fact]
         public void TheUsersAnnotationStoreReplacesTheDrivers()
         {
-            Directory.CreateDirectory(Path.Combine(_folder, "local", Queue));
-            File.WriteAllText(Path.Combine(_folder, "local", Queue, "AnnotationStore"),
+            Directory.CreateDirectory(Path.Combine(_run.Local, Queue));
+            File.WriteAllText(Path.Combine(_run.Local, Queue, "AnnotationStore"),
                 "<AnnotationStore><AnnotationDefinition><annotation-col-api><annotation-name-api>Internal</annotation-name-api>"
                 + "<annotation-element-col-api><value><type-api>type-text</type-api></value></annotation-element-col-api>"
                 + "</annotation-col-api></AnnotationDefinition></AnnotationStore>");
-            Start(null);
+            Start();
 
             string tree = OpenSummary("Watermark");
 
@@ -154,45 +152,21 @@ namespace MetroDCA.Tests
 
         public void Dispose()
         {
-            if (_screen != null)
-            {
-                _screen.Stop();
-            }
-            if (Directory.Exists(_folder))
-            {
-                Directory.Delete(_folder, true);
-            }
+            _run.Dispose();
         }
 
-        private void Start(string printers)
+        private void Start()
         {
-            string[] args = { "print-settings", Queue, "--local", Path.Combine(_folder, "local") };
-            if (printers != null)
-            {
-                args = args.Concat(new[] { "--printers", printers }).ToArray();
-            }
-            _screen = Application.StartForTest(() => new App(), args);
+            _screen = _run.Start("print-settings", Queue);
         }
 
         /// <summary>
-        /// Copies the sample printer with its ticket changed and an installed option added (if any);
-        /// returns the printers folder.
+        /// Installs the sample printer with its ticket changed and an installed option added (if
+        /// any).
         /// </summary>
-        private string CopyPrinter(Func<string, string> changeTicket, string installedOption)
+        private void CopyPrinter(Func<string, string> changeTicket, string installedOption)
         {
-            string source = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(source, "stubs", "printers", Queue)))
-            {
-                source = Path.GetDirectoryName(source.TrimEnd(Path.DirectorySeparatorChar));
-            }
-            source = Path.Combine(source, "stubs", "printers", Queue);
-            string printer = Path.Combine(_folder, "printers", Queue);
-            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-            {
-                string target = Path.Combine(printer, Path.GetRelativePath(source, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
+            string printer = _run.Install(Queue);
             string ticket = Path.Combine(printer, "PrintTicket.xml");
             File.WriteAllText(ticket, changeTicket(File.ReadAllText(ticket)));
             if (installedOption != null)
@@ -200,7 +174,6 @@ namespace MetroDCA.Tests
                 string options = Path.Combine(printer, "InstallableOptions.xml");
                 File.WriteAllText(options, File.ReadAllText(options).Replace("</InstallableOptions>", installedOption + "</InstallableOptions>"));
             }
-            return Path.Combine(_folder, "printers");
         }
 
         /// <summary>

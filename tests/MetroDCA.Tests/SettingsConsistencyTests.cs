@@ -1,9 +1,6 @@
 using System;
-using System.IO;
 using System.Linq;
-using Obrefen.Printers.Extensions.MetroDCA;
 using Windows.StandIn;
-using Windows.UI.Xaml;
 using Xunit;
 
 namespace MetroDCA.Tests
@@ -18,19 +15,12 @@ namespace MetroDCA.Tests
         private const string ColourPrinter = "Obrefen Colour Printer";
         private const string FinishingPrinter = "Obrefen Finishing Printer";
 
-        private readonly string _local = Path.Combine(Path.GetTempPath(), "MetroDCA.Tests." + Guid.NewGuid().ToString("N"));
+        private readonly AppRun _run = new AppRun();
         private Screen _screen;
 
         public void Dispose()
         {
-            if (_screen != null)
-            {
-                _screen.Stop();
-            }
-            if (Directory.Exists(_local))
-            {
-                Directory.Delete(_local, true);
-            }
+            _run.Dispose();
         }
 
         [Fact]
@@ -177,7 +167,7 @@ namespace MetroDCA.Tests
         {
             if (queue != null)
             {
-                _screen = Application.StartForTest(() => new App(), new[] { "print-settings", queue, "--local", _local });
+                _screen = _run.Start("print-settings", queue);
             }
             _screen.Run("click " + Number(_screen.Run("tree"), 1, summary));
             return _screen.Run("tree");
