@@ -4,11 +4,24 @@ using Xunit;
 namespace MetroDCA.Tests
 {
     /// <summary>
-    /// The secure-print password decoding that reading the stored password rests on (the
-    /// encoding is checked by SecurePrintTests).
+    /// The secure-print password encoding that the save path rests on.
     /// </summary>
     public class DataEncrypterTests
     {
+        [Fact]
+        public void EncryptXorsWithPkdeRepeated()
+        {
+            string input = "123456";
+            string key = "pkdepk";
+            char[] expected = new char[input.Length];
+            for (int i = 0; i < input.Length; i++)
+            {
+                expected[i] = (char)(input[i] ^ key[i]);
+            }
+
+            Assert.Equal(new string(expected), DataEncrypter.EncryptStringWithObrefenSimple1(input));
+        }
+
         [Fact]
         public void DecryptGivesTheInputBack()
         {
