@@ -60,7 +60,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
 
         #region Methods
         /// <summary>
-        /// The label's display string is refreshed before it is read. Only NORMAL and BOXED styles
+        /// The label's display string is refreshed before it is read. Only SIMPLE and BOXED styles
         /// build a control. Any other style returns early and leaves _comboBox null, so the later
         /// selection and template updates do nothing.
         /// </summary>
