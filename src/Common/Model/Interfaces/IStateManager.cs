@@ -21,10 +21,6 @@ namespace Obrefen.Printers.Extensions.Common.Model.Interfaces
 
         void AddListener(string stateId, IStateChangeListener listener);
 
-        void RemoveListener(string stateId, IStateChangeListener listener);
-
         StateEnum GetStateForId(string stateId);
-
-        void SetStateForId(string stateId, StateEnum eState);
     }
 }
