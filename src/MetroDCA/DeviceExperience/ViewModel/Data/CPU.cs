@@ -32,7 +32,6 @@ namespace Obrefen.Printers.Extensions.MetroDCA.DeviceExperience.ViewModel.Data
                         info.ProcessorArchitecture = ProcessorArchitecture.UNKNOWN;
                         break;
                 }
-                info.ProcessorArchitectureId = (ushort)info.ProcessorArchitecture;
                 return info;
             }
         }
