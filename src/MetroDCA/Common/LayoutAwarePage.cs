@@ -23,7 +23,6 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Common
         public LayoutAwarePage()
         {
             this.Loaded += this.StartLayoutUpdates;
-            this.Unloaded += this.StopLayoutUpdates;
         }
 
         /// <summary>
