@@ -185,17 +185,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
                     sPortVal = "";
                 }
 
-                if (sPortVal.Equals("") || sBidiValue.Equals("bidi-communication-off"))
-                {
-                    // No address, or bidi is off: the waiting tiles are told the status is not
-                    // possible.
-                    m_eBidiState = BidiState.DEVICE_STATUS_NOT_POSSIBLE;
-                    if (_DeviceStatusDataChanged != null)
-                    {
-                        _DeviceStatusDataChanged(this, EventArgs.Empty);
-                    }
-                }
-                else
+                if (!sPortVal.Equals("") && !sBidiValue.Equals("bidi-communication-off"))
                 {
                     WorkItemHandler firmwareWorkItemDelegate = new WorkItemHandler(
                         delegate(IAsyncAction workItem)
@@ -216,6 +206,16 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
                     // has already finished still invokes a handler assigned late, so the result is
                     // not lost.
                     m_workItem.Completed = new AsyncActionCompletedHandler(ReadNVMDataAsyncComplete);
+                }
+                else
+                {
+                    // No address, or bidi is off: the waiting tiles are told the status is not
+                    // possible.
+                    m_eBidiState = BidiState.DEVICE_STATUS_NOT_POSSIBLE;
+                    if (_DeviceStatusDataChanged != null)
+                    {
+                        _DeviceStatusDataChanged(this, EventArgs.Empty);
+                    }
                 }
             }
         }
