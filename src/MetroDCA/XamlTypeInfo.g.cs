@@ -30,10 +30,6 @@ namespace Obrefen.Printers.Extensions.MetroDCA.MetroDCA_XamlTypeInfo
         /// </summary>
         public global::Windows.UI.Xaml.Markup.IXamlType GetXamlTypeByName(string typeName)
         {
-            if (string.IsNullOrEmpty(typeName))
-            {
-                return null;
-            }
             return GetXamlTypeByType(_appAssembly.GetType(typeName));
         }
     }
