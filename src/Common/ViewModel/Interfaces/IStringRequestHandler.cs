@@ -15,7 +15,7 @@ namespace Obrefen.Printers.Extensions.Common.ViewModel.Interfaces
         /// </summary>
         /// <param name="stringRequestManager"></param>
         /// <param name="stringData"></param>
-        /// <returns>bool - true if the StringData was found and updated, false otherwise (handlers that need a feature and value to go on)</returns>
+        /// <returns>bool - true if the StringData was found and updated, false otherwise</returns>
         bool UpdateDisplayString(StringRequestManager stringRequestManager, StringData stringData) => false;
 
         /// <summary>
