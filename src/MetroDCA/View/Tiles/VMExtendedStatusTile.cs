@@ -77,6 +77,8 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
         }
         public void BuildUI()
         {
+            _template = new VMExtendedStatusTemplate();
+            _template.DataContext = this; 
             // While the device status is still being checked, filling is deferred to the change
             // event; otherwise the collections are filled at once, before the template is
             // attached.
@@ -88,8 +90,6 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
             {
                 UpdateStatus();
             }
-            _template = new VMExtendedStatusTemplate();
-            _template.DataContext = this; 
             _panel.Children.Add(_template);
             IsEnabled = true;
         }
