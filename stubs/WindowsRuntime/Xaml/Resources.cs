@@ -9,37 +9,11 @@ using Windows.UI.Xaml.Markup;
 namespace Windows.UI.Xaml
 {
     /// <summary>
-    /// Resources by key, then those of the merged dictionaries (the last merged first).
+    /// Resources by key.
     /// </summary>
     public class ResourceDictionary : DependencyObject, IEnumerable<KeyValuePair<object, object>>
     {
         private readonly Dictionary<object, object> _entries = new Dictionary<object, object>();
-        private readonly List<ResourceDictionary> _mergedDictionaries = new List<ResourceDictionary>();
-        private Uri _source;
-
-        public IList<ResourceDictionary> MergedDictionaries
-        {
-            get { return _mergedDictionaries; }
-        }
-
-        /// <summary>
-        /// Setting it loads the entries of that XAML resource dictionary (ms-appx:/// or relative
-        /// to the installed location).
-        /// </summary>
-        public Uri Source
-        {
-            get { return _source; }
-            set
-            {
-                _source = value;
-                XamlLoader.LoadInto(this, value);
-            }
-        }
-
-        public int Count
-        {
-            get { return _entries.Count; }
-        }
 
         public object this[object key]
         {
@@ -69,31 +43,9 @@ namespace Windows.UI.Xaml
             }
         }
 
-        public bool ContainsKey(object key)
-        {
-            object value;
-            return TryGet(key, out value);
-        }
-
-        public bool Remove(object key)
-        {
-            return _entries.Remove(key);
-        }
-
         internal bool TryGet(object key, out object value)
         {
-            if (_entries.TryGetValue(key, out value))
-            {
-                return true;
-            }
-            for (int i = _mergedDictionaries.Count - 1; i >= 0; i--)
-            {
-                if (_mergedDictionaries[i].TryGet(key, out value))
-                {
-                    return true;
-                }
-            }
-            return false;
+            return _entries.TryGetValue(key, out value);
         }
 
         internal override void RefreshDataContextBindings()
