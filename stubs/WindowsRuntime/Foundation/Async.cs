@@ -18,19 +18,14 @@ namespace Windows.Foundation
 
     public delegate void TypedEventHandler<TSender, TResult>(TSender sender, TResult args);
 
-    public interface IAsyncInfo
-    {
-        AsyncStatus Status { get; }
-    }
-
-    public interface IAsyncAction : IAsyncInfo
+    public interface IAsyncAction
     {
         AsyncActionCompletedHandler Completed { get; set; }
 
         void GetResults();
     }
 
-    public interface IAsyncOperation<TResult> : IAsyncInfo
+    public interface IAsyncOperation<TResult>
     {
         AsyncOperationCompletedHandler<TResult> Completed { get; set; }
 
@@ -52,12 +47,7 @@ namespace Windows.Foundation
             _task = task;
         }
 
-        public Task<TResult> Task
-        {
-            get { return _task; }
-        }
-
-        public AsyncStatus Status
+        private AsyncStatus Status
         {
             get
             {

@@ -24,7 +24,6 @@ namespace Windows.Storage.Streams
 
     public interface IRandomAccessStream : IInputStream, IOutputStream
     {
-        void Seek(ulong position);
     }
 
     /// <summary>

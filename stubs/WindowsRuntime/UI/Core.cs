@@ -9,10 +9,7 @@ namespace Windows.UI.Core
 {
     public enum CoreDispatcherPriority
     {
-        Idle = -2,
-        Low = -1,
         Normal = 0,
-        High = 1,
     }
 
     public delegate void DispatchedHandler();
@@ -24,11 +21,6 @@ namespace Windows.UI.Core
         public CoreDispatcher(SynchronizationContext context)
         {
             _context = context;
-        }
-
-        public bool HasThreadAccess
-        {
-            get { return _context == null || SynchronizationContext.Current == _context; }
         }
 
         public IAsyncAction RunAsync(CoreDispatcherPriority priority, DispatchedHandler agileCallback)

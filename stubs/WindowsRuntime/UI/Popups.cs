@@ -12,7 +12,6 @@ namespace Windows.UI.Popups
 
     public interface IUICommand
     {
-        string Label { get; }
     }
 
     public sealed class UICommand : IUICommand

@@ -50,19 +50,9 @@ namespace Windows.UI.Xaml.Media.Animation
             return (string)element.GetValue(TargetNameProperty);
         }
 
-        public static void SetTargetName(Timeline element, string name)
-        {
-            element.SetValue(TargetNameProperty, name);
-        }
-
         public static string GetTargetProperty(Timeline element)
         {
             return (string)element.GetValue(TargetPropertyProperty);
-        }
-
-        public static void SetTargetProperty(Timeline element, string path)
-        {
-            element.SetValue(TargetPropertyProperty, path);
         }
 
         /// <summary>

@@ -193,18 +193,9 @@ namespace Windows.UI.Xaml.Controls
         {
         }
 
-        protected virtual void OnNavigatedFrom(NavigationEventArgs e)
-        {
-        }
-
         internal void NavigatedTo(NavigationEventArgs e)
         {
             OnNavigatedTo(e);
-        }
-
-        internal void NavigatedFrom(NavigationEventArgs e)
-        {
-            OnNavigatedFrom(e);
         }
     }
 
@@ -248,12 +239,7 @@ namespace Windows.UI.Xaml.Controls
         private void Show(Type sourcePageType, object parameter)
         {
             Page page = (Page)Activator.CreateInstance(sourcePageType, true);
-            Page old = Content as Page;
-            NavigationEventArgs args = new NavigationEventArgs(parameter, sourcePageType);
-            if (old != null)
-            {
-                old.NavigatedFrom(args);
-            }
+            NavigationEventArgs args = new NavigationEventArgs(parameter);
             CurrentSourcePageType = sourcePageType;
             _parameter = parameter;
             page.Frame = this;
@@ -437,8 +423,6 @@ namespace Windows.UI.Xaml.Controls
             DependencyProperty.RegisterAttached("Column", typeof(int), typeof(Grid), null);
         public static readonly DependencyProperty RowSpanProperty =
             DependencyProperty.RegisterAttached("RowSpan", typeof(int), typeof(Grid), new PropertyMetadata(1));
-        public static readonly DependencyProperty ColumnSpanProperty =
-            DependencyProperty.RegisterAttached("ColumnSpan", typeof(int), typeof(Grid), new PropertyMetadata(1));
 
         private readonly List<RowDefinition> _rowDefinitions = new List<RowDefinition>();
         private readonly List<ColumnDefinition> _columnDefinitions = new List<ColumnDefinition>();

@@ -24,24 +24,19 @@ namespace Windows.UI.Xaml
         private static readonly Dictionary<string, DependencyProperty> _registered = new Dictionary<string, DependencyProperty>();
         private readonly PropertyMetadata _metadata;
 
-        private DependencyProperty(string name, global::System.Type propertyType, global::System.Type ownerType, PropertyMetadata metadata, bool attached)
+        private DependencyProperty(string name, global::System.Type propertyType, global::System.Type ownerType, PropertyMetadata metadata)
         {
             Name = name;
             PropertyType = propertyType;
             OwnerType = ownerType;
-            IsAttached = attached;
             _metadata = metadata;
         }
-
-        public static object UnsetValue { get; } = new object();
 
         internal string Name { get; private set; }
 
         internal global::System.Type PropertyType { get; private set; }
 
         internal global::System.Type OwnerType { get; private set; }
-
-        internal bool IsAttached { get; private set; }
 
         /// <summary>
         /// DataContext's value is inherited from the parent element when not set.
@@ -50,12 +45,12 @@ namespace Windows.UI.Xaml
 
         public static DependencyProperty Register(string name, global::System.Type propertyType, global::System.Type ownerType, PropertyMetadata typeMetadata)
         {
-            return Add(new DependencyProperty(name, propertyType, ownerType, typeMetadata, false));
+            return Add(new DependencyProperty(name, propertyType, ownerType, typeMetadata));
         }
 
         public static DependencyProperty RegisterAttached(string name, global::System.Type propertyType, global::System.Type ownerType, PropertyMetadata defaultMetadata)
         {
-            return Add(new DependencyProperty(name, propertyType, ownerType, defaultMetadata, true));
+            return Add(new DependencyProperty(name, propertyType, ownerType, defaultMetadata));
         }
 
         /// <summary>
@@ -98,11 +93,6 @@ namespace Windows.UI.Xaml
                 _registered[property.OwnerType.FullName + "." + property.Name] = property;
             }
             return property;
-        }
-
-        public override string ToString()
-        {
-            return OwnerType.Name + "." + Name;
         }
     }
 
@@ -173,13 +163,6 @@ namespace Windows.UI.Xaml
                 _bindings.Remove(dp);
             }
             SetValueCore(dp, value);
-        }
-
-        public void ClearValue(DependencyProperty dp)
-        {
-            object old = GetValue(dp);
-            _values.Remove(dp);
-            Changed(dp, old, GetValue(dp));
         }
 
         internal bool HasLocalValue(DependencyProperty dp)

@@ -48,11 +48,7 @@ namespace Windows.UI.Xaml.Controls
         /// </summary>
         public DependencyObject ContainerFromItem(object item)
         {
-            return ContainerFromIndex(_owner.Items.IndexOf(item));
-        }
-
-        public DependencyObject ContainerFromIndex(int index)
-        {
+            int index = _owner.Items.IndexOf(item);
             return index >= 0 && index < _owner.Containers.Count ? _owner.Containers[index] : null;
         }
     }
@@ -117,11 +113,6 @@ namespace Windows.UI.Xaml.Controls
                     }
                 }
             }
-        }
-
-        protected virtual bool IsItemItsOwnContainerOverride(object item)
-        {
-            return item is UIElement;
         }
 
         protected virtual DependencyObject GetContainerForItemOverride()
@@ -240,7 +231,7 @@ namespace Windows.UI.Xaml.Controls
 
         private void AddContainer(int index, object item)
         {
-            DependencyObject container = IsItemItsOwnContainerOverride(item) ? (DependencyObject)item : GetContainerForItemOverride();
+            DependencyObject container = item is UIElement ? (DependencyObject)item : GetContainerForItemOverride();
             PrepareContainerForItemOverride(container, item);
             _containers.Insert(index, container);
             if (container is UIElement)
@@ -296,11 +287,7 @@ namespace Windows.UI.Xaml.Controls
         }
     }
 
-    public class ListViewBase : Selector
-    {
-    }
-
-    public class GridView : ListViewBase
+    public class GridView : Selector
     {
         protected override DependencyObject GetContainerForItemOverride()
         {
@@ -308,7 +295,7 @@ namespace Windows.UI.Xaml.Controls
         }
     }
 
-    public class ListView : ListViewBase
+    public class ListView : Selector
     {
         protected override DependencyObject GetContainerForItemOverride()
         {
@@ -316,23 +303,23 @@ namespace Windows.UI.Xaml.Controls
         }
     }
 
-    public class ListBoxItem : SelectorItem
+    public class ListBoxItem : ContentControl
     {
     }
 
-    public class ComboBoxItem : SelectorItem
+    public class ComboBoxItem : ContentControl
     {
     }
 
-    public class FlipViewItem : SelectorItem
+    public class FlipViewItem : ContentControl
     {
     }
 
-    public class GridViewItem : SelectorItem
+    public class GridViewItem : ContentControl
     {
     }
 
-    public class ListViewItem : SelectorItem
+    public class ListViewItem : ContentControl
     {
     }
 
@@ -354,10 +341,6 @@ namespace Windows.UI.Xaml.Controls
 
 namespace Windows.UI.Xaml.Controls.Primitives
 {
-    public class SelectorItem : ContentControl
-    {
-    }
-
     /// <summary>
     /// An items control with one selected item: SelectedItem and SelectedIndex follow each other,
     /// and a change raises SelectionChanged. An item that is not among the items is not selected;

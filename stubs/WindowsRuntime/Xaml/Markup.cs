@@ -13,17 +13,11 @@ namespace Windows.UI.Xaml.Markup
 
     public interface IXamlMetadataProvider
     {
-        IXamlType GetXamlType(Type type);
-
         IXamlType GetXamlType(string fullName);
-
-        XmlnsDefinition[] GetXmlnsDefinitions();
     }
 
     public struct XmlnsDefinition
     {
-        public string XmlNamespace;
-        public string Namespace;
     }
 
     /// <summary>

@@ -13,11 +13,6 @@ namespace Windows.UI.Xaml.Automation
         {
             return (string)element.GetValue(NameProperty);
         }
-
-        public static void SetName(DependencyObject element, string value)
-        {
-            element.SetValue(NameProperty, value);
-        }
     }
 }
 
@@ -45,15 +40,12 @@ namespace Windows.UI.Xaml.Navigation
 {
     public sealed class NavigationEventArgs
     {
-        internal NavigationEventArgs(object parameter, Type sourcePageType)
+        internal NavigationEventArgs(object parameter)
         {
             Parameter = parameter;
-            SourcePageType = sourcePageType;
         }
 
         public object Parameter { get; private set; }
-
-        public Type SourcePageType { get; private set; }
     }
 }
 

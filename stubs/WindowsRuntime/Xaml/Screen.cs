@@ -419,38 +419,19 @@ namespace Windows.StandIn
         {
             private const int QuietMilliseconds = 150;
             private readonly BlockingCollection<Action> _queue = new BlockingCollection<Action>();
-            private readonly Thread _thread;
             private volatile bool _busy;
             private long _activity;
             private Exception _failure;
 
             internal UIThread()
             {
-                _thread = new Thread(Loop) { IsBackground = true, Name = "UI thread" };
-                _thread.Start();
+                new Thread(Loop) { IsBackground = true, Name = "UI thread" }.Start();
             }
 
             public override void Post(SendOrPostCallback d, object state)
             {
                 Interlocked.Increment(ref _activity);
                 _queue.Add(() => d(state));
-            }
-
-            public override void Send(SendOrPostCallback d, object state)
-            {
-                if (Thread.CurrentThread == _thread)
-                {
-                    d(state);
-                }
-                else
-                {
-                    Invoke(() => d(state));
-                }
-            }
-
-            public override SynchronizationContext CreateCopy()
-            {
-                return this;
             }
 
             /// <summary>

@@ -35,8 +35,6 @@ namespace Windows.UI.Xaml
 
     public enum HorizontalAlignment
     {
-        Left = 0,
-        Center = 1,
         Right = 2,
         Stretch = 3,
     }
@@ -44,7 +42,6 @@ namespace Windows.UI.Xaml
     public enum VerticalAlignment
     {
         Top = 0,
-        Center = 1,
         Bottom = 2,
         Stretch = 3,
     }
@@ -232,22 +229,6 @@ namespace Windows.UI.Xaml
             if (PointerReleased != null)
             {
                 PointerReleased(this, e);
-            }
-        }
-
-        internal void RaisePointerEntered(PointerRoutedEventArgs e)
-        {
-            if (PointerEntered != null)
-            {
-                PointerEntered(this, e);
-            }
-        }
-
-        internal void RaisePointerExited(PointerRoutedEventArgs e)
-        {
-            if (PointerExited != null)
-            {
-                PointerExited(this, e);
             }
         }
 
