@@ -70,12 +70,9 @@ namespace Windows.UI.ApplicationSettings
     {
         public SettingsCommand(object settingsCommandId, string label, UICommandInvokedHandler handler)
         {
-            Id = settingsCommandId;
             Label = label;
             Invoked = handler;
         }
-
-        public object Id { get; private set; }
 
         public string Label { get; private set; }
 

@@ -18,10 +18,7 @@ namespace Windows.UI.Popups
     {
         public UICommand(string label)
         {
-            Label = label;
         }
-
-        public string Label { get; private set; }
     }
 
     public sealed class MessageDialog

@@ -40,7 +40,6 @@ namespace Windows.UI.Xaml.Controls
     /// </summary>
     public sealed class ControlTemplate : FrameworkTemplate
     {
-        public Type TargetType { get; set; }
     }
 
     /// <summary>
@@ -385,9 +384,9 @@ namespace Windows.UI.Xaml.Controls
             set { SetValue(OrientationProperty, value); }
         }
 
-        internal override bool StacksChildren(bool width)
+        internal override bool StacksChildren
         {
-            return width == (Orientation == Orientation.Horizontal);
+            get { return Orientation == Orientation.Vertical; }
         }
     }
 

@@ -20,14 +20,12 @@ namespace Windows.UI.Xaml.Data
     public enum BindingMode
     {
         OneWay = 1,
-        OneTime = 2,
         TwoWay = 3,
     }
 
     public enum RelativeSourceMode
     {
         None = 0,
-        TemplatedParent = 1,
         Self = 2,
     }
 
@@ -60,10 +58,6 @@ namespace Windows.UI.Xaml.Data
         public IValueConverter Converter { get; set; }
 
         public object ConverterParameter { get; set; }
-
-        public string ConverterLanguage { get; set; }
-
-        public object FallbackValue { get; set; }
     }
 
     /// <summary>
@@ -186,11 +180,11 @@ namespace Windows.UI.Xaml.Data
             object value = Resolve();
             if (_resolved && Binding.Converter != null)
             {
-                value = Binding.Converter.Convert(value, _property.PropertyType, Binding.ConverterParameter, Binding.ConverterLanguage ?? "");
+                value = Binding.Converter.Convert(value, _property.PropertyType, Binding.ConverterParameter, "");
             }
             else if (!_resolved)
             {
-                value = Binding.FallbackValue ?? _property.DefaultValue;
+                value = _property.DefaultValue;
             }
             try
             {
@@ -222,7 +216,7 @@ namespace Windows.UI.Xaml.Data
             }
             if (Binding.Converter != null)
             {
-                value = Binding.Converter.ConvertBack(value, typeof(object), Binding.ConverterParameter, Binding.ConverterLanguage ?? "");
+                value = Binding.Converter.ConvertBack(value, typeof(object), Binding.ConverterParameter, "");
             }
             if (_leafIndex != null)
             {

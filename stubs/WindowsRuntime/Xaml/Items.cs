@@ -71,7 +71,7 @@ namespace Windows.UI.Xaml.Controls
             _items.CollectionChanged += ItemsCollectionChanged;
             // The theme's default template: setting Template to null and back re-applies it, which
             // prepares the item containers again.
-            Template = new ControlTemplate { TargetType = GetType() };
+            Template = new ControlTemplate();
         }
 
         public ItemCollection Items

@@ -55,8 +55,6 @@ namespace Windows.UI.Xaml
         public static readonly DependencyProperty IsHitTestVisibleProperty =
             DependencyProperty.Register("IsHitTestVisible", typeof(bool), typeof(UIElement), new PropertyMetadata(true));
 
-        private Size _desiredSize;
-
         public Visibility Visibility
         {
             get { return (Visibility)GetValue(VisibilityProperty); }
@@ -77,7 +75,7 @@ namespace Windows.UI.Xaml
 
         public Size DesiredSize
         {
-            get { return _desiredSize; }
+            get { return new Size(); }
         }
 
         public event PointerEventHandler PointerPressed;
@@ -111,12 +109,10 @@ namespace Windows.UI.Xaml
         }
 
         /// <summary>
-        /// DesiredSize: the set Width and Height, or else what the children need.
+        /// Nothing to measure: ActualHeight is worked out whenever it is read.
         /// </summary>
         public void Measure(Size availableSize)
         {
-            FrameworkElement element = this as FrameworkElement;
-            _desiredSize = element == null ? new Size(0, 0) : new Size(element.ActualWidth, element.ActualHeight);
         }
 
         public void Arrange(Rect finalRect)
@@ -369,15 +365,29 @@ namespace Windows.UI.Xaml
         /// </summary>
         public double ActualHeight
         {
-            get { return ActualSize(false); }
-        }
-
-        /// <summary>
-        /// The set Width, or else what the visible children take; 0 when collapsed.
-        /// </summary>
-        public double ActualWidth
-        {
-            get { return ActualSize(true); }
+            get
+            {
+                if (Visibility == Visibility.Collapsed)
+                {
+                    return 0;
+                }
+                if (!double.IsNaN(Height))
+                {
+                    return Height;
+                }
+                double height = 0;
+                foreach (UIElement child in ChildElements)
+                {
+                    FrameworkElement element = child as FrameworkElement;
+                    if (element == null)
+                    {
+                        continue;
+                    }
+                    double childHeight = element.ActualHeight + element.Margin.Top + element.Margin.Bottom;
+                    height = StacksChildren ? height + childHeight : global::System.Math.Max(height, childHeight);
+                }
+                return height;
+            }
         }
 
         public event RoutedEventHandler Loaded;
@@ -478,38 +488,12 @@ namespace Windows.UI.Xaml
             }
         }
 
-        private double ActualSize(bool width)
-        {
-            if (Visibility == Visibility.Collapsed)
-            {
-                return 0;
-            }
-            double set = width ? Width : Height;
-            if (!double.IsNaN(set))
-            {
-                return set;
-            }
-            bool stacked = StacksChildren(width);
-            double size = 0;
-            foreach (UIElement child in ChildElements)
-            {
-                FrameworkElement element = child as FrameworkElement;
-                if (element == null)
-                {
-                    continue;
-                }
-                double childSize = element.ActualSize(width) + (width ? element.Margin.Left + element.Margin.Right : element.Margin.Top + element.Margin.Bottom);
-                size = stacked ? size + childSize : global::System.Math.Max(size, childSize);
-            }
-            return size;
-        }
-
         /// <summary>
-        /// Whether the children are laid out one after another in that direction (a stack panel).
+        /// Whether the children are laid out one below another (a vertical stack panel).
         /// </summary>
-        internal virtual bool StacksChildren(bool width)
+        internal virtual bool StacksChildren
         {
-            return false;
+            get { return false; }
         }
     }
 

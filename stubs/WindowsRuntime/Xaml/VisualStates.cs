@@ -1,6 +1,6 @@
 // Stand-in for the Windows Runtime's XAML framework (no rendering): visual states. Going to a state
 // applies its storyboard's final values (and undoes the previous state's) and raises the group's
-// CurrentStateChanging / CurrentStateChanged.
+// CurrentStateChanging.
 using System;
 using System.Collections.Generic;
 using Windows.UI.Xaml.Controls;
@@ -15,11 +15,7 @@ namespace Windows.UI.Xaml
         {
         }
 
-        public VisualState OldState { get; set; }
-
         public VisualState NewState { get; set; }
-
-        public Control Control { get; set; }
     }
 
     [ContentProperty(Name = "Storyboard")]
@@ -35,8 +31,6 @@ namespace Windows.UI.Xaml
     {
         private readonly List<VisualState> _states = new List<VisualState>();
 
-        public string Name { get; set; }
-
         public IList<VisualState> States
         {
             get { return _states; }
@@ -46,11 +40,9 @@ namespace Windows.UI.Xaml
 
         public event EventHandler<VisualStateChangedEventArgs> CurrentStateChanging;
 
-        public event EventHandler<VisualStateChangedEventArgs> CurrentStateChanged;
-
-        internal void GoTo(VisualState state, Control control)
+        internal void GoTo(VisualState state)
         {
-            VisualStateChangedEventArgs args = new VisualStateChangedEventArgs { OldState = CurrentState, NewState = state, Control = control };
+            VisualStateChangedEventArgs args = new VisualStateChangedEventArgs { NewState = state };
             if (CurrentStateChanging != null)
             {
                 CurrentStateChanging(this, args);
@@ -63,10 +55,6 @@ namespace Windows.UI.Xaml
             if (state.Storyboard != null)
             {
                 state.Storyboard.Begin();
-            }
-            if (CurrentStateChanged != null)
-            {
-                CurrentStateChanged(this, args);
             }
         }
     }
@@ -116,7 +104,7 @@ namespace Windows.UI.Xaml
                     {
                         if (group.CurrentState != state)
                         {
-                            group.GoTo(state, control);
+                            group.GoTo(state);
                         }
                         return true;
                     }
