@@ -442,8 +442,6 @@ namespace Windows.UI.Xaml.Controls
     {
         public static readonly DependencyProperty ChildProperty =
             DependencyProperty.Register("Child", typeof(UIElement), typeof(Border), null);
-        public static readonly DependencyProperty BackgroundProperty =
-            DependencyProperty.Register("Background", typeof(Brush), typeof(Border), null);
         public static readonly DependencyProperty BorderThicknessProperty =
             DependencyProperty.Register("BorderThickness", typeof(Thickness), typeof(Border), null);
 
@@ -451,12 +449,6 @@ namespace Windows.UI.Xaml.Controls
         {
             get { return (UIElement)GetValue(ChildProperty); }
             set { SetValue(ChildProperty, value); }
-        }
-
-        public Brush Background
-        {
-            get { return (Brush)GetValue(BackgroundProperty); }
-            set { SetValue(BackgroundProperty, value); }
         }
 
         public Thickness BorderThickness

@@ -95,16 +95,14 @@ namespace Windows.UI.Xaml
 
         public Type TargetType { get; set; }
 
-        public Style BasedOn { get; set; }
-
         public IList<SetterBase> Setters
         {
             get { return _setters; }
         }
 
-        internal Dictionary<DependencyProperty, object> ValuesFor(DependencyObject element)
+        internal Dictionary<DependencyProperty, object> Values()
         {
-            Dictionary<DependencyProperty, object> values = BasedOn == null ? new Dictionary<DependencyProperty, object>() : BasedOn.ValuesFor(element);
+            Dictionary<DependencyProperty, object> values = new Dictionary<DependencyProperty, object>();
             foreach (SetterBase setterBase in _setters)
             {
                 Setter setter = setterBase as Setter;

@@ -484,7 +484,7 @@ namespace Windows.UI.Xaml
             else if (dp == StyleProperty)
             {
                 Style style = (Style)newValue;
-                SetStyleValues(style == null ? new Dictionary<DependencyProperty, object>() : style.ValuesFor(this));
+                SetStyleValues(style == null ? new Dictionary<DependencyProperty, object>() : style.Values());
             }
         }
 
