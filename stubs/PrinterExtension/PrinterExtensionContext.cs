@@ -3,7 +3,6 @@
 // user's property bags). Built over the stand-in Windows' PrinterDevice (its folder under
 // stubs/printers); the user bag is kept in Host.LocalFolder/<queue>/.
 using System.IO;
-using System.Linq;
 using System.Xml.Linq;
 using Microsoft.Samples.Printing.PrinterExtension.Types;
 using Windows.StandIn;
@@ -64,12 +63,7 @@ namespace Microsoft.Samples.Printing.PrinterExtension
         /// </summary>
         public string GetInstallableOption(string name)
         {
-            string file = Path.Combine(_device.Folder, "InstallableOptions.xml");
-            if (!File.Exists(file))
-            {
-                return null;
-            }
-            XElement option = XDocument.Load(file).Root.Elements("Option").FirstOrDefault(o => (string)o.Attribute("Name") == name);
+            XElement option = Host.FindNamed(Path.Combine(_device.Folder, "InstallableOptions.xml"), "Option", name);
             return option == null ? null : option.Value;
         }
     }

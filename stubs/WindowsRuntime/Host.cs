@@ -1,8 +1,10 @@
 // The stand-in Windows' own settings (not a Windows API): where the installed printers, the app
 // package and the app's local data are on this machine, and where the "screen" prints. The
 // stand-in's Application.Start sets them from the command line; tests may set them directly.
+// Also the one lookup of a named entry in the stand-in's XML data files.
 using System;
 using System.IO;
+using System.Linq;
 using System.Xml.Linq;
 
 namespace Windows.StandIn
@@ -29,6 +31,16 @@ namespace Windows.StandIn
         /// What the user would see outside the app's window: launched URIs, message dialogs, saved tickets.
         /// </summary>
         public static TextWriter Output { get; set; } = Console.Out;
+
+        /// <summary>
+        /// The element of that kind whose Name attribute is the name, below the root of the XML
+        /// file (a property bag's values, a printer's bidi answers, the local settings); null when
+        /// the file or the element is missing.
+        /// </summary>
+        public static XElement FindNamed(string file, string kind, string name)
+        {
+            return File.Exists(file) ? XElement.Load(file).Elements(kind).FirstOrDefault(e => (string)e.Attribute("Name") == name) : null;
+        }
     }
 
     /// <summary>

@@ -6,7 +6,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -33,12 +32,11 @@ namespace Windows.StandIn
             foreach (string folder in Directory.GetDirectories(printersFolder))
             {
                 string page = Path.Combine(folder, "StatusPage.xml");
-                string bidi = Path.Combine(folder, "Bidi.xml");
-                if (!File.Exists(page) || !File.Exists(bidi))
+                if (!File.Exists(page))
                 {
                     continue;
                 }
-                XElement answer = XDocument.Load(bidi).Root.Elements("Query").FirstOrDefault(q => (string)q.Attribute("Name") == PresentationUrlQuery);
+                XElement answer = Host.FindNamed(Path.Combine(folder, "Bidi.xml"), "Query", PresentationUrlQuery);
                 Uri address;
                 if (answer == null || !Uri.TryCreate(answer.Value.Trim(), UriKind.Absolute, out address))
                 {

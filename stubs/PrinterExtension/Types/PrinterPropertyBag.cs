@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using Windows.StandIn;
 
 namespace Microsoft.Samples.Printing.PrinterExtension.Types
 {
@@ -48,7 +49,7 @@ namespace Microsoft.Samples.Printing.PrinterExtension.Types
         public void SetString(string name, string value)
         {
             XDocument document = File.Exists(_valuesFile) ? XDocument.Load(_valuesFile) : new XDocument(new XElement("Properties"));
-            XElement element = FindValue(document, "String", name);
+            XElement element = document.Root.Elements("String").FirstOrDefault(e => (string)e.Attribute("Name") == name);
             if (element == null)
             {
                 element = new XElement("String", new XAttribute("Name", name));
@@ -79,17 +80,12 @@ namespace Microsoft.Samples.Printing.PrinterExtension.Types
 
         private string GetValue(string kind, string name)
         {
-            XElement element = File.Exists(_valuesFile) ? FindValue(XDocument.Load(_valuesFile), kind, name) : null;
+            XElement element = Host.FindNamed(_valuesFile, kind, name);
             if (element == null)
             {
                 throw new KeyNotFoundException("No " + kind + " property named " + name + ".");
             }
             return element.Value;
-        }
-
-        private static XElement FindValue(XDocument document, string kind, string name)
-        {
-            return document.Root.Elements(kind).FirstOrDefault(e => (string)e.Attribute("Name") == name);
         }
     }
 }

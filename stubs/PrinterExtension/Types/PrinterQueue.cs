@@ -76,10 +76,7 @@ namespace Microsoft.Samples.Printing.PrinterExtension.Types
         /// </summary>
         public void SendBidiQuery(string query)
         {
-            string file = Path.Combine(_device.Folder, "Bidi.xml");
-            XElement answer = File.Exists(file)
-                ? XDocument.Load(file).Root.Elements("Query").FirstOrDefault(q => (string)q.Attribute("Name") == query)
-                : null;
+            XElement answer = Host.FindNamed(Path.Combine(_device.Folder, "Bidi.xml"), "Query", query);
             PrinterQueueEventArgs args;
             if (answer == null)
             {

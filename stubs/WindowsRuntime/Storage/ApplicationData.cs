@@ -70,7 +70,7 @@ namespace Windows.Storage
             {
                 lock (_lock)
                 {
-                    XElement value = Load().Elements("Value").FirstOrDefault(e => (string)e.Attribute("Name") == key);
+                    XElement value = Host.FindNamed(FilePath, "Value", key);
                     return value == null ? null : value.Value;
                 }
             }

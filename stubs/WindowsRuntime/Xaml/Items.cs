@@ -1,7 +1,6 @@
 // Stand-in for the Windows Runtime's XAML framework (no rendering): items controls and selectors.
 // Each item gets a container (prepared through the overridable PrepareContainerForItemOverride,
 // showing the item through ItemTemplate); selecting raises SelectionChanged.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

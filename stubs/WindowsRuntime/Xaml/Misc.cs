@@ -1,7 +1,5 @@
 // Stand-in for the Windows Runtime's XAML framework (no rendering): automation names, navigation
 // arguments, pointer input, and the XAML namespaces the app names only in `using` lines.
-using System;
-
 namespace Windows.UI.Xaml.Automation
 {
     public sealed class AutomationProperties : DependencyObject
