@@ -71,7 +71,11 @@ namespace Windows.UI.Xaml.Media.Animation
                 string name = GetTargetName(child) ?? GetTargetName(this);
                 string path = GetTargetProperty(child) ?? GetTargetProperty(this);
                 DependencyObject target = FindTarget(child, name);
-                DependencyProperty property = XamlLoader.ResolvePropertyPath(ref target, path);
+                DependencyProperty property = DependencyProperty.Find(target.GetType(), path);
+                if (property == null)
+                {
+                    throw new InvalidOperationException("Storyboard: " + target.GetType().Name + " has no property '" + path + "'.");
+                }
                 target.SetAnimatedValue(property, XamlLoader.ConvertValue(value, property.PropertyType));
                 _applied.Add(new KeyValuePair<DependencyObject, DependencyProperty>(target, property));
             }
