@@ -142,8 +142,6 @@ namespace Windows.UI.Xaml
 
         public CoreDispatcher Dispatcher { get; private set; }
 
-        public bool Visible { get; private set; }
-
         public UIElement Content
         {
             get { return _content; }
@@ -162,9 +160,11 @@ namespace Windows.UI.Xaml
             }
         }
 
+        /// <summary>
+        /// Nothing to do: the stand-in's screen shows the window's content from the start.
+        /// </summary>
         public void Activate()
         {
-            Visible = true;
         }
     }
 }

@@ -599,18 +599,12 @@ namespace Windows.UI.Xaml.Controls
 
         public event EventHandler<object> Opened;
 
-        public event EventHandler<object> Closed;
-
         internal override void OnValueChanged(DependencyProperty dp, object oldValue, object newValue)
         {
             base.OnValueChanged(dp, oldValue, newValue);
-            if (dp == IsOpenProperty)
+            if (dp == IsOpenProperty && (bool)newValue && Opened != null)
             {
-                EventHandler<object> handler = (bool)newValue ? Opened : Closed;
-                if (handler != null)
-                {
-                    handler(this, null);
-                }
+                Opened(this, null);
             }
         }
     }
