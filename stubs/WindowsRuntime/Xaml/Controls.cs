@@ -130,18 +130,6 @@ namespace Windows.UI.Xaml.Controls
                 ReplaceChild((UIElement)oldValue, (UIElement)newValue);
             }
         }
-
-        internal void ReplaceChild(UIElement oldChild, UIElement newChild)
-        {
-            if (oldChild != null)
-            {
-                RemoveChild(oldChild);
-            }
-            if (newChild != null)
-            {
-                AddChild(newChild);
-            }
-        }
     }
 
     public class Page : UserControl
@@ -467,14 +455,7 @@ namespace Windows.UI.Xaml.Controls
             base.OnValueChanged(dp, oldValue, newValue);
             if (dp == ChildProperty)
             {
-                if (oldValue != null)
-                {
-                    RemoveChild((UIElement)oldValue);
-                }
-                if (newValue != null)
-                {
-                    AddChild((UIElement)newValue);
-                }
+                ReplaceChild((UIElement)oldValue, (UIElement)newValue);
             }
         }
     }

@@ -155,6 +155,21 @@ namespace Windows.UI.Xaml
         }
 
         /// <summary>
+        /// Takes one child (if any) out and puts the other (if any) in its place.
+        /// </summary>
+        internal void ReplaceChild(UIElement oldChild, UIElement newChild)
+        {
+            if (oldChild != null)
+            {
+                RemoveChild(oldChild);
+            }
+            if (newChild != null)
+            {
+                AddChild(newChild);
+            }
+        }
+
+        /// <summary>
         /// Marks this subtree as in (or out of) the window's tree, raising Loaded or Unloaded.
         /// </summary>
         internal void SetLoaded(bool loaded)
