@@ -12,17 +12,13 @@ namespace Windows.UI.Popups
 
     public interface IUICommand
     {
-        string Label { get; }
     }
 
     public sealed class UICommand : IUICommand
     {
         public UICommand(string label)
         {
-            Label = label;
         }
-
-        public string Label { get; private set; }
     }
 
     public sealed class MessageDialog

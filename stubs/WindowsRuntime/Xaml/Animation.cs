@@ -50,19 +50,9 @@ namespace Windows.UI.Xaml.Media.Animation
             return (string)element.GetValue(TargetNameProperty);
         }
 
-        public static void SetTargetName(Timeline element, string name)
-        {
-            element.SetValue(TargetNameProperty, name);
-        }
-
         public static string GetTargetProperty(Timeline element)
         {
             return (string)element.GetValue(TargetPropertyProperty);
-        }
-
-        public static void SetTargetProperty(Timeline element, string path)
-        {
-            element.SetValue(TargetPropertyProperty, path);
         }
 
         /// <summary>
@@ -81,7 +71,11 @@ namespace Windows.UI.Xaml.Media.Animation
                 string name = GetTargetName(child) ?? GetTargetName(this);
                 string path = GetTargetProperty(child) ?? GetTargetProperty(this);
                 DependencyObject target = FindTarget(child, name);
-                DependencyProperty property = XamlLoader.ResolvePropertyPath(ref target, path);
+                DependencyProperty property = DependencyProperty.Find(target.GetType(), path);
+                if (property == null)
+                {
+                    throw new InvalidOperationException("Storyboard: " + target.GetType().Name + " has no property '" + path + "'.");
+                }
                 target.SetAnimatedValue(property, XamlLoader.ConvertValue(value, property.PropertyType));
                 _applied.Add(new KeyValuePair<DependencyObject, DependencyProperty>(target, property));
             }

@@ -40,7 +40,6 @@ namespace Windows.UI.Xaml.Controls
     /// </summary>
     public sealed class ControlTemplate : FrameworkTemplate
     {
-        public Type TargetType { get; set; }
     }
 
     /// <summary>
@@ -131,18 +130,6 @@ namespace Windows.UI.Xaml.Controls
                 ReplaceChild((UIElement)oldValue, (UIElement)newValue);
             }
         }
-
-        internal void ReplaceChild(UIElement oldChild, UIElement newChild)
-        {
-            if (oldChild != null)
-            {
-                RemoveChild(oldChild);
-            }
-            if (newChild != null)
-            {
-                AddChild(newChild);
-            }
-        }
     }
 
     public class Page : UserControl
@@ -193,18 +180,9 @@ namespace Windows.UI.Xaml.Controls
         {
         }
 
-        protected virtual void OnNavigatedFrom(NavigationEventArgs e)
-        {
-        }
-
         internal void NavigatedTo(NavigationEventArgs e)
         {
             OnNavigatedTo(e);
-        }
-
-        internal void NavigatedFrom(NavigationEventArgs e)
-        {
-            OnNavigatedFrom(e);
         }
     }
 
@@ -248,12 +226,7 @@ namespace Windows.UI.Xaml.Controls
         private void Show(Type sourcePageType, object parameter)
         {
             Page page = (Page)Activator.CreateInstance(sourcePageType, true);
-            Page old = Content as Page;
-            NavigationEventArgs args = new NavigationEventArgs(parameter, sourcePageType);
-            if (old != null)
-            {
-                old.NavigatedFrom(args);
-            }
+            NavigationEventArgs args = new NavigationEventArgs(parameter);
             CurrentSourcePageType = sourcePageType;
             _parameter = parameter;
             page.Frame = this;
@@ -399,9 +372,9 @@ namespace Windows.UI.Xaml.Controls
             set { SetValue(OrientationProperty, value); }
         }
 
-        internal override bool StacksChildren(bool width)
+        internal override bool StacksChildren
         {
-            return width == (Orientation == Orientation.Horizontal);
+            get { return Orientation == Orientation.Vertical; }
         }
     }
 
@@ -437,8 +410,6 @@ namespace Windows.UI.Xaml.Controls
             DependencyProperty.RegisterAttached("Column", typeof(int), typeof(Grid), null);
         public static readonly DependencyProperty RowSpanProperty =
             DependencyProperty.RegisterAttached("RowSpan", typeof(int), typeof(Grid), new PropertyMetadata(1));
-        public static readonly DependencyProperty ColumnSpanProperty =
-            DependencyProperty.RegisterAttached("ColumnSpan", typeof(int), typeof(Grid), new PropertyMetadata(1));
 
         private readonly List<RowDefinition> _rowDefinitions = new List<RowDefinition>();
         private readonly List<ColumnDefinition> _columnDefinitions = new List<ColumnDefinition>();
@@ -459,8 +430,6 @@ namespace Windows.UI.Xaml.Controls
     {
         public static readonly DependencyProperty ChildProperty =
             DependencyProperty.Register("Child", typeof(UIElement), typeof(Border), null);
-        public static readonly DependencyProperty BackgroundProperty =
-            DependencyProperty.Register("Background", typeof(Brush), typeof(Border), null);
         public static readonly DependencyProperty BorderThicknessProperty =
             DependencyProperty.Register("BorderThickness", typeof(Thickness), typeof(Border), null);
 
@@ -468,12 +437,6 @@ namespace Windows.UI.Xaml.Controls
         {
             get { return (UIElement)GetValue(ChildProperty); }
             set { SetValue(ChildProperty, value); }
-        }
-
-        public Brush Background
-        {
-            get { return (Brush)GetValue(BackgroundProperty); }
-            set { SetValue(BackgroundProperty, value); }
         }
 
         public Thickness BorderThickness
@@ -492,14 +455,7 @@ namespace Windows.UI.Xaml.Controls
             base.OnValueChanged(dp, oldValue, newValue);
             if (dp == ChildProperty)
             {
-                if (oldValue != null)
-                {
-                    RemoveChild((UIElement)oldValue);
-                }
-                if (newValue != null)
-                {
-                    AddChild((UIElement)newValue);
-                }
+                ReplaceChild((UIElement)oldValue, (UIElement)newValue);
             }
         }
     }
@@ -624,18 +580,12 @@ namespace Windows.UI.Xaml.Controls
 
         public event EventHandler<object> Opened;
 
-        public event EventHandler<object> Closed;
-
         internal override void OnValueChanged(DependencyProperty dp, object oldValue, object newValue)
         {
             base.OnValueChanged(dp, oldValue, newValue);
-            if (dp == IsOpenProperty)
+            if (dp == IsOpenProperty && (bool)newValue && Opened != null)
             {
-                EventHandler<object> handler = (bool)newValue ? Opened : Closed;
-                if (handler != null)
-                {
-                    handler(this, null);
-                }
+                Opened(this, null);
             }
         }
     }

@@ -1,7 +1,5 @@
 // Stand-in for the Windows Runtime's XAML framework (no rendering): automation names, navigation
 // arguments, pointer input, and the XAML namespaces the app names only in `using` lines.
-using System;
-
 namespace Windows.UI.Xaml.Automation
 {
     public sealed class AutomationProperties : DependencyObject
@@ -12,11 +10,6 @@ namespace Windows.UI.Xaml.Automation
         public static string GetName(DependencyObject element)
         {
             return (string)element.GetValue(NameProperty);
-        }
-
-        public static void SetName(DependencyObject element, string value)
-        {
-            element.SetValue(NameProperty, value);
         }
     }
 }
@@ -45,15 +38,12 @@ namespace Windows.UI.Xaml.Navigation
 {
     public sealed class NavigationEventArgs
     {
-        internal NavigationEventArgs(object parameter, Type sourcePageType)
+        internal NavigationEventArgs(object parameter)
         {
             Parameter = parameter;
-            SourcePageType = sourcePageType;
         }
 
         public object Parameter { get; private set; }
-
-        public Type SourcePageType { get; private set; }
     }
 }
 

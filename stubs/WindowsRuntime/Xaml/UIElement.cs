@@ -35,8 +35,6 @@ namespace Windows.UI.Xaml
 
     public enum HorizontalAlignment
     {
-        Left = 0,
-        Center = 1,
         Right = 2,
         Stretch = 3,
     }
@@ -44,7 +42,6 @@ namespace Windows.UI.Xaml
     public enum VerticalAlignment
     {
         Top = 0,
-        Center = 1,
         Bottom = 2,
         Stretch = 3,
     }
@@ -57,8 +54,6 @@ namespace Windows.UI.Xaml
             DependencyProperty.Register("Opacity", typeof(double), typeof(UIElement), new PropertyMetadata(1.0));
         public static readonly DependencyProperty IsHitTestVisibleProperty =
             DependencyProperty.Register("IsHitTestVisible", typeof(bool), typeof(UIElement), new PropertyMetadata(true));
-
-        private Size _desiredSize;
 
         public Visibility Visibility
         {
@@ -80,7 +75,7 @@ namespace Windows.UI.Xaml
 
         public Size DesiredSize
         {
-            get { return _desiredSize; }
+            get { return new Size(); }
         }
 
         public event PointerEventHandler PointerPressed;
@@ -114,12 +109,10 @@ namespace Windows.UI.Xaml
         }
 
         /// <summary>
-        /// DesiredSize: the set Width and Height, or else what the children need.
+        /// Nothing to measure: ActualHeight is worked out whenever it is read.
         /// </summary>
         public void Measure(Size availableSize)
         {
-            FrameworkElement element = this as FrameworkElement;
-            _desiredSize = element == null ? new Size(0, 0) : new Size(element.ActualWidth, element.ActualHeight);
         }
 
         public void Arrange(Rect finalRect)
@@ -159,6 +152,21 @@ namespace Windows.UI.Xaml
                 child.SetLoaded(false);
             }
             LayoutManager.Invalidate();
+        }
+
+        /// <summary>
+        /// Takes one child (if any) out and puts the other (if any) in its place.
+        /// </summary>
+        internal void ReplaceChild(UIElement oldChild, UIElement newChild)
+        {
+            if (oldChild != null)
+            {
+                RemoveChild(oldChild);
+            }
+            if (newChild != null)
+            {
+                AddChild(newChild);
+            }
         }
 
         /// <summary>
@@ -232,22 +240,6 @@ namespace Windows.UI.Xaml
             if (PointerReleased != null)
             {
                 PointerReleased(this, e);
-            }
-        }
-
-        internal void RaisePointerEntered(PointerRoutedEventArgs e)
-        {
-            if (PointerEntered != null)
-            {
-                PointerEntered(this, e);
-            }
-        }
-
-        internal void RaisePointerExited(PointerRoutedEventArgs e)
-        {
-            if (PointerExited != null)
-            {
-                PointerExited(this, e);
             }
         }
 
@@ -388,15 +380,29 @@ namespace Windows.UI.Xaml
         /// </summary>
         public double ActualHeight
         {
-            get { return ActualSize(false); }
-        }
-
-        /// <summary>
-        /// The set Width, or else what the visible children take; 0 when collapsed.
-        /// </summary>
-        public double ActualWidth
-        {
-            get { return ActualSize(true); }
+            get
+            {
+                if (Visibility == Visibility.Collapsed)
+                {
+                    return 0;
+                }
+                if (!double.IsNaN(Height))
+                {
+                    return Height;
+                }
+                double height = 0;
+                foreach (UIElement child in ChildElements)
+                {
+                    FrameworkElement element = child as FrameworkElement;
+                    if (element == null)
+                    {
+                        continue;
+                    }
+                    double childHeight = element.ActualHeight + element.Margin.Top + element.Margin.Bottom;
+                    height = StacksChildren ? height + childHeight : global::System.Math.Max(height, childHeight);
+                }
+                return height;
+            }
         }
 
         public event RoutedEventHandler Loaded;
@@ -493,42 +499,16 @@ namespace Windows.UI.Xaml
             else if (dp == StyleProperty)
             {
                 Style style = (Style)newValue;
-                SetStyleValues(style == null ? new Dictionary<DependencyProperty, object>() : style.ValuesFor(this));
+                SetStyleValues(style == null ? new Dictionary<DependencyProperty, object>() : style.Values());
             }
-        }
-
-        private double ActualSize(bool width)
-        {
-            if (Visibility == Visibility.Collapsed)
-            {
-                return 0;
-            }
-            double set = width ? Width : Height;
-            if (!double.IsNaN(set))
-            {
-                return set;
-            }
-            bool stacked = StacksChildren(width);
-            double size = 0;
-            foreach (UIElement child in ChildElements)
-            {
-                FrameworkElement element = child as FrameworkElement;
-                if (element == null)
-                {
-                    continue;
-                }
-                double childSize = element.ActualSize(width) + (width ? element.Margin.Left + element.Margin.Right : element.Margin.Top + element.Margin.Bottom);
-                size = stacked ? size + childSize : global::System.Math.Max(size, childSize);
-            }
-            return size;
         }
 
         /// <summary>
-        /// Whether the children are laid out one after another in that direction (a stack panel).
+        /// Whether the children are laid out one below another (a vertical stack panel).
         /// </summary>
-        internal virtual bool StacksChildren(bool width)
+        internal virtual bool StacksChildren
         {
-            return false;
+            get { return false; }
         }
     }
 
