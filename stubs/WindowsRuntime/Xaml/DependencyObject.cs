@@ -106,6 +106,7 @@ namespace Windows.UI.Xaml
         private Dictionary<DependencyProperty, object> _styleValues;
         private Dictionary<DependencyProperty, object> _animatedValues;
         private Dictionary<DependencyProperty, BindingExpression> _bindings;
+        private readonly CoreDispatcher _dispatcher = Window.Current.Dispatcher;
 
         /// <summary>
         /// The names of the XAML scope this object was loaded in (FindName, storyboard targets).
@@ -123,9 +124,12 @@ namespace Windows.UI.Xaml
 
         internal DependencyObject ResourceOwner { get; set; }
 
+        /// <summary>
+        /// The dispatcher of the UI thread this object was created on.
+        /// </summary>
         public CoreDispatcher Dispatcher
         {
-            get { return Window.Current.Dispatcher; }
+            get { return _dispatcher; }
         }
 
         public object GetValue(DependencyProperty dp)

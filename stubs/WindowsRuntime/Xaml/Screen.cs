@@ -431,7 +431,14 @@ namespace Windows.StandIn
             public override void Post(SendOrPostCallback d, object state)
             {
                 Interlocked.Increment(ref _activity);
-                _queue.Add(() => d(state));
+                try
+                {
+                    _queue.Add(() => d(state));
+                }
+                catch (InvalidOperationException)
+                {
+                    // The app was stopped: work that its other threads still post is dropped.
+                }
             }
 
             /// <summary>
