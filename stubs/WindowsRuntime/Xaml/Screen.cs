@@ -170,7 +170,7 @@ namespace Windows.StandIn
                 case "select":
                     Selector selector = (words.Length > 1 ? Element(words[1]) : null) as Selector;
                     int index = words.Length > 2 ? Number(words[2]) : -1;
-                    if (selector == null || index < 0 || index >= selector.Items.Count)
+                    if (selector == null || !IsEnabled(selector) || index < 0 || index >= selector.Items.Count)
                     {
                         output.WriteLine("Cannot select that item.");
                         return;
