@@ -67,6 +67,8 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
             _trayBinding = GetBindingForFeature(dataBindings, ObbeNo.DataModelIdsClr.FeatureEnum.FEAT_INPUT_TRAY);
 
             _presentationProvider = presentationProvider;
+            _loadedStockList = new VMLoadedStockTemplate();
+            _loadedStockList.DataContext = this;
             // Stock data can be read only when bidirectional status is available. Otherwise
             // loading waits for the next device status change.
             if (_viewModelServices.GetStatusProvider().GetBidiState() != DeviceStatusDataSource.BidiState.BIDI_AVAILABLE)
@@ -162,8 +164,6 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
         /// </summary>
         public void BuildUI()
         {
-            _loadedStockList = new VMLoadedStockTemplate();
-            _loadedStockList.DataContext = this;
             _listBox = _loadedStockList.TemplateListBox;
             _listBox.SelectionChanged += OnStockSelected;
             // ParentSubCategoryData may still be unassigned when the UI is built. LayoutUpdated is
