@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Obrefen.Printers.Extensions.MetroDCA.Utility;
 using Windows.StandIn;
 using Xunit;
 
@@ -62,6 +63,8 @@ namespace MetroDCA.Tests
             Assert.Contains("\"No printer that works with this app is installed.", tree);
             Assert.Contains("Button \"Find your printer\"", tree);
             Assert.Contains("#TitleGrid collapsed", tree);
+            Assert.Equal("Launch: http://www.printvendor.example/WIN8DE/" + URLBuilder.GetMicrosoftLinkCulture() + "/noQueues1\n",
+                Click("Button \"Find your printer\""));
         }
 
         [Fact]

@@ -8,11 +8,15 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Utility
 {
     /// <summary>
     /// Builds the web links of a printer. The device status query takes its language from here.
+    /// A web link that is not an absolute address names a page of the vendor's web site, one for
+    /// each link id in the user's culture.
     /// Each link's Type names the panel kind (StartMenuData.PanelType) and the last character of
     /// its Id the expansion panel it belongs to ("support1" goes to the first support entry).
     /// </summary>
     public class URLBuilder
     {
+        private const string VendorSite = "http://www.printvendor.example/";
+
         private string _ip;
         private string _webLink;
         private string _regLink;
@@ -46,12 +50,13 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Utility
         /// The product's web link goes to the support, consumables, my-device and no-queues
         /// entries, the registration link to the second my-device entry, and the printer's own
         /// pages (home, supplies levels, paper levels) to the device entries. A web link that is
-        /// not an absolute address (the no-queues device's "WIN8DE" names no page) gives no link.
+        /// not an absolute address (the no-queues device's "WIN8DE") gives each id its own page
+        /// of the vendor's site, e.g. http://www.printvendor.example/WIN8DE/en-us/noQueues1.
         /// </summary>
         public ObservableCollection<Url> GetURLs()
         {
             var urls = new ObservableCollection<Url>();
-            if (Uri.IsWellFormedUriString(_webLink, UriKind.Absolute))
+            if (!String.IsNullOrEmpty(_webLink))
             {
                 Add(urls, StartMenuData.PanelType.SUPPORT, "support", _webLink, 1, 2);
                 Add(urls, StartMenuData.PanelType.CONSUMABLES, "consumables", _webLink, 1, 4);
@@ -76,7 +81,9 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Utility
         {
             for (int i = first; i <= last; i++)
             {
-                urls.Add(new Url(idPrefix + i, link, type.ToString()));
+                string id = idPrefix + i;
+                bool absolute = Uri.IsWellFormedUriString(link, UriKind.Absolute);
+                urls.Add(new Url(id, absolute ? link : VendorSite + link + "/" + GetMicrosoftLinkCulture() + "/" + id, type.ToString()));
             }
         }
     }
