@@ -53,6 +53,10 @@ namespace MetroDCA.Tests
 
             Assert.Contains("#Line2Text \"No Stapling\"", tree);
             Assert.Contains("#Line3Text \"2 Holes\"", tree);
+            Assert.Contains("Images/Settings/Finishing_Hp2.png", tree);
+
+            tree = Select(1, "TextBlock \"Stapling\"", "#TemplateComboBox", 1);
+            Assert.Contains("#Line1Text \"Multiple Finishing\"", tree);
         }
 
         [Fact]
@@ -77,13 +81,20 @@ namespace MetroDCA.Tests
             Open(FinishingPrinter, "TextBlock \"Finishing\"");
 
             Select(2, "TextBlock \"Finishing\"", "#TemplateListBox", 5);
-            Select(1, "#headerButton \"Multiple Finishing\"", "#TemplateComboBox", 2);
+            Select(1, "#headerButton \"Multiple Finishing\"", "#TemplateComboBox", 5);
             Select(1, "#headerButton \"Multiple Finishing\"", "TextBlock \"Hole Punch\"", "#TemplateComboBox", 1);
             string tree = Select(1, "TextBlock \"Binding Edge\"", "#TemplateComboBox", 2);
 
             Assert.Contains("#Line1Text \"Multiple Finishing\"", tree);
             Assert.Contains("selected=3", Line(tree, "#headerButton \"2 Staples\"", "#TemplateComboBox"));
             Assert.Contains("<psf:Option name=\"psk:StapleDualTop\" />", _screen.Run("save"));
+
+            // One staple and the half-sheet fold follow the edge to its corner and side.
+            Select(1, "#headerButton \"Multiple Finishing\"", "#TemplateComboBox", 1);
+            Select(1, "#headerButton \"Multiple Finishing\"", "TextBlock \"Folding\"", "#TemplateComboBox", 1);
+            tree = Select(1, "TextBlock \"Binding Edge\"", "#TemplateComboBox", 1);
+            Assert.Contains("selected=2", Line(tree, "#headerButton \"Multiple Finishing\"", "#TemplateComboBox"));
+            Assert.Contains("selected=2", Line(tree, "#headerButton \"Folding\"", "#TemplateComboBox"));
         }
 
         [Fact]
@@ -116,6 +127,7 @@ namespace MetroDCA.Tests
             string tree = Open(FinishingPrinter, "TextBlock \"Paper\"");
 
             Assert.Contains("Paper_Mimic_Lyr_PrnDef.png", Line(tree, "TextBlock \"Paper Size\"", "Image"));
+            Assert.Contains("#Line4Text \"Printer Default\"", tree);
         }
 
         [Fact]
