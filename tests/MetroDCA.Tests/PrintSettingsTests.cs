@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Windows.StandIn;
 using Xunit;
@@ -73,6 +74,24 @@ namespace MetroDCA.Tests
                 Assert.Contains("#TemplateSpin text=\"1\"", tree);
                 Assert.Contains("#Line1Text \"1, Collated\"", tree);
             });
+        }
+
+        [Fact]
+        public void APaperWeightWithoutTheProductivityPackIsSavedAsItsWeightAndOpensAsItself()
+        {
+            using (AppRun run = new AppRun())
+            {
+                string printer = run.Install("Obrefen Mono Printer");
+                Screen screen = run.Start("print-settings", "Obrefen Mono Printer");
+                screen.Run("click " + Number(screen.Run("tree"), "TextBlock \"Paper\"", "#TemplateButton", -1));
+                screen.Run("select " + Number(screen.Run("tree"), "TextBlock \"Paper Weight\"", "#TemplateComboBox") + " 3");
+                string saved = screen.Run("save");
+                Assert.Contains("&lt;media-weight-metric&gt;199&lt;", saved);
+
+                File.WriteAllText(Path.Combine(printer, "PrintTicket.xml"), saved);
+                screen = run.Start("print-settings", "Obrefen Mono Printer");
+                Assert.Contains("#Line5Text \"Heavy\"", screen.Run("tree"));
+            }
         }
 
         /// <summary>

@@ -274,8 +274,12 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
             AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_APPLICATION_UI_MODE, "print", "print", ValueEnum.VAL_APPLICATION_MODE_PRINT, "VAL_APPLICATION_MODE_PRINT"));
             AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_APPLICATION_UI_MODE, "unspecified", "unspecified", ValueEnum.VAL_UNSPECIFIED, "VAL_UNSPECIFIED"));
 
-            // XCAP media weight: the weights themselves are added at run time (AddDynamicValue).
+            // XCAP media weight: the printer's weights are added at run time (AddDynamicValue);
+            // without the productivity pack, Light, Medium and Heavy are written as these weights.
             AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_MEDIA_WEIGHT_OPTION, "unspecified", "unspecified", ValueEnum.VAL_UNSPECIFIED, "VAL_UNSPECIFIED"));
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_MEDIA_WEIGHT_OPTION, "75", "75", ValueEnum.VAL_MEDIA_WEIGHT_LIGHT, "VAL_MEDIA_WEIGHT_LIGHT"));
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_MEDIA_WEIGHT_OPTION, "100", "100", ValueEnum.VAL_MEDIA_WEIGHT_MEDIUM, "VAL_MEDIA_WEIGHT_MEDIUM"));
+            AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_MEDIA_WEIGHT_OPTION, "199", "199", ValueEnum.VAL_MEDIA_WEIGHT_HEAVY, "VAL_MEDIA_WEIGHT_HEAVY"));
 
             // Installable options: the host answers with a value core id.
             AddDictionaryEntry(ValueDictionaryEntry.Create(FeatureEnum.FEAT_DEV_INSTALLABLE_PRODUCTIVITY_PACK, "not-installed", "not-installed", ValueEnum.VAL_PRODUCTIVITY_PACK_NOT_INSTALLED, "VAL_PRODUCTIVITY_PACK_NOT_INSTALLED"));
