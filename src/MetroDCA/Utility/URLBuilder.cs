@@ -79,10 +79,10 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Utility
 
         private static void Add(ObservableCollection<Url> urls, StartMenuData.PanelType type, string idPrefix, string link, int first, int last)
         {
+            bool absolute = Uri.IsWellFormedUriString(link, UriKind.Absolute);
             for (int i = first; i <= last; i++)
             {
                 string id = idPrefix + i;
-                bool absolute = Uri.IsWellFormedUriString(link, UriKind.Absolute);
                 urls.Add(new Url(id, absolute ? link : VendorSite + link + "/" + GetMicrosoftLinkCulture() + "/" + id, type.ToString()));
             }
         }
