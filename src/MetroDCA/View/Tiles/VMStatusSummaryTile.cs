@@ -247,7 +247,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
 
         /// <summary>
         /// Black is always set. A null Cyan, Magenta or Yellow collapses that image instead of
-        /// setting it.
+        /// setting it, once the template exists (the constructor's call runs before it does).
         /// </summary>
         private void UpdateToner(TonerData tonerData)
         {
@@ -261,7 +261,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
                     item = StatusUtility.GetTonerForColor(tonerData.Cyan.Value, rl.GetString("IDS_CYAN"), "C");
                     this.CyanImage = item.Image;
                 }
-                else
+                else if (_statusSummaryControl != null)
                 {
                     _statusSummaryControl.GetCyanImage().Visibility = Visibility.Collapsed;
                 }
@@ -271,7 +271,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
                     item = StatusUtility.GetTonerForColor(tonerData.Magenta.Value, rl.GetString("IDS_MAGENTA"), "M");
                     this.MagentaImage = item.Image;
                 }
-                else
+                else if (_statusSummaryControl != null)
                 {
                     _statusSummaryControl.GetMagentaImage().Visibility = Visibility.Collapsed;
                 }
@@ -281,7 +281,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
                     item = StatusUtility.GetTonerForColor(tonerData.Yellow.Value, rl.GetString("IDS_YELLOW"), "Y");
                     this.YellowImage = item.Image;
                 }
-                else
+                else if (_statusSummaryControl != null)
                 {
                     _statusSummaryControl.GetYellowImage().Visibility = Visibility.Collapsed;
                 }
