@@ -36,7 +36,7 @@ namespace Obrefen.Printers.Extensions.Common.Molecules
                 if (_currentState != value)
                 {
                     _currentState = value;
-                    OnPropertyChanged("State");
+                    OnPropertyChanged("CurrentState");
                 }
             }
         }
