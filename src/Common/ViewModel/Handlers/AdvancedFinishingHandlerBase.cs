@@ -637,7 +637,7 @@ namespace Obrefen.Printers.Extensions.Common.ViewModel.Handlers
                     // open keeps Booklet available.
                     tempOptionWithState.IsRestricted = (
                         AreAllNonUnspecifiedValuesRestricted(_bookletFinishingFeatureManager) &&
-                        _bookletFeatureManager.IsRestricted());
+                        (_bookletFeatureManager == null || _bookletFeatureManager.IsRestricted()));
                                               
                     _uiFeatureOptionsWithState.Add(tempOptionWithState);
                 }
