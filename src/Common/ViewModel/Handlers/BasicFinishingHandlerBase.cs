@@ -170,6 +170,12 @@ namespace Obrefen.Printers.Extensions.Common.ViewModel.Handlers
 
                 case ValueEnum.VAL_FINISHING_Z_FOLD_HALFSHEET_RB:
                     return ValueEnum.VAL_FINISHING_Z_FOLD_HALFSHEET_RB;
+
+                case ValueEnum.VAL_FINISHING_Z_FOLD_HALFSHEET_TB:
+                    return ValueEnum.VAL_FINISHING_Z_FOLD_HALFSHEET_TB;
+
+                case ValueEnum.VAL_FINISHING_Z_FOLD_HALFSHEET_BB:
+                    return ValueEnum.VAL_FINISHING_Z_FOLD_HALFSHEET_BB;
                     #endregion
                 default:
                     ObrefenDebug.Assert(false, "Unhandled ValueEnum in GetUIValueForCoreValue, throwing System.ArgumentException: " + coreValue);
