@@ -65,6 +65,7 @@ namespace Obrefen.Printers.Extensions.Common.ViewModel
                 case StringRequest.NO_PRODUCT_OVERRIDE_CPSS:
                     return true;
 
+                case StringRequest.NO_PRODUCT_OVERRIDE:
                 case StringRequest.NONE:
                         return UpdateDisplayStringWithNoStringRequest(stringData);
                         
