@@ -149,8 +149,8 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Constraint
             }
 
             // The rollback above runs before the model is told the feature is unrestricted. The
-            // flag is cleared whenever a constraint was removed, even if other constraints still
-            // restrict the feature.
+            // flag is cleared when a constraint was removed, which RemoveRestrictingConstraint
+            // reports only once no remaining constraint restricts the entire feature.
             if (wasConstraintRemoved)
             {
                 // Update the data model to notify that this feature may no longer be restricted
