@@ -270,14 +270,12 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
          _entries.Add(FeatureDictionaryEntry.Create("uiMultiZFold", "xdrv-ui-multi-finishing-z-fold", FeatureEnum.FEAT_UI_MULTI_FINISHING_Z_FOLD, "FEAT_UI_MULTI_FINISHING_Z_FOLD", SourceEnum.UI, SyntaxEnum.OPTION, DataModelMode.DOCUMENT));
          _entries.Add(FeatureDictionaryEntry.Create("xdrvBooklet", "booklet-api", FeatureEnum.FEAT_BOOKLET, "FEAT_BOOKLET", SourceEnum.XCAP, SyntaxEnum.OPTION, DataModelMode.DOCUMENT));
          _entries.Add(FeatureDictionaryEntry.Create("xdrvOutlines", "outlines-api", FeatureEnum.FEAT_OUTLINES, "FEAT_OUTLINES", SourceEnum.XCAP, SyntaxEnum.OPTION, DataModelMode.DOCUMENT));
-         // The enum string here is the same as on the fax-out entry below.
-         // GetEntryByEnumString("FEAT_DEV_INSTALLABLE_FAX_OUT") therefore always returns this
-         // entry, while lookup by FeatureEnum still tells the two apart. From here on the entries
+         // The enum string here matches this entry's own FeatureEnum name, so it differs from
+         // the fax-out entry below. From here on the entries
          // describe installed device options: they use the DEVICE data model, and the ticket id
          // and core id are the same string.
-         _entries.Add(FeatureDictionaryEntry.Create("installable-fax-email-notification-actual", "installable-fax-email-notification-actual", FeatureEnum.FEAT_DEV_INSTALLABLE_FAX_EMAIL_NOTIFICATION, "FEAT_DEV_INSTALLABLE_FAX_OUT", SourceEnum.XCAP, SyntaxEnum.OPTION, DataModelMode.DEVICE));
-         // This entry can be found by ticket id, core id or FeatureEnum, but not by its enum
-         // string, which the entry above matches first.
+         _entries.Add(FeatureDictionaryEntry.Create("installable-fax-email-notification-actual", "installable-fax-email-notification-actual", FeatureEnum.FEAT_DEV_INSTALLABLE_FAX_EMAIL_NOTIFICATION, "FEAT_DEV_INSTALLABLE_FAX_EMAIL_NOTIFICATION", SourceEnum.XCAP, SyntaxEnum.OPTION, DataModelMode.DEVICE));
+         // This entry can be found by ticket id, core id, FeatureEnum or enum string.
          _entries.Add(FeatureDictionaryEntry.Create("installable-fax-out-actual", "installable-fax-out-actual", FeatureEnum.FEAT_DEV_INSTALLABLE_FAX_OUT, "FEAT_DEV_INSTALLABLE_FAX_OUT", SourceEnum.XCAP, SyntaxEnum.OPTION, DataModelMode.DEVICE));
          _entries.Add(FeatureDictionaryEntry.Create("installable-hole-punch-unit-actual", "installable-hole-punch-unit-actual", FeatureEnum.FEAT_DEV_INSTALLABLE_HOLE_PUNCH_UNIT, "FEAT_DEV_INSTALLABLE_HOLE_PUNCH_UNIT", SourceEnum.XCAP, SyntaxEnum.OPTION, DataModelMode.DEVICE));
          _entries.Add(FeatureDictionaryEntry.Create("installable-input-paper-trays-actual", "installable-input-paper-trays-actual", FeatureEnum.FEAT_DEV_INSTALLABLE_INPUT_PAPER_TRAYS, "FEAT_DEV_INSTALLABLE_INPUT_PAPER_TRAYS", SourceEnum.XCAP, SyntaxEnum.OPTION, DataModelMode.DEVICE));
