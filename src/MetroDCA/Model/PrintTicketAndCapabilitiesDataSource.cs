@@ -752,7 +752,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
                 ValueDictionaryEntry valueEntry = this._dataModel.ValueDictionary.GetEntry(printTicketValue);
 
                 IPrintSchemaCapabilities capabilities = this._capabilties;
-                IEnumerable<Microsoft.Samples.Printing.PrinterExtension.Types.IPrintSchemaOption> options = capabilities.GetOptions(schemaFeature);
+                IEnumerable<Microsoft.Samples.Printing.PrinterExtension.Types.IPrintSchemaOption> options = capabilities.GetOptions(capabilityFeature);
                 foreach (Microsoft.Samples.Printing.PrinterExtension.Types.IPrintSchemaOption option in options)
                 {
                     Microsoft.Samples.Printing.PrinterExtension.Types.IPrintSchemaNUpOption pagesPerSheetOption =
