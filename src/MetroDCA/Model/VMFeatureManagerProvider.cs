@@ -182,8 +182,13 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
         public FeatureSyntax GetFeatureSyntax(FeatureIdentifierClr feature)
         {
             FeatureDictionaryEntry oFeatureDictionaryEntry = _dataModel.FeatureDictionary.GetEntryByFeatureEnum(feature.GetLeafFeatureEnum());
-            // Expects the feature to be present in the feature dictionary. The entry is read
-            // without a null check.
+            // Expects the feature to be present in the feature dictionary. A missing entry
+            // asserts and reports BOOLEAN, as an unknown syntax does.
+            if (oFeatureDictionaryEntry == null)
+            {
+                ObrefenDebug.ToastAssert(false, "Attempting to access unknown feature: " + feature.ToString());
+                return FeatureSyntax.BOOLEAN;
+            }
             switch(oFeatureDictionaryEntry.SyntaxEnum) {
                 case FeatureDictionary.SyntaxEnum.INTEGER:
                     return FeatureSyntax.INTEGER;
