@@ -167,11 +167,10 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
                 }
             }
             //If current value has been removed then set it to last in the capabilities list, typically superset feature.
-            if (values.Contains(_currentValue))
+            if (values.Contains(_currentValue) && _capabilities.Count > 0)
             {
                 // The check uses the requested list, not what was actually removed. If nothing
-                // remains, Last throws InvalidOperationException, so at least one value must
-                // survive when the current value is among those removed.
+                // remains, the current value is left as it was.
                 CurrentValue = _capabilities.Values.Last<VMOptionCapability>().Value;
             }
 
