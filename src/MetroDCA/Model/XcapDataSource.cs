@@ -195,8 +195,11 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
             if (valueCoreId != "unspecified")
             {
                 ValueDictionaryEntry valueDictionaryEntry =_dataModel.ValueDictionary.GetEntryByCoreId(dictionaryEntry.FeatureEnum, valueCoreId);
-                currentValue = valueDictionaryEntry.ValueEnum;
-                return true;
+                if (valueDictionaryEntry != null)
+                {
+                    currentValue = valueDictionaryEntry.ValueEnum;
+                    return true;
+                }
             }
             currentValue = ValueEnum.VAL_UNSPECIFIED;
             return false;
