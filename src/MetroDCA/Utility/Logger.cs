@@ -47,10 +47,12 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Utility
         {
             try
             {
-                await FileIO.AppendTextAsync(file, _logContents);
-                // The buffer is cleared only after a successful append. A failed write keeps the
-                // text for the next call.
-                _logContents = "";
+                string pending = _logContents;
+                await FileIO.AppendTextAsync(file, pending);
+                // The written text is removed from the buffer only after a successful append, so
+                // text logged meanwhile stays. A failed write keeps the text for the next call.
+                _logContents = pending != null && _logContents != null && _logContents.StartsWith(pending, StringComparison.Ordinal)
+                    ? _logContents.Substring(pending.Length) : _logContents;
             }
             catch (Exception)
             {
