@@ -33,14 +33,14 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Converters
                     }
                 }
                 // The type must match exactly, so a type derived from OptionItem falls through. An
-                // enabled item gets the "Text" colour resource, and a disabled one gets the
+                // enabled item gets a brush of the "Text" colour resource, and a disabled one gets the
                 // disabled foreground brush.
                 if (value.GetType() == typeof(OptionItem))
                 {
                     OptionItem optionItem = (OptionItem)value;
                     if (optionItem.IsEnabled)
                     {
-                        return (Windows.UI.Color)Application.Current.Resources["Text"];
+                        return new SolidColorBrush((Windows.UI.Color)Application.Current.Resources["Text"]);
                     }
                     else
                     {
