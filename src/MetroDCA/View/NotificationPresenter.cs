@@ -26,9 +26,9 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View
         public async void DisplayCurrentNotifications()
         {
 
-            foreach (var error in errorMessages)
+            for (int i = 0; i < errorMessages.Count; i++)
             {
-                var dialog = new MessageDialog(error);
+                var dialog = new MessageDialog(errorMessages[i]);
 
                 var resourceLoader = new ResourceLoader("TextResources");
                 string strResourceText = resourceLoader.GetString("IDS_OK");
