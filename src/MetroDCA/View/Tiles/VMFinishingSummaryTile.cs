@@ -149,12 +149,11 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
                 {
                     resultImage.Source = "Finishing_MultiFin_HpFld.png";
                 }
-                // With no composite picture, SetSummaryImage is skipped and the image already
-                // shown stays.
+                // With no composite picture, the picture of the basic finishing option is shown.
                 if (resultImage.Source == null)
                 {
                     // Show default image
-                    return;
+                    resultImage = VMSummaryTileBase.FindOptionImage(currentBasicFinValue, this._data.Options);
                 }
             }
             this.SetSummaryImage(resultImage);
