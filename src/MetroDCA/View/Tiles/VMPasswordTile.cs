@@ -49,9 +49,15 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
                         HandlePasswordChange();
                         OnPropertyChanged("Password");
                     }
-                    else
+                    else if (_passwordControl != null)
                     {
                         _passwordControl.SetPassword(_password);
+                    }
+                    else if (_password == null)
+                    {
+                        // A stored passcode that is refused counts as none.
+                        _password = "";
+                        _passwordDataBinding.SetCurrentValue(_password);
                     }
                 }
             }
