@@ -281,6 +281,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
             VMTileBase child = null;
             foreach (UserControl child1 in subcategoryChildren)
             {
+                child = null;
                 if (!(child1 is VMSingleColumnContainer))
                 {
                     child = (child1.DataContext as VMTileBase);
