@@ -175,7 +175,10 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Data
                 foreach (XElement xSummaryItemElement in xSummaryItemElements)
                 {
                     SummaryItemData summaryItemData = CreateSummaryItem(xSummaryItemElement, xOptionDefinitionsElement);
-                    summaryData.SummaryItems.Add(summaryItemData);
+                    if (summaryItemData != null)
+                    {
+                        summaryData.SummaryItems.Add(summaryItemData);
+                    }
                 }
             }
             catch (Exception e)
