@@ -153,7 +153,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Handlers
 
             // Only landscape swaps the image. Portrait and any other orientation return the source
             // path unchanged.
-            if (_orientationFeatureManager.GetCurrentValue() == ValueEnum.VAL_MS_ORIENTATION_LANDSCAPE)
+            if (null != _orientationFeatureManager && _orientationFeatureManager.GetCurrentValue() == ValueEnum.VAL_MS_ORIENTATION_LANDSCAPE)
             {
                 // manipulate the path to be the "Landscape" version
                 string imagePath = imageData.Source;
