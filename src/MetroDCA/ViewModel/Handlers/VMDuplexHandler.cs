@@ -102,7 +102,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Handlers
         {
             ObrefenDebug.ToastAssert(imageData.Request == ImageRequest.TWO_SIDED_WITH_ORIENTATION, "VMDuplexHandler::GetImageFileName - imageData.Request was not TWO_SIDED_WITH_ORIENTATION");
             // Any orientation other than landscape selects the portrait images.
-            bool isLandscape = (_orientationFeatureManager.GetCurrentValue() == ValueEnum.VAL_MS_ORIENTATION_LANDSCAPE);
+            bool isLandscape = (null != _orientationFeatureManager && _orientationFeatureManager.GetCurrentValue() == ValueEnum.VAL_MS_ORIENTATION_LANDSCAPE);
             // The file name combines orientation and sides value. For example, landscape with
             // long-edge flip gives "2SidedPrinting_Landscape_2Sided_LongEdge.png".
             switch (value)
