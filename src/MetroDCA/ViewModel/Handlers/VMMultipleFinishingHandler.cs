@@ -1189,7 +1189,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Handlers
             }
 
             ObrefenDebug.ToastAssert(stapleFM != null, "stapleFM == null in VMMultipleFinishingHandler!");
-            ObrefenDebug.ToastAssert(stapleFM.GetCapabilities().Count >= 4, "stapleFM has 4 or fewer capabilities in the VMMultipleFinishingHandler?");
+            ObrefenDebug.ToastAssert(stapleFM == null || stapleFM.GetCapabilities().Count >= 4, "stapleFM has 4 or fewer capabilities in the VMMultipleFinishingHandler?");
             
             // The bind edge always offers all four positions. It starts as VAL_UNSPECIFIED until
             // UpdateBindingEdge assigns one.
