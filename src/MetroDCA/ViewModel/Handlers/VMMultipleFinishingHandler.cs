@@ -899,8 +899,8 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Handlers
 
         /// <summary>
         /// Both the bind edge and the orientation route to the same handler, so either one
-        /// re-locates the active finishing options. _uiBindEdgeFeatureManager and
-        /// _orientationFeatureManager must be non-null by now.
+        /// re-locates the active finishing options. _uiBindEdgeFeatureManager must be non-null by
+        /// now; without an orientation feature, only the bind edge is followed.
         /// </summary>
         private void RegisterUIFeaturesForCurrentValueChanges()
         {
@@ -917,7 +917,10 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Handlers
                 _uiZFoldFeatureManager.CurrentValueChanged += _uiFeatureChangedEventHandler;
             }
             _uiBindEdgeFeatureManager.CurrentValueChanged += _bindLocationChangedEventHandler;
-            _orientationFeatureManager.CurrentValueChanged += _bindLocationChangedEventHandler;
+            if (_orientationFeatureManager != null)
+            {
+                _orientationFeatureManager.CurrentValueChanged += _bindLocationChangedEventHandler;
+            }
         }
 
         private void UnregisterUIFeaturesForCurrentValueChanges()
@@ -935,7 +938,10 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Handlers
                 _uiZFoldFeatureManager.CurrentValueChanged -= _uiFeatureChangedEventHandler;
             }
             _uiBindEdgeFeatureManager.CurrentValueChanged -= _bindLocationChangedEventHandler;
-            _orientationFeatureManager.CurrentValueChanged -= _bindLocationChangedEventHandler;
+            if (_orientationFeatureManager != null)
+            {
+                _orientationFeatureManager.CurrentValueChanged -= _bindLocationChangedEventHandler;
+            }
         }
 
         /// <summary>
