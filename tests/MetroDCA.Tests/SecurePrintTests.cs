@@ -91,9 +91,14 @@ namespace MetroDCA.Tests
         [Fact]
         public void APasscodeWithALetterIsRefused()
         {
+            // The passcode saved before holds a letter: "12a4", encrypted.
+            Directory.CreateDirectory(Path.Combine(_run.Local, Queue));
+            File.WriteAllText(Path.Combine(_run.Local, Queue, "UserProperties.xml"),
+                "<Properties><String Name=\"DefaultSecurePrintPasswordMin4Max10\">41590551</String></Properties>");
             Start();
             OpenSummary("Job Type");
             _screen.Run("select " + Number(_screen.Run("tree"), "ExtendedListBox") + " 1");
+            Assert.Contains("PasswordBox #PasscodeBox password=\"\"", _screen.Run("tree"));
 
             _screen.Run("type " + Number(_screen.Run("tree"), "PasswordBox #PasscodeBox") + " 12a4");
 

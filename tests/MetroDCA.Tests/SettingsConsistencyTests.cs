@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Windows.StandIn;
 using Xunit;
 
@@ -119,6 +121,16 @@ namespace MetroDCA.Tests
             string tree = Select(1, "TextBlock \"Orientation\"", "#TemplateListBox", 1);
 
             Assert.Contains("2SidedPrinting_Landscape_1Sided.png", tree);
+
+            // A printer without an orientation feature opens with the portrait pictures.
+            string printer = _run.Install(FinishingPrinter);
+            foreach (string file in new[] { "PrintCapabilities.xml", "PrintTicket.xml" })
+            {
+                string path = Path.Combine(printer, file);
+                File.WriteAllText(path, Regex.Replace(File.ReadAllText(path), "<psf:Feature name=\"psk:PageOrientation\">.*?</psf:Feature>", "", RegexOptions.Singleline));
+            }
+            tree = Open(FinishingPrinter, "TextBlock \"Layout\"");
+            Assert.Contains("2SidedPrinting_Portrait_1Sided.png", tree);
         }
 
         [Fact]
