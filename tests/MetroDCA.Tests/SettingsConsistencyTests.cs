@@ -59,6 +59,13 @@ namespace MetroDCA.Tests
 
             tree = Select(1, "TextBlock \"Stapling\"", "#TemplateComboBox", 1);
             Assert.Contains("#Line1Text \"Multiple Finishing\"", tree);
+
+            // A printer that also folds half sheets at the top binding opens as well.
+            string xcp = Path.Combine(_run.Install(ColourPrinter), "DriverProperties", "product.xcp");
+            string fold = "<value>bi-fold-multiple-sheets-print-outside</value>";
+            File.WriteAllText(xcp, File.ReadAllText(xcp).Replace(fold, fold + "<value>z-fold-half-sheet-top-bind</value>"));
+            tree = Open(ColourPrinter, "TextBlock \"Finishing\"");
+            Assert.Contains("TextBlock \"C Tri-Fold\"", tree);
         }
 
         [Fact]
