@@ -14,43 +14,6 @@ using Obrefen.Printers.Extensions.Common.Utility;
 namespace Obrefen.Printers.Extensions.MetroDCA.Model
 {
     /// <summary>
-    /// One row of the feature dictionary, tying a PrintTicket id and a core id to a feature enum
-    /// and to how that feature is sourced and written.
-    /// </summary>
-    public class FeatureDictionaryEntry 
-    {
-        /// <summary>
-        /// ModeEnum defaults to DOCUMENT when no mode is passed.
-        /// </summary>
-        public static FeatureDictionaryEntry Create(string sTicketId, string sCoreId,
-            DataModelIdsClr.FeatureEnum eFeature,
-            string sFeature, 
-            FeatureDictionary.SourceEnum eSource, 
-            FeatureDictionary.SyntaxEnum eSyntax,
-            FeatureDictionary.DataModelMode eMode = FeatureDictionary.DataModelMode.DOCUMENT)
-        {
-            return new FeatureDictionaryEntry
-            {
-                PrintTicketId = sTicketId,
-                CoreId = sCoreId,
-                FeatureEnum = eFeature,
-                FeatureEnumString = sFeature,
-                SourceEnum = eSource,
-                SyntaxEnum = eSyntax,
-                ModeEnum = eMode
-            };
-        }
-        public string PrintTicketId { get; set; }
-        public string CoreId { get; set; }
-        public DataModelIdsClr.FeatureEnum FeatureEnum { get; set; }
-        public string FeatureEnumString { get; set; }
-        public FeatureDictionary.SourceEnum SourceEnum { get; set; }
-        public FeatureDictionary.SyntaxEnum SyntaxEnum { get; set; }
-        public FeatureDictionary.DataModelMode ModeEnum { get; set; }
-    }
-
-   
-    /// <summary>
     /// Each Value in the PrintTicket is contained in a TAG whose position within the tree determines some of its meaning. 
     /// We construct a FeatureIdentifierClr to turn this XML into a flat structure we can use as a dictionary
     /// If the schema change, this will have to change. If we need to support multiple schema, we can serialize different 
