@@ -330,7 +330,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
                     }
                 }
 
-                //// CR 764782 - For Custom-Media-Type and Custom-Media-Color dummy features
+                //// For Custom-Media-Type and Custom-Media-Color dummy features
                 //// are registered with Voyager during configuration. But if LLC does not have 
                 //// any entry for this features, then passing Value 'x' and Option peopperty with these
                 //// options, is causing Printing failures because voyager is ignoring the  current value
