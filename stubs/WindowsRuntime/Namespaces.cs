@@ -1,14 +1,4 @@
 // Stand-in for the Windows Runtime: the namespaces the app names only in `using` lines.
-namespace Devices.Printers.Extensions
-{
-    /// <summary>
-    /// A type, so that the namespace exists for the app's assembly.
-    /// </summary>
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Windows.Data.Xml.Dom
 {
     /// <summary>

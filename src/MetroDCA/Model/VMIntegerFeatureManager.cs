@@ -4,7 +4,7 @@ using Obrefen.Printers.Extensions.MetroDCA.Model.Interfaces;
 using System;
 using System.Linq;
 using Windows.UI.Xaml;
-using Devices.Printers.Extensions;
+using Windows.Devices.Printers.Extensions;
 
 namespace Obrefen.Printers.Extensions.MetroDCA.Model
 {
