@@ -266,7 +266,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA
                 // The window needs content before Activate below.
                 _uiManager.AssociateCurrentWindow();
 
-                // Ensure that something (even if the UI is invisible) is visible before Activate() to avoid crash (BUG 533044 - Obrefen.Printers.Extensions.MetroDCA.exe crashed while OnActivated called Window.Current.Activate)
+                // Ensure that something (even if the UI is invisible) is visible before Activate() to avoid a crash in Activate
                 // Ensure the current window is active
                 Window.Current.Activate();
             }            

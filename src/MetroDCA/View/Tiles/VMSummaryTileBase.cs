@@ -838,8 +838,6 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
             if (_currentState != SummaryState.DISABLED && _currentState != SummaryState.INACTIVE)
             {
                 // If the summary molecule has its content collapsed the server group should enter the PRESSED_OR_ROLLOVER State Mappings
-                //
-                // TCs: 069_MSL_BOS_MEA, 069_MSL_BOS_PP, 069_MSL_BOS_PR, 069_MSL_BOS_MR
                 if (_extensionPanelParent.Visibility == Visibility.Collapsed && !Closing && !Opening)
                 {
                     // Reached only when no open or close is under way, so a running animation
@@ -849,8 +847,6 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
                     SetArrowImage(false);
                 }
                 // If the summary molecule has its content expanded the server group should enter the ROLLOVER_WITH_EXTENSION State Mappings
-                //
-                // TCs: 069_MSL_BOS_RE, 069_MSL_BOS_PE
                 if (_extensionPanelParent.Visibility == Visibility.Visible && !Closing && !Opening)
                 {
                     VisualStateManager.GoToState(_summaryMoleculeControl, "RolloverWithExtension", false);
@@ -870,8 +866,6 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
             if (_currentState != SummaryState.DISABLED && _currentState != SummaryState.INACTIVE)
             {
                 // If the summary molecule has its content collapsed the server group should enter the NORMAL State Mappings
-                //
-                // TCs: 069_MSL_BOS_MR
                 if (_extensionPanelParent.Visibility == Visibility.Collapsed && !Closing && !Opening)
                 {
                     VisualStateManager.GoToState(_summaryMoleculeControl, "Normal", false);
@@ -880,8 +874,6 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
                 }
 
                 // If the summary molecule has its content expanded the server group should remain in the PRESSED State Mappings
-                //
-                // TCs: 069_MSL_BOS_PE
                 if (_extensionPanelParent.Visibility == Visibility.Visible && !Closing && !Opening)
                 {
                     VisualStateManager.GoToState(_summaryMoleculeControl, "Released", false);

@@ -111,7 +111,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Handlers
 				}
 				else
 				{
-					//Updating the Model for validation. ( defect eSMB151764)
+					//Updating the Model for validation.
 					HandleBookletFinishingCurrentValueChange(ValueEnum.VAL_UNSPECIFIED);
 				}
 			}
@@ -162,7 +162,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Handlers
 				}
 				else
 				{
-					//BOOK-29275 - When Simple mode is active with worldwide setting, booklet finishing option is disabled
+					//When Simple mode is active with worldwide setting, booklet finishing option is disabled
 					_bookletFinishingFeatureManager.SetCurrentValue(uiBookletFinishingCurrentValue);
 				}
 			}
@@ -245,7 +245,6 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Handlers
 			// restriction of VAL_BOOKLET_ON.
 			_uiBookletFeatureOptionsWithState.Add(new OptionWithStateCS(ValueEnum.VAL_UNSPECIFIED, restricted));
 
-			//BOOK-29276 and BOOK-25548 for fix of those issues.
 			if (_bookletFinishingFeatureManager != null && _bookletFinishingFeatureManager.IsSupported())
 			// Booklet Fold - Only supports EV_FINISHING_BI_FOLD
 			{

@@ -27,7 +27,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Molecules
 			_data = data;
 			// Pruning runs in the constructor so NeedsToExist sees the final list. It changes the
 			// Categories list held by the passed data.
-			AdjustDataBasedOnCapabilities(); //BOOK-30230- removing the subcategories based on capabilities
+			AdjustDataBasedOnCapabilities(); //removing the subcategories based on capabilities
 		}
 		#endregion
 		/// <summary>
@@ -36,7 +36,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Molecules
 		/// </summary>
 		private void AdjustDataBasedOnCapabilities() 
 		{
-			//BOOK-30230- removing the subcategories based on capabilities
+			//removing the subcategories based on capabilities
 			List<SubCategoryData> toBeRemovedFromData = new List<SubCategoryData>();
 			bool featureCheck = false;
 			int numFold = 0;
@@ -74,14 +74,14 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Molecules
 						case SubCategoryType.ADVANCED_FINISHING:
 							break;
 						case SubCategoryType.PAPER_TRAY:
-							// For paper trays, at least one item must be supported (BOOK-30230)
+							// For paper trays, at least one item must be supported
 							if (_uiServices.GetFeatureManagerProvider().IsFeatureSupported(new FeatureIdentifierClr(FeatureEnum.FEAT_INPUT_TRAY)))
 								break;
 							
 							toBeRemovedFromData.Add(category);
 							break;
 						case SubCategoryType.LOADED_STOCK:
-							// For Loaded Stock, need to turn off for tandem (BOOK-30224)
+							// For Loaded Stock, need to turn off for tandem
 							if (_uiServices.GetStatusProvider().GetBidiState() != DeviceStatusDataSource.BidiState.NEVER_REPORTED)
 								break;
 
