@@ -274,9 +274,9 @@ namespace Obrefen.Printers.Extensions.MetroDCA
 
         private async Task<ObservableCollection<DeviceInformation>> EnumerateAssociatedPrinters()
         {
-            string protocol = "{0ecef634-6ef0-472a-8085-5ad023ecbccd}";
+            string interfaceClassGuid = "{0ecef634-6ef0-472a-8085-5ad023ecbccd}";
             string persistedAssociationIdKey = "System.Devices.ContainerId";
-            string aqsFilter = "System.Devices.InterfaceClassGuid:=\"" + protocol + "\"";
+            string aqsFilter = "System.Devices.InterfaceClassGuid:=\"" + interfaceClassGuid + "\"";
             string[] prop = { persistedAssociationIdKey };
             // Only device interfaces of this class are returned, each with its ContainerId so its
             // container can be looked up.
@@ -304,7 +304,6 @@ namespace Obrefen.Printers.Extensions.MetroDCA
             // The container id is wrapped in braces to form the id string passed to
             // CreateFromIdAsync.
             PnpObject associationContainer = await PnpObject.CreateFromIdAsync(PnpObjectType.DeviceContainer, "{" + containerId + "}", propertiesNeeded);
-            string containerIdString = Constants.XFN_MODERN_UI_IDENTITY_NAME;
             IReadOnlyDictionary<string, object> properties = associationContainer.Properties;
             // A container can list several package family names. A substring match on any one of
             // them counts, and a null list counts as not associated.
@@ -313,7 +312,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA
             {
                 for (int i = 0; i < appName.Length; i++)
                 {
-                    if (appName[i].Contains(containerIdString))
+                    if (appName[i].Contains(Constants.XFN_MODERN_UI_IDENTITY_NAME))
                     {
                         return deviceInfo;
                     }

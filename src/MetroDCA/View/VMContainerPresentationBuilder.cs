@@ -39,11 +39,11 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View
                         foreach (var tile in tiles)
                         {
                             // Tiles that are not VMTileBase are skipped.
-                            var vmProvider = tile as VMTileBase;
+                            var vmTile = tile as VMTileBase;
 
-                            if (vmProvider != null)
+                            if (vmTile != null)
                             {
-                                vmProvider.BuildPresentation(tileContainers[i]);
+                                vmTile.BuildPresentation(tileContainers[i]);
                             }
                         }
                     }

@@ -121,11 +121,11 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
             data = _data.SummaryData.GetSummaryItemDataForFeature(FeatureEnum.FEAT_EFFECTIVE_MEDIA_TYPE);
             optionsData = data as SummaryItemWithOptionsData;
 
-            var weightsBinding = GetBindingForFeature(FeatureEnum.FEAT_EFFECTIVE_MEDIA_TYPE);
+            var typeBinding = GetBindingForFeature(FeatureEnum.FEAT_EFFECTIVE_MEDIA_TYPE);
 
-            if(weightsBinding != null)
+            if(typeBinding != null)
             {
-                optionsBinding = weightsBinding as OptionFeatureDataBinding;
+                optionsBinding = typeBinding as OptionFeatureDataBinding;
                 ValueEnum val = optionsBinding.CurrentValue;
 
                 ImageData imageData = FindOptionImage(val, optionsData.Options);

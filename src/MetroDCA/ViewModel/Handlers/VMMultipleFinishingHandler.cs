@@ -982,17 +982,17 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Handlers
 
                 if (_1StapleFeatureManager != null)
                 {
-                    foreach (OptionWithStateCS renamedState in _1StapleFeatureManager.GetOptionsWithState())
+                    foreach (OptionWithStateCS oneStapleState in _1StapleFeatureManager.GetOptionsWithState())
                     {
                         // The leading entry already covers "none". The 1-staple VAL_UNSPECIFIED is
                         // added again only when the whole feature is restricted, and then it is
                         // marked restricted.
-                        if (renamedState.Value != ValueEnum.VAL_UNSPECIFIED || _1StapleFeatureManager.IsRestricted())
+                        if (oneStapleState.Value != ValueEnum.VAL_UNSPECIFIED || _1StapleFeatureManager.IsRestricted())
                         {
-                            OptionWithStateCS newState = new OptionWithStateCS(renamedState.Value);
+                            OptionWithStateCS newState = new OptionWithStateCS(oneStapleState.Value);
                             // A corner is restricted if the core marks it, if the bind edge
                             // excludes it, or if the whole 1-staple feature is restricted.
-                            newState.IsRestricted = renamedState.IsRestricted || Is1StapleRestrictedDueToBindingEdge(renamedState.Value) || _1StapleFeatureManager.IsRestricted();
+                            newState.IsRestricted = oneStapleState.IsRestricted || Is1StapleRestrictedDueToBindingEdge(oneStapleState.Value) || _1StapleFeatureManager.IsRestricted();
                             states.Add(newState);
                         }
                     }
@@ -1064,9 +1064,9 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Handlers
         {
             if (optionFeatureManager != null)
             {
-                FeatureEnum corePunchFeatureEnum = optionFeatureManager.GetFeature().GetLeafFeatureEnum();
-                OptionWithStateCS state = new OptionWithStateCS(GetUiValueForFinishingFeature(corePunchFeatureEnum));
-                state.IsRestricted = optionFeatureManager.IsRestricted() || optionFeatureManager.GetOptionWithStateForValue(GetLocationValueForFeature(corePunchFeatureEnum, bindEdge)).IsRestricted;
+                FeatureEnum coreFeatureEnum = optionFeatureManager.GetFeature().GetLeafFeatureEnum();
+                OptionWithStateCS state = new OptionWithStateCS(GetUiValueForFinishingFeature(coreFeatureEnum));
+                state.IsRestricted = optionFeatureManager.IsRestricted() || optionFeatureManager.GetOptionWithStateForValue(GetLocationValueForFeature(coreFeatureEnum, bindEdge)).IsRestricted;
                 states.Add(state);
             }
         }

@@ -64,15 +64,15 @@ namespace Obrefen.Printers.Extensions.MetroDCA.DeviceExperience.ViewModel.Data
                 // NullReferenceException before any panel is built.
                 if (device.Title.Equals("noQueues"))
                 {
-                    bool landscape3x4x = false;
+                    bool isArm = false;
                     // On ARM the WINRT wording is chosen for the third description line; every
                     // other architecture gets the NON_WINRT line.
                     if (CPU.NativeInfo.ProcessorArchitecture == ProcessorArchitecture.ARM)
                     {
-                        landscape3x4x = true;
+                        isArm = true;
                     }
                     // Paragraphs are joined with "\n\n" so each line appears as its own paragraph.
-                    device.Panels.Add(new NoQueuesPanel(device.Id + "-panel1", resourceLoader.GetString("IDS_WELCOME"), resourceLoader.GetString("IDS_NO_QUEUES_PANEL_DESCRIPTION_LINE_1") + "\n\n" + resourceLoader.GetString("IDS_NO_QUEUES_PANEL_DESCRIPTION_LINE_2") + "\n\n" + (!landscape3x4x ? resourceLoader.GetString("IDS_NO_QUEUES_PANEL_DESCRIPTION_LINE_3_NON_WINRT") : resourceLoader.GetString("IDS_NO_QUEUES_PANEL_DESCRIPTION_LINE_3_WINRT")), //Description
+                    device.Panels.Add(new NoQueuesPanel(device.Id + "-panel1", resourceLoader.GetString("IDS_WELCOME"), resourceLoader.GetString("IDS_NO_QUEUES_PANEL_DESCRIPTION_LINE_1") + "\n\n" + resourceLoader.GetString("IDS_NO_QUEUES_PANEL_DESCRIPTION_LINE_2") + "\n\n" + (!isArm ? resourceLoader.GetString("IDS_NO_QUEUES_PANEL_DESCRIPTION_LINE_3_NON_WINRT") : resourceLoader.GetString("IDS_NO_QUEUES_PANEL_DESCRIPTION_LINE_3_WINRT")), //Description
                         new ExpansionPanel("noQueues1", resourceLoader.GetString("IDS_NO_QUEUES_EXPANSION_PANEL_1_TITLE"), "", resourceLoader.GetString("IDS_NO_QUEUES_EXPANSION_PANEL_1_DESCRIPTION"),
                             "images/DeviceExperience/DXP_Landscape_Panel3x_Blue.png", "images/DeviceExperience/DXP_Portrait_Panel3x_Blue.png", null, null, "images/DeviceExperience/MUA_Search.png", "images/DeviceExperience/MUA_Search.png", null, null, null, null, landscape3x4xWidth, landscape2x3xHeight, portrait3xHeight, portraitWidth),
                         new ExpansionPanel("noQueues2", resourceLoader.GetString("IDS_NO_QUEUES_EXPANSION_PANEL_2_TITLE"), "", resourceLoader.GetString("IDS_NO_QUEUES_EXPANSION_PANEL_2_DESCRIPTION"),
@@ -172,10 +172,10 @@ namespace Obrefen.Printers.Extensions.MetroDCA.DeviceExperience.ViewModel.Data
         public static DeviceInfoPanel GetDeviceInfoPanel(string panelId)
         {
             var allPanels = _startMenuData.AllDevices.SelectMany(device => device.Panels);
-            var devices = allPanels.Where(panel => panel.Id.Equals(panelId));
-            if (devices.Count() == 1)
+            var panels = allPanels.Where(panel => panel.Id.Equals(panelId));
+            if (panels.Count() == 1)
             {
-                return devices.First();
+                return panels.First();
             }
             return null;
         }
