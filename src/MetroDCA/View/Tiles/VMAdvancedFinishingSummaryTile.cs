@@ -176,9 +176,9 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
                     // The fold image comes from Line3's option list, matched on the fold binding's
                     // current value. This relies on InitializeSummary having put a
                     // SummaryItemWithOptionsData fold item on Line3.
-                    SummaryItemWithOptionsData feature = this.Line3.Data as SummaryItemWithOptionsData;
+                    SummaryItemWithOptionsData foldItem = this.Line3.Data as SummaryItemWithOptionsData;
                     bindingOption = GetBindingForFeature(FeatureEnum.FEAT_FINISHING_FOLD) as OptionFeatureDataBinding;
-                    img = FindOptionImage(bindingOption.CurrentValue, feature.Options);
+                    img = FindOptionImage(bindingOption.CurrentValue, foldItem.Options);
                     break;
 
                 case ValueEnum.VAL_UI_FINISHING_COIL_PUNCH:
@@ -393,8 +393,8 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
                     UpdateSummaryLine(Line2, _standardSummaryMoleculeControl.Line2Text, "IDS_NO_PUNCHING", _isPunchSupported);
                     UpdateSummaryLine(Line4, _standardSummaryMoleculeControl.Line4Text, "", false);
 
-                    OptionFeatureDataBinding foldFeature = (GetBindingForFeature(FeatureEnum.FEAT_FINISHING_FOLD) as OptionFeatureDataBinding);
-                    string foldString = GetSummaryDisplayStringFromSummaryLineItemData(Line3, foldFeature.CurrentValue,
+                    OptionFeatureDataBinding foldBinding = (GetBindingForFeature(FeatureEnum.FEAT_FINISHING_FOLD) as OptionFeatureDataBinding);
+                    string foldString = GetSummaryDisplayStringFromSummaryLineItemData(Line3, foldBinding.CurrentValue,
                                         GetBindingForFeature(FeatureEnum.FEAT_FINISHING_FOLD) as OptionFeatureDataBinding);
                     Line3.DisplayString = foldString;
                     Line3.ItemVisibility = Visibility.Visible;

@@ -521,9 +521,9 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
                 return "";
             }
             // A binding found here is expected to be an OptionFeatureDataBinding.
-            OptionFeatureDataBinding optionMolecule = dataBinding as OptionFeatureDataBinding;
-            ValueEnum currentValue = optionMolecule.CurrentValue;
-            return GetSummaryDisplayStringFromSummaryLineItemData(lineItem, currentValue, optionMolecule);
+            OptionFeatureDataBinding optionBinding = dataBinding as OptionFeatureDataBinding;
+            ValueEnum currentValue = optionBinding.CurrentValue;
+            return GetSummaryDisplayStringFromSummaryLineItemData(lineItem, currentValue, optionBinding);
         }
 
         protected virtual void OnFeaturePropertyChanged(DataModelIdsClr.FeatureEnum eFeature, string property)

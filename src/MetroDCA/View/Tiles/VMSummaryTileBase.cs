@@ -600,7 +600,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
             // ends the scan.
             bool allDisabled = true;
             bool noOptions = true;
-            int disabledItemsAmmount = 0;
+            int enabledItemsCount = 0;
 
             // Captured before the loop because the option tile count is compared with _allTiles
             // below.
@@ -667,9 +667,9 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
             // The summary is also greyed when every tracked child is an option tile and the
             // enabled options add up to exactly the option tile count. For example, two tiles with
             // one usable choice each give 2 == 2.
-            disabledItemsAmmount = CheckIfAllItemsButOneAreDisabled(allOptionTiles);
+            enabledItemsCount = CountEnabledOptions(allOptionTiles);
 
-            if (disabledItemsAmmount == allOptionTiles.Count && allOptionTiles.Count == _allTiles.Count)
+            if (enabledItemsCount == allOptionTiles.Count && allOptionTiles.Count == _allTiles.Count)
             {
                 SetSummaryState("Disabled");
                 return;
@@ -1056,13 +1056,13 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
         }
 
         /// <summary>
-        /// Despite its name, this counts enabled supported options across the given option tiles.
+        /// Counts the enabled supported options across the given option tiles.
         /// It stops once the count passes the number of tiles, because SetSummaryState only tests
         /// the result for equality with that number.
         /// </summary>
-        protected int CheckIfAllItemsButOneAreDisabled(List<object> optionTiles)
+        protected int CountEnabledOptions(List<object> optionTiles)
         {
-            int disabledOptionsAmmount = 0;
+            int enabledOptionsCount = 0;
 
             // Each object is cast to VMOptionTileBase. The caller passes a list already filtered
             // to that type.
@@ -1074,23 +1074,23 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
                     {
                         if (item.IsEnabled == true)
                         {
-                            disabledOptionsAmmount++;
+                            enabledOptionsCount++;
                         }
-                        if (disabledOptionsAmmount > optionTiles.Count)
+                        if (enabledOptionsCount > optionTiles.Count)
                         {
                             break;
                         }
                     }
 
                 }
-                if (disabledOptionsAmmount > optionTiles.Count)
+                if (enabledOptionsCount > optionTiles.Count)
                 {
                     break;
                 }
 
             }
 
-            return disabledOptionsAmmount;
+            return enabledOptionsCount;
 
         }
 

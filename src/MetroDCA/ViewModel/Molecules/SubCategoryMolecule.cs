@@ -39,7 +39,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Molecules
 			//removing the subcategories based on capabilities
 			List<SubCategoryData> toBeRemovedFromData = new List<SubCategoryData>();
 			bool featureCheck = false;
-			int numFold = 0;
+			int usableFeatureCount = 0;
 			bool isValueSupported = false;
 			List<ValueEnum> optionList;
 
@@ -89,7 +89,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Molecules
 							break;
 						case SubCategoryType.MULTIPLE_FINISHING:
 							// For Multiple Finishing, at least two finishing features must be usable
-							numFold = 0;
+							usableFeatureCount = 0;
 							foreach(var dataitem in category.NeedsToExistFeatures)
 							{
 								if (_uiServices.GetFeatureManagerProvider().IsFeatureSupported(dataitem) == true)
@@ -110,16 +110,16 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Molecules
 										}
 										if(isValueSupported)
 										{
-											numFold++;
+											usableFeatureCount++;
 										}
 									}
 									else
 									{
-										numFold++;
+										usableFeatureCount++;
 									}
 								}
 							}
-							if(numFold < 2)
+							if(usableFeatureCount < 2)
 							{
 								toBeRemovedFromData.Add(category);
 							}
