@@ -304,8 +304,8 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
             // container resized.
             if (extensionStackPanel != null && extensionStackPanel.Height == 0)
             {
-                SubCategoryData subCatData = (((FrameworkElement)(this.listMoleculeControl).Parent) as FrameworkElement).DataContext as SubCategoryData;
-                VMSummaryTileBase tiltBase = (((FrameworkElement)(this.listMoleculeControl).Parent) as FrameworkElement).DataContext as VMSummaryTileBase;
+                SubCategoryData subCatData = ((FrameworkElement)this.listMoleculeControl.Parent).DataContext as SubCategoryData;
+                VMSummaryTileBase summaryTile = ((FrameworkElement)this.listMoleculeControl.Parent).DataContext as VMSummaryTileBase;
 
                 if (subCatData != null)
                 {
@@ -326,19 +326,18 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
 
                     subCategoryTile.ResizeSubCategory(visibleExtensionHt, extensionStackPanel.ActualHeight, ResizeType.LISTBOXITEM, extensionStackPanel.Children.Count);
                 }
-                else if (tiltBase != null)
+                else if (summaryTile != null)
                 {
-                    VMSummaryTileBase sumTile = tiltBase;
                     if (SummaryHeight == 0)
                     {
-                        SummaryHeight = sumTile._extensionPanelParent.ActualHeight;
+                        SummaryHeight = summaryTile._extensionPanelParent.ActualHeight;
                     }
 
                     // Swaps the previous extension height for the new one, e.g. base 300, new 80,
                     // last 50 gives 330. lastExtensionHeight then becomes 80.
                     double resizeNeeded = SummaryHeight + extensionStackPanel.ActualHeight - lastExtensionHeight;
                     lastExtensionHeight = extensionStackPanel.ActualHeight;
-                    sumTile.ResizeSummary(resizeNeeded, ResizeType.LISTBOXITEM);
+                    summaryTile.ResizeSummary(resizeNeeded, ResizeType.LISTBOXITEM);
                     
                 }
                 // The extended height is stored on the item before the show animation starts.

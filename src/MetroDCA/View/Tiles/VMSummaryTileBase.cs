@@ -423,8 +423,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
                     // can open it automatically.
                     if (_subCategoryChildren.Count == 1)
                     {
-                        VMSubCategoryTemplate tempSubCategory = _subCategoryChildren[0];
-                        _singleOpenSubCategory = tempSubCategory;
+                        _singleOpenSubCategory = _subCategoryChildren[0];
                     }
 
                     _listBoxChildrenList = AllChildren<VMListBoxTemplate>(_extensionPanel, null);
