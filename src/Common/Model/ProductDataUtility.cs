@@ -51,8 +51,8 @@ namespace Obrefen.Printers.Extensions.Common.Model
                 // A missing capabilities or XBDSLevel element makes the next dereference throw,
                 // and the catch turns that into false. Any non-empty text counts as capable,
                 // whatever it says.
-                var capabilities = (XElement)_productDataDocument.Root.Element("capabilities");
-                var displayString = (XElement)capabilities.Element("XBDSLevel");
+                var capabilities = _productDataDocument.Root.Element("capabilities");
+                var displayString = capabilities.Element("XBDSLevel");
                 
                 if (!displayString.Value.Equals(""))
                 {
@@ -84,10 +84,10 @@ namespace Obrefen.Printers.Extensions.Common.Model
 
             try
             {
-                var capabilities = (XElement)_productDataDocument.Root.Element("capabilities");
+                var capabilities = _productDataDocument.Root.Element("capabilities");
                 // The match is exact and case-sensitive: only the text "Color" yields true, while
                 // "color" or an absent element yields false.
-                var displayString = ((XElement)capabilities.Element("ColorCapability")).Value;
+                var displayString = capabilities.Element("ColorCapability").Value;
                 if (null != displayString && displayString.Equals("Color"))
                 {
                     return true;
@@ -122,7 +122,7 @@ namespace Obrefen.Printers.Extensions.Common.Model
                 // Unlike the capability values, this link is read directly under the root, not
                 // under capabilities. An absent element yields an empty string, the same as an
                 // unreadable file.
-                var colorAndCRUsUrl = (XElement)_productDataDocument.Root.Element("CWISColorLevelsLink");
+                var colorAndCRUsUrl = _productDataDocument.Root.Element("CWISColorLevelsLink");
 
                 if (colorAndCRUsUrl != null)
                 {
@@ -155,7 +155,7 @@ namespace Obrefen.Printers.Extensions.Common.Model
             try
             {
                 // This is also read directly under the root, with an empty string when absent.
-                var paperStatus = (XElement)_productDataDocument.Root.Element("CWISPaperLevelsLink");
+                var paperStatus = _productDataDocument.Root.Element("CWISPaperLevelsLink");
 
                 if (paperStatus != null)
                 {
@@ -188,7 +188,7 @@ namespace Obrefen.Printers.Extensions.Common.Model
             try
             {
                 // This is read directly under the root, with an empty string when absent.
-                var descriptor = (XElement)_productDataDocument.Root.Element("ReleaseDescriptorWithSpaces");
+                var descriptor = _productDataDocument.Root.Element("ReleaseDescriptorWithSpaces");
 
                 if (descriptor != null)
                 {
@@ -220,8 +220,8 @@ namespace Obrefen.Printers.Extensions.Common.Model
 
             try
             {
-                var capabilities = (XElement)_productDataDocument.Root.Element("capabilities");
-                var bidiJobStatus = (XElement)capabilities.Element("LegacyBidiJobStatusSupport");
+                var capabilities = _productDataDocument.Root.Element("capabilities");
+                var bidiJobStatus = capabilities.Element("LegacyBidiJobStatusSupport");
 
                 if (bidiJobStatus != null)
                 {
@@ -259,8 +259,8 @@ namespace Obrefen.Printers.Extensions.Common.Model
 
             try
             {
-                var capabilities = (XElement)_productDataDocument.Root.Element("capabilities");
-                var controllerFamily = (XElement)capabilities.Element("ControllerFamily");
+                var capabilities = _productDataDocument.Root.Element("capabilities");
+                var controllerFamily = capabilities.Element("ControllerFamily");
 
                 if (controllerFamily != null)
                 {
@@ -300,8 +300,8 @@ namespace Obrefen.Printers.Extensions.Common.Model
 
             try
             {
-                var capabilities = (XElement)_productDataDocument.Root.Element("capabilities");
-                var outputDestinationAlgorithm = (XElement)capabilities.Element("OutputDestinationStringOverrideAlgorithm");
+                var capabilities = _productDataDocument.Root.Element("capabilities");
+                var outputDestinationAlgorithm = capabilities.Element("OutputDestinationStringOverrideAlgorithm");
 
                 if (outputDestinationAlgorithm != null)
                 {
@@ -333,8 +333,8 @@ namespace Obrefen.Printers.Extensions.Common.Model
 
             try
             {
-                var capabilities = (XElement)_productDataDocument.Root.Element("capabilities");
-                var controllerFamily = (XElement)capabilities.Element("ControllerFamily");
+                var capabilities = _productDataDocument.Root.Element("capabilities");
+                var controllerFamily = capabilities.Element("ControllerFamily");
 
                 if (controllerFamily != null)
                 {
@@ -368,8 +368,8 @@ namespace Obrefen.Printers.Extensions.Common.Model
 
             try
             {
-                var capabilities = (XElement)_productDataDocument.Root.Element("capabilities");
-                var urlStyle = (XElement)capabilities.Element("UrlStyle");
+                var capabilities = _productDataDocument.Root.Element("capabilities");
+                var urlStyle = capabilities.Element("UrlStyle");
 
                 if (urlStyle != null)
                 {
@@ -404,8 +404,8 @@ namespace Obrefen.Printers.Extensions.Common.Model
 
             try
             {
-                var capabilities = (XElement)_productDataDocument.Root.Element("capabilities");
-                var bidi = (XElement)capabilities.Element("BidiStyle");
+                var capabilities = _productDataDocument.Root.Element("capabilities");
+                var bidi = capabilities.Element("BidiStyle");
 
                 if (bidi != null)
                 {

@@ -54,7 +54,7 @@ namespace Obrefen.Printers.Extensions.Common.Model
 
             try
             {
-                XElement baseMimics = (XElement)xmlMapping.Root.Element("base-mimics");	// look in xml mapping file
+                XElement baseMimics = xmlMapping.Root.Element("base-mimics");	// look in xml mapping file
 
                 // Entries are tried in document order and the first full match wins, so more
                 // specific entries must come before general ones. An entry with no child elements
@@ -225,7 +225,7 @@ namespace Obrefen.Printers.Extensions.Common.Model
             // There is no try/catch here, unlike GetBaseMimicImageName, so a missing base-mimics
             // element throws to the caller. Only children named base-mimic and feature-value-pair
             // are read, whereas the matching method reads every child.
-            var baseMimics = (XElement)xmlMapping.Root.Element("base-mimics");	// look in xml mapping file
+            var baseMimics = xmlMapping.Root.Element("base-mimics");	// look in xml mapping file
 
             IEnumerable<XElement> baseMimicList =
                 from el in baseMimics.Elements("base-mimic")

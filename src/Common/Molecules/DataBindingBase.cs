@@ -61,7 +61,7 @@ namespace Obrefen.Printers.Extensions.Common.Molecules
             if (handler != null)
             {
                 var args = new PropertyChangedEventArgs(propertyName);
-                handler.Invoke((object)this, args);
+                handler.Invoke(this, args);
             }
         }
         #endregion //INotifyPropertyChanged

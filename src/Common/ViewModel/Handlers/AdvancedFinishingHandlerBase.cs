@@ -65,24 +65,24 @@ namespace Obrefen.Printers.Extensions.Common.ViewModel.Handlers
         {
             // A missing manager reads as VAL_UNSPECIFIED, so an unsupported feature is treated as
             // not selected.
-            ValueEnum staple1Value = this._1StapleFeatureManager != null ? (ValueEnum)_1StapleFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
-            ValueEnum staple2Value = this._2StapleFeatureManager != null ? (ValueEnum)_2StapleFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
-            ValueEnum staple4Value = this._4StapleFeatureManager != null ? (ValueEnum)_4StapleFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
-            ValueEnum stapleCValue = this._centerStapleFeatureManager != null ? (ValueEnum)_centerStapleFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
+            ValueEnum staple1Value = this._1StapleFeatureManager != null ? _1StapleFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
+            ValueEnum staple2Value = this._2StapleFeatureManager != null ? _2StapleFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
+            ValueEnum staple4Value = this._4StapleFeatureManager != null ? _4StapleFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
+            ValueEnum stapleCValue = this._centerStapleFeatureManager != null ? _centerStapleFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
 
-            ValueEnum punch2Value = this._2PunchFeatureManager != null ? (ValueEnum)_2PunchFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
-            ValueEnum punch3Value = this._3PunchFeatureManager != null ? (ValueEnum)_3PunchFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
-            ValueEnum punch4Value = this._4PunchFeatureManager != null ? (ValueEnum)_4PunchFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
-            ValueEnum coilPunchValue = this._coilPunchFeatureManager != null ? (ValueEnum)_coilPunchFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
-            ValueEnum fold = this._foldFeatureManager != null ? (ValueEnum)_foldFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
+            ValueEnum punch2Value = this._2PunchFeatureManager != null ? _2PunchFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
+            ValueEnum punch3Value = this._3PunchFeatureManager != null ? _3PunchFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
+            ValueEnum punch4Value = this._4PunchFeatureManager != null ? _4PunchFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
+            ValueEnum coilPunchValue = this._coilPunchFeatureManager != null ? _coilPunchFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
+            ValueEnum fold = this._foldFeatureManager != null ? _foldFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
 
-            ValueEnum bookletFinishingValue = this._bookletFinishingFeatureManager != null ? (ValueEnum)_bookletFinishingFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
-            ValueEnum bookletValue = this._bookletFeatureManager != null ? (ValueEnum)_bookletFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
+            ValueEnum bookletFinishingValue = this._bookletFinishingFeatureManager != null ? _bookletFinishingFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
+            ValueEnum bookletValue = this._bookletFeatureManager != null ? _bookletFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
 
-            ValueEnum perfectBindValue = this._perfectBindingFeatureManager != null ? (ValueEnum)_perfectBindingFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
-            ValueEnum padPrintValue = this._padPrintingFeatureManager != null ? (ValueEnum)_padPrintingFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
-            ValueEnum dfaFinishingValue = this._dfaFinishingFeatureManager != null ? (ValueEnum)_dfaFinishingFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
-            ValueEnum unspecifiedFinishing = this._unspecifiedFeatureManager != null ? (ValueEnum)_unspecifiedFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
+            ValueEnum perfectBindValue = this._perfectBindingFeatureManager != null ? _perfectBindingFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
+            ValueEnum padPrintValue = this._padPrintingFeatureManager != null ? _padPrintingFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
+            ValueEnum dfaFinishingValue = this._dfaFinishingFeatureManager != null ? _dfaFinishingFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
+            ValueEnum unspecifiedFinishing = this._unspecifiedFeatureManager != null ? _unspecifiedFeatureManager.GetCurrentValue() : ValueEnum.VAL_UNSPECIFIED;
 
             // Precedence is fixed: any staple beats any hole punch, which beats coil punch, then
             // perfect binding, pad printing, custom finishing, fold, booklet, unspecified and

@@ -39,7 +39,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Handlers
             _featureManagerProvider = featureManagerProvider;
             // The lookup goes through _uiServices' provider. The parameter is only stored for
             // later use by IsExtensionNeeded.
-            var optionFeatureManager = (IOptionFeatureManager)(_uiServices.GetFeatureManagerProvider().GetOptionFeatureManager(new FeatureIdentifierClr(FeatureEnum.FEAT_JOB_TYPE)));   
+            var optionFeatureManager = _uiServices.GetFeatureManagerProvider().GetOptionFeatureManager(new FeatureIdentifierClr(FeatureEnum.FEAT_JOB_TYPE));   
 
             if ((optionFeatureManager != null) && optionFeatureManager.IsSupported())
             {
@@ -57,7 +57,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Handlers
         public bool IsExtensionNeeded(string containerId)
         {
             // Uses the provider stored by IntegrateSourceData, so that method must run first.
-            var optionFeatureManager = (IOptionFeatureManager)(_featureManagerProvider.GetOptionFeatureManager(new FeatureIdentifierClr(FeatureEnum.FEAT_DEV_INSTALLABLE_HOLD_FOR_AUTHENTICATION)));
+            var optionFeatureManager = _featureManagerProvider.GetOptionFeatureManager(new FeatureIdentifierClr(FeatureEnum.FEAT_DEV_INSTALLABLE_HOLD_FOR_AUTHENTICATION));
             if ((optionFeatureManager != null) && optionFeatureManager.IsSupported())
             {
                 // When hold-for-authentication is set to user ID, the secure-print list extension
