@@ -48,7 +48,7 @@ namespace Obrefen.Printers.Extensions.Common.Data
                     // A missing presentation element makes .Value throw, and the catch below falls
                     // back to COMBO_BOX. An unrecognised value takes the default branch and keeps
                     // COMBO_BOX, which is the enum's zero value.
-                    presentationELem = (string)xOptionMoleculeDataElement.Element("presentation").Value;
+                    presentationELem = xOptionMoleculeDataElement.Element("presentation").Value;
                     switch (presentationELem)
                     {
                         case "combo-box":

@@ -35,7 +35,7 @@ namespace Obrefen.Printers.Extensions.Common.Data
                 Xml.XElement xSecurePrintMoleculeDataElement = xMoleculeElement.Element("secure-print-molecule-data");
                 this.Feature = DataUtility.ReadFeatureFromParentElement(xSecurePrintMoleculeDataElement);
 
-                string xPasswordFeature = (string)xSecurePrintMoleculeDataElement.Element("password-feature").Value;
+                string xPasswordFeature = xSecurePrintMoleculeDataElement.Element("password-feature").Value;
 
                 this.PasswordFeature = FeatureIdentifierClr.ConstructFromXmlFeatureElement(xPasswordFeature);
                 this.Label = DataUtility.ReadLabelFromParentElement(xSecurePrintMoleculeDataElement);

@@ -43,8 +43,8 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
                     {
                         // Microns divided by 10 give hundredths of a millimetre, truncating:
                         // 210005 microns becomes 21000.
-                        int x = (int)((IPrintSchemaPageMediaSizeOption)mediaSizeOption).WidthInMicrons / 10;
-                        int y = (int)((IPrintSchemaPageMediaSizeOption)mediaSizeOption).HeightInMicrons / 10;
+                        int x = (int)mediaSizeOption.WidthInMicrons / 10;
+                        int y = (int)mediaSizeOption.HeightInMicrons / 10;
                         _mediaSizeDictionary.Add(dictionaryEntry.ValueEnum, new Tuple<int, int>(x, y));
                     }
                 }

@@ -751,12 +751,11 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
                 string sUser = await UserInformation.GetDomainNameAsync();
 
                 string[] arrParts;
-                string sA = sUser;
-                sA = sA.Replace(@"\\", @"\");
-                sA = sA.ToLowerInvariant();
+                sUser = sUser.Replace(@"\\", @"\");
+                sUser = sUser.ToLowerInvariant();
                 
 
-                arrParts = sA.Split(@"\".ToCharArray());
+                arrParts = sUser.Split(@"\".ToCharArray());
 
                 if (2 == arrParts.GetLength(0))
                 {
@@ -767,7 +766,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
                 }
                 else
                 {
-                    doc.Root.Add(new XElement("user-name-api", sA,
+                    doc.Root.Add(new XElement("user-name-api", sUser,
                                           new XAttribute(XNamespace.Xml + "space", "preserve")));
                     doc.Root.Add(new XElement("user-domain-api", "",
                                           new XAttribute(XNamespace.Xml + "space", "preserve")));

@@ -357,9 +357,7 @@ namespace Obrefen.Printers.Extensions.Common.ViewModel.Handlers
          */
         protected ValueEnum GetUiValueForFinishingFeature(FeatureEnum eFeature)
         {
-            FeatureEnum featureLeaf = eFeature;
-
-            switch (featureLeaf)
+            switch (eFeature)
             {
                 case FeatureEnum.FEAT_FINISHING_1_STAPLE:
                     return ValueEnum.VAL_UI_FINISHING_1_STAPLE;
@@ -442,9 +440,7 @@ namespace Obrefen.Printers.Extensions.Common.ViewModel.Handlers
 
         private bool IsZFoldHalfsheetValue(ValueEnum value)
         {
-            ValueEnum ve = value;
-
-            switch (ve)
+            switch (value)
             {
                 case ValueEnum.VAL_FINISHING_Z_FOLD_HALFSHEET_LB:
                 case ValueEnum.VAL_FINISHING_Z_FOLD_HALFSHEET_RB:
@@ -817,9 +813,7 @@ namespace Obrefen.Printers.Extensions.Common.ViewModel.Handlers
                 // are evaluated later in UpdateUiStates.
                 foreach (ValueEnum foldValueEnum in foldValues)
                 {
-                    ValueEnum foldValue = foldValueEnum;
-
-                    switch (foldValue)
+                    switch (foldValueEnum)
                     {
                         case ValueEnum.VAL_FINISHING_Z_FOLD_HALFSHEET_LB:
                         case ValueEnum.VAL_FINISHING_Z_FOLD_HALFSHEET_RB:
