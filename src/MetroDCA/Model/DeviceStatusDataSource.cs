@@ -340,7 +340,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
         /// Sort the printer status data
         /// </summary>
         ///
-        private Comparison<PrinterStatusData.StatusItem> S = delegate(PrinterStatusData.StatusItem s1, PrinterStatusData.StatusItem s2)
+        private Comparison<PrinterStatusData.StatusItem> m_PriorityComparison = delegate(PrinterStatusData.StatusItem s1, PrinterStatusData.StatusItem s2)
         {
             // Sorts ascending by Priority and is applied after the Reverse below.
             return s1.Priority.CompareTo(s2.Priority);
@@ -495,7 +495,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
                     }
 
                     m_PrinterStatus.StatusList.Reverse();       // Reverse to add in alert messages in order Firmware expects.
-                    m_PrinterStatus.StatusList.Sort(S);         // Sort in order Device App expects.
+                    m_PrinterStatus.StatusList.Sort(m_PriorityComparison);         // Sort in order Device App expects.
                 }
             }
             catch
@@ -514,55 +514,53 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
         {
             // Initialize Data
             m_LoadedStocks = new List<LoadedStockData>();
-            List<LoadedStockData> m_LoadedStocks1 = new List<LoadedStockData>();
-            List<LoadedStockData> m_LoadedStocks2 = new List<LoadedStockData>();
+            List<LoadedStockData> bypassLoadedStocks = new List<LoadedStockData>();
+            List<LoadedStockData> postFuserLoadedStocks = new List<LoadedStockData>();
 
             try
             {
                 // A reply with no input-trays-col leaves an empty list, not null.
-                XElement NNXE = XDocXBDS.Root.Element("input-trays-col");
+                XElement inputTraysElement = XDocXBDS.Root.Element("input-trays-col");
 
-                if (NNXE != null)
+                if (inputTraysElement != null)
                 {
-                    XElement NNXE1 = NNXE;
-
-                    foreach (XElement NNXE1Value in NNXE1.Elements("value"))
+                    foreach (XElement trayElement in inputTraysElement.Elements("value"))
                     {
                         // Process paper path
                         ValueEnum ePaperPath = ValueEnum.VAL_UNSPECIFIED;
-                        if (NNXE1Value.Element("tray-paper-path") != null)
+                        if (trayElement.Element("tray-paper-path") != null)
                         {
-                            ePaperPath = _dataModel.ValueDictionary.GetEntryByCoreId(FeatureEnum.FEAT_INPUT_TRAY_PAPER_PATH, NNXE1Value.Element("tray-paper-path").Value).ValueEnum;
+                            ePaperPath = _dataModel.ValueDictionary.GetEntryByCoreId(FeatureEnum.FEAT_INPUT_TRAY_PAPER_PATH, trayElement.Element("tray-paper-path").Value).ValueEnum;
                         }
 
                         // Process IDS Tray
                         ValueEnum eIDSTray = ValueEnum.VAL_UNSPECIFIED;
-                        if (NNXE1Value.Element("tray-name") != null)
+                        if (trayElement.Element("tray-name") != null)
                         {
-                            eIDSTray = _dataModel.ValueDictionary.GetEntryByCoreId(FeatureEnum.FEAT_INPUT_TRAY, NNXE1Value.Element("tray-name").Value).ValueEnum;
+                            eIDSTray = _dataModel.ValueDictionary.GetEntryByCoreId(FeatureEnum.FEAT_INPUT_TRAY, trayElement.Element("tray-name").Value).ValueEnum;
                         }
 
                         // Process Fuser Position - post or pre
                         ValueEnum eFuserPosition = ValueEnum.VAL_UNSPECIFIED;
-                        if (NNXE1Value.Element("tray-fuser-position") != null)
+                        if (trayElement.Element("tray-fuser-position") != null)
                         {
-                            eFuserPosition = _dataModel.ValueDictionary.GetEntryByCoreId(FeatureEnum.FEAT_INPUT_TRAY_FUSER_POSITION, NNXE1Value.Element("tray-fuser-position").Value).ValueEnum;                      
+                            eFuserPosition = _dataModel.ValueDictionary.GetEntryByCoreId(FeatureEnum.FEAT_INPUT_TRAY_FUSER_POSITION, trayElement.Element("tray-fuser-position").Value).ValueEnum;                      
                         }
 
                         // Process loaded media
                         ValueEnum eMediaSizeOption = ValueEnum.VAL_UNSPECIFIED;
                         ValueEnum eMediaTypeOption = ValueEnum.VAL_UNSPECIFIED;
                         ValueEnum eMediaColor = ValueEnum.VAL_UNSPECIFIED;
-                        if (NNXE1Value.Element("media-col") != null)
+                        if (trayElement.Element("media-col") != null)
                         {                          
-                            if (NNXE1Value.Element("media-col").Element("media-size-name") != null)
+                            if (trayElement.Element("media-col").Element("media-size-name") != null)
                             {
                                 // Only the media size lookup is guarded here. An exception from
                                 // any other lookup in this loop discards the whole list through
                                 // the outer catch.
                                 try
                                 {                                     
-                                    eMediaSizeOption = _dataModel.ValueDictionary.GetEntryByCoreId(FeatureEnum.FEAT_MEDIA_SIZE_OPTION, NNXE1Value.Element("media-col").Element("media-size-name").Value).ValueEnum;
+                                    eMediaSizeOption = _dataModel.ValueDictionary.GetEntryByCoreId(FeatureEnum.FEAT_MEDIA_SIZE_OPTION, trayElement.Element("media-col").Element("media-size-name").Value).ValueEnum;
                                 }
                                 catch (Exception E)
                                 {
@@ -577,8 +575,8 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
                                             // Both dimensions must parse as integers. Otherwise
                                             // the size stays VAL_UNSPECIFIED and the tray is still
                                             // added.
-                                            Int32 iXDim = Int32.Parse(NNXE1Value.Element("media-col").Element("media-size").Element("x-dimension").Value);
-                                            Int32 iYDim = Int32.Parse(NNXE1Value.Element("media-col").Element("media-size").Element("y-dimension").Value);
+                                            Int32 iXDim = Int32.Parse(trayElement.Element("media-col").Element("media-size").Element("x-dimension").Value);
+                                            Int32 iYDim = Int32.Parse(trayElement.Element("media-col").Element("media-size").Element("y-dimension").Value);
 
                                             eMediaSizeOption = m_MediaSizeDictionary.GetMediaSizeFromDims(iXDim, iYDim);
                                         }
@@ -590,14 +588,14 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
                                 }
                             }
 
-                            if (NNXE1Value.Element("media-col").Element("media-type") != null)
+                            if (trayElement.Element("media-col").Element("media-type") != null)
                             {
-                                eMediaTypeOption = _dataModel.ValueDictionary.GetEntryByCoreId(FeatureEnum.FEAT_EFFECTIVE_MEDIA_TYPE, NNXE1Value.Element("media-col").Element("media-type").Value).ValueEnum;
+                                eMediaTypeOption = _dataModel.ValueDictionary.GetEntryByCoreId(FeatureEnum.FEAT_EFFECTIVE_MEDIA_TYPE, trayElement.Element("media-col").Element("media-type").Value).ValueEnum;
                             }
 
-                            if (NNXE1Value.Element("media-col").Element("media-color") != null)
+                            if (trayElement.Element("media-col").Element("media-color") != null)
                             {
-                                eMediaColor = _dataModel.ValueDictionary.GetEntryByCoreId(FeatureEnum.FEAT_MEDIA_COLOR, NNXE1Value.Element("media-col").Element("media-color").Value).ValueEnum;                      
+                                eMediaColor = _dataModel.ValueDictionary.GetEntryByCoreId(FeatureEnum.FEAT_MEDIA_COLOR, trayElement.Element("media-col").Element("media-color").Value).ValueEnum;                      
                             }  
                         }
 
@@ -605,17 +603,17 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
                         Int32 iTrayFillLevel = 100;
                         // A tray with no tray-level element counts as 100. A non-numeric value
                         // throws, and the whole tray list becomes null.
-                        if (NNXE1Value.Element("tray-level") != null)
+                        if (trayElement.Element("tray-level") != null)
                         {
-                            iTrayFillLevel = Int32.Parse(NNXE1Value.Element("tray-level").Value);
+                            iTrayFillLevel = Int32.Parse(trayElement.Element("tray-level").Value);
                         }
 
                         ValueEnum eTrayStatus = ValueEnum.VAL_UNSPECIFIED;
-                        if (NNXE1Value.Element("tray-status") != null)
+                        if (trayElement.Element("tray-status") != null)
                         {
                             try
                             {
-                                eTrayStatus = _dataModel.ValueDictionary.GetEntryByCoreId(FeatureEnum.FEAT_INPUT_TRAY_STATUS, NNXE1Value.Element("tray-status").Value).ValueEnum;                                   
+                                eTrayStatus = _dataModel.ValueDictionary.GetEntryByCoreId(FeatureEnum.FEAT_INPUT_TRAY_STATUS, trayElement.Element("tray-status").Value).ValueEnum;                                   
                             }
                             catch
                             {
@@ -649,11 +647,11 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
                         // still goes to the very end.
                         if (eFuserPosition == ValueEnum.VAL_TRAY_POST_FUSER)
                         {
-                            m_LoadedStocks2.Add(LoadedStockData);
+                            postFuserLoadedStocks.Add(LoadedStockData);
                         }
                         else if (LoadedStockData.PaperPath == ValueEnum.VAL_TRAY_PAPER_PATH_BYPASS)
                         {
-                            m_LoadedStocks1.Add(LoadedStockData);
+                            bypassLoadedStocks.Add(LoadedStockData);
                         }
                         else
                         {
@@ -669,8 +667,8 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
 
             if (m_LoadedStocks != null)
             {
-                m_LoadedStocks.AddRange(m_LoadedStocks1);          // Add Bypass last into Pre-Fuser list
-                m_LoadedStocks.AddRange(m_LoadedStocks2);          // Add Post-Fuser at very end of list
+                m_LoadedStocks.AddRange(bypassLoadedStocks);          // Add Bypass last into Pre-Fuser list
+                m_LoadedStocks.AddRange(postFuserLoadedStocks);          // Add Post-Fuser at very end of list
             }
         }
         #endregion
@@ -692,35 +690,35 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
 
             try
             {
-                XElement NNXE = XDocXBDS.Root.Element("colorant-housing-col");
+                XElement colorantHousingElement = XDocXBDS.Root.Element("colorant-housing-col");
 
-                if (NNXE != null)
+                if (colorantHousingElement != null)
                 {
-                    foreach (XElement NNXE1Value in NNXE.Elements("value"))
+                    foreach (XElement colorantElement in colorantHousingElement.Elements("value"))
                     {
                         // Every value needs a colorant element. A colorant-level that fails to
                         // parse makes the whole toner data null.
-                        if (NNXE1Value.Element("colorant").Value == "black")
+                        if (colorantElement.Element("colorant").Value == "black")
                         {
-                            iBlackLevel = Int32.Parse(NNXE1Value.Element("colorant-level").Value);
+                            iBlackLevel = Int32.Parse(colorantElement.Element("colorant-level").Value);
                         }
-                        else if (NNXE1Value.Element("colorant").Value == "black1" || NNXE1Value.Element("colorant").Value == "black2")
+                        else if (colorantElement.Element("colorant").Value == "black1" || colorantElement.Element("colorant").Value == "black2")
                         {
                             // Add up the levels of both black sensors
                             if (iCombinedBlackLevel == null) {   iCombinedBlackLevel = 0; }
-                            iCombinedBlackLevel += Int32.Parse(NNXE1Value.Element("colorant-level").Value);
+                            iCombinedBlackLevel += Int32.Parse(colorantElement.Element("colorant-level").Value);
                         }
-                        else if (NNXE1Value.Element("colorant").Value == "cyan")
+                        else if (colorantElement.Element("colorant").Value == "cyan")
                         {
-                            iCyanLevel = Int32.Parse(NNXE1Value.Element("colorant-level").Value);
+                            iCyanLevel = Int32.Parse(colorantElement.Element("colorant-level").Value);
                         }
-                        else if (NNXE1Value.Element("colorant").Value == "magenta")
+                        else if (colorantElement.Element("colorant").Value == "magenta")
                         {
-                            iMagentaLevel = Int32.Parse(NNXE1Value.Element("colorant-level").Value);
+                            iMagentaLevel = Int32.Parse(colorantElement.Element("colorant-level").Value);
                         }
-                        else if (NNXE1Value.Element("colorant").Value == "yellow")
+                        else if (colorantElement.Element("colorant").Value == "yellow")
                         {
-                            iYellowLevel = Int32.Parse(NNXE1Value.Element("colorant-level").Value);
+                            iYellowLevel = Int32.Parse(colorantElement.Element("colorant-level").Value);
                         }
                     }
                 }
