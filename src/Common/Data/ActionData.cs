@@ -20,16 +20,16 @@ namespace Obrefen.Printers.Extensions.Common.Data
         {
             // "id" must be read before "param", because SetParameter routes the value by Request.
             // If the order were reversed, every parameter would land in Param.
-            XAttribute regionAttribute = actionElement.Attribute("id");
-            if (regionAttribute != null)
-            {
-                this.Request = GetRequestFromString(regionAttribute.Value);
-            }
-
-            XAttribute idAttribute = actionElement.Attribute("param");
+            XAttribute idAttribute = actionElement.Attribute("id");
             if (idAttribute != null)
             {
-                this.SetParameter(idAttribute.Value);
+                this.Request = GetRequestFromString(idAttribute.Value);
+            }
+
+            XAttribute paramAttribute = actionElement.Attribute("param");
+            if (paramAttribute != null)
+            {
+                this.SetParameter(paramAttribute.Value);
             }
 
             XAttribute hideAttribute = actionElement.Attribute("hide-action-in-ui");

@@ -183,10 +183,10 @@ namespace Obrefen.Printers.Extensions.Common.Data
                 XElement unspecifiedValueElement = xParentElement.Element("unspecified-value");
                 if (unspecifiedValueElement != null)
                 {
-                    XElement optionData_En_EN = unspecifiedValueElement.Element("option");
-                    if (optionData_En_EN != null)
+                    XElement xOptionElement = unspecifiedValueElement.Element("option");
+                    if (xOptionElement != null)
                     {
-                        optionData = ReadOptionFromParentElement(optionData_En_EN, xOptionDefinitionsElement);
+                        optionData = ReadOptionFromParentElement(xOptionElement, xOptionDefinitionsElement);
                         return optionData;
                     }
                 }

@@ -52,9 +52,9 @@ namespace Obrefen.Printers.Extensions.Common.Model
                 // and the catch turns that into false. Any non-empty text counts as capable,
                 // whatever it says.
                 var capabilities = _productDataDocument.Root.Element("capabilities");
-                var displayString = capabilities.Element("XBDSLevel");
+                var xbdsLevel = capabilities.Element("XBDSLevel");
                 
-                if (!displayString.Value.Equals(""))
+                if (!xbdsLevel.Value.Equals(""))
                 {
                     return true;
                 }
@@ -87,8 +87,8 @@ namespace Obrefen.Printers.Extensions.Common.Model
                 var capabilities = _productDataDocument.Root.Element("capabilities");
                 // The match is exact and case-sensitive: only the text "Color" yields true, while
                 // "color" or an absent element yields false.
-                var displayString = capabilities.Element("ColorCapability").Value;
-                if (null != displayString && displayString.Equals("Color"))
+                var colorCapability = capabilities.Element("ColorCapability").Value;
+                if (null != colorCapability && colorCapability.Equals("Color"))
                 {
                     return true;
                 }

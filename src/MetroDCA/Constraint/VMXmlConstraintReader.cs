@@ -139,9 +139,9 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Constraint
         /// element throws out of this method and is not caught here, unlike failures inside a
         /// single relationship below.
         /// </summary>
-        private void ReadConstraintsFromDocument(XDocument _XDriverConstraintDocument)
+        private void ReadConstraintsFromDocument(XDocument constraintDocument)
         {
-            XElement interAttributeRelationshipsElement = _XDriverConstraintDocument.Element("inter-attribute-relationships");
+            XElement interAttributeRelationshipsElement = constraintDocument.Element("inter-attribute-relationships");
             if (interAttributeRelationshipsElement == null)
             {
                 throw new VMXmlConstraintParseException("Unable to find top element inter-attribute-relationships");

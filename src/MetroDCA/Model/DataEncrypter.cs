@@ -42,9 +42,9 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
         public static string Base64DecodeUnicodeString(string s)
         {
             byte[] stringBytes = Convert.FromBase64String(s);
-            string base64string = System.Text.Encoding.Unicode.GetString(stringBytes, 0, stringBytes.Length);
+            string decodedString = System.Text.Encoding.Unicode.GetString(stringBytes, 0, stringBytes.Length);
 
-            return base64string;
+            return decodedString;
         }
     }
 }

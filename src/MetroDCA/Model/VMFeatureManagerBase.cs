@@ -79,8 +79,8 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
         /// </summary>
         public bool IsDeviceOnlyFeature()
         {
-            var dataModelManager = _dataModel.FeatureDictionary.GetEntryByFeatureEnum(_feature.GetLeafFeatureEnum());
-            return dataModelManager.ModeEnum == FeatureDictionary.DataModelMode.DEVICE;
+            var featureEntry = _dataModel.FeatureDictionary.GetEntryByFeatureEnum(_feature.GetLeafFeatureEnum());
+            return featureEntry.ModeEnum == FeatureDictionary.DataModelMode.DEVICE;
         }
 
         private void OnRestrictedStateChanged(EventArgs eventArgs)

@@ -61,10 +61,10 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
                     return null;
                 }
             }
-            var databaseSetting = _apiSettingsRoot.Descendants("annotation-col-api");
-            if (databaseSetting.Count() > 0)
+            var annotationSettings = _apiSettingsRoot.Descendants("annotation-col-api");
+            if (annotationSettings.Count() > 0)
             {
-                return databaseSetting.First();
+                return annotationSettings.First();
             }
             return null;
         }
