@@ -478,7 +478,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
         }
 
         /// <summary>
-        /// DE12951: Custom values for features don't show up in the UI
+        /// Custom values for features don't show up in the UI
         /// Added to get the supported Unsupported characters
         /// </summary>
         /// <returns>Supported Unsupported Characters</returns>
@@ -547,7 +547,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
         {
             get
             {
-                // DE12951: Custom values for features don't show up in the UI
+                // Custom values for features don't show up in the UI
                 //Return if the features has option that are user defined, only true for paper size and port number features
                 return false;
             }

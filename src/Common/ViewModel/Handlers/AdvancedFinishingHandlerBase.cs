@@ -563,30 +563,30 @@ namespace Obrefen.Printers.Extensions.Common.ViewModel.Handlers
 
                 // check restrictions for staple features; we can only have 1 unrestricted staple, but any number can be
                 // restricted
-                bool numStaples = false;
+                bool isAnyStapleUsable = false;
                 // The ternary form calls UpdateUiStateForFeature for every staple even after one
                 // is found usable, so each staple option gets its override entry. Rewriting it
                 // with || would short-circuit and drop entries.
-                numStaples = !UpdateUiStateForFeature(_1StapleFeatureManager) ? true : numStaples;
-                numStaples = !UpdateUiStateForFeature(_2StapleFeatureManager) ? true : numStaples;
-                numStaples = !UpdateUiStateForFeature(_4StapleFeatureManager) ? true : numStaples;
-                numStaples = !UpdateUiStateForFeature(_centerStapleFeatureManager) ? true : numStaples;
+                isAnyStapleUsable = !UpdateUiStateForFeature(_1StapleFeatureManager) ? true : isAnyStapleUsable;
+                isAnyStapleUsable = !UpdateUiStateForFeature(_2StapleFeatureManager) ? true : isAnyStapleUsable;
+                isAnyStapleUsable = !UpdateUiStateForFeature(_4StapleFeatureManager) ? true : isAnyStapleUsable;
+                isAnyStapleUsable = !UpdateUiStateForFeature(_centerStapleFeatureManager) ? true : isAnyStapleUsable;
 
-                // numStaples is true when at least one staple feature is usable. The whole staple
+                // isAnyStapleUsable is true when at least one staple feature is usable. The whole staple
                 // group then counts once toward Multiple, however many staples are usable.
-                if(numStaples)
+                if(isAnyStapleUsable)
                 {
                     numberOfRestrictedMultiFeaturesRemaining++;
                 }
 
                 // check restrictions for punch features; we can only have 1 unrestricted punch, but any number can be
                 // restricted
-                bool numPunches = false;
-                numPunches = !UpdateUiStateForFeature(_2PunchFeatureManager) ? true : numPunches;
-                numPunches = !UpdateUiStateForFeature(_3PunchFeatureManager) ? true : numPunches;
-                numPunches = !UpdateUiStateForFeature(_4PunchFeatureManager) ? true : numPunches;
+                bool isAnyPunchUsable = false;
+                isAnyPunchUsable = !UpdateUiStateForFeature(_2PunchFeatureManager) ? true : isAnyPunchUsable;
+                isAnyPunchUsable = !UpdateUiStateForFeature(_3PunchFeatureManager) ? true : isAnyPunchUsable;
+                isAnyPunchUsable = !UpdateUiStateForFeature(_4PunchFeatureManager) ? true : isAnyPunchUsable;
 
-                if (numPunches)
+                if (isAnyPunchUsable)
                 {
                     numberOfRestrictedMultiFeaturesRemaining++;
                 }
