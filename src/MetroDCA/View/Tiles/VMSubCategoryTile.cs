@@ -218,7 +218,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
         /// </summary>
         public void ResizeSubCategory(double resizeSubCategoryHeight, double newExtensionHeight, ResizeType resizeType, int numChildren)
         {
-            var subCategoryData = (this.selectedTemplate as VMSubCategoryTemplate).DataContext;
+            var subCategoryData = this.selectedTemplate.DataContext;
             (subCategoryData as SubCategoryData).ResizeHeight = resizeSubCategoryHeight;
 
             Windows.UI.Xaml.Media.Animation.Storyboard resizeExtension = (Windows.UI.Xaml.Media.Animation.Storyboard)((FrameworkElement)this.selectedTemplate.ExtensionPanel).Resources["resizeExtension"];
@@ -381,7 +381,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
                         {
                             showCategoryNoAnimation.Begin();
                         }
-                        var subCategoryData1 = (this._openCategory as VMSubCategoryTemplate).DataContext;
+                        var subCategoryData1 = this._openCategory.DataContext;
                         (subCategoryData1 as SubCategoryData).IsExtensionVisible = false;
                     }
                     else
@@ -391,7 +391,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
                         {
                             showCategory.Begin();
                         }
-                        var subCategoryData1 = (this._openCategory as VMSubCategoryTemplate).DataContext;
+                        var subCategoryData1 = this._openCategory.DataContext;
                         (subCategoryData1 as SubCategoryData).IsExtensionVisible = false;
                     }
 
@@ -412,7 +412,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
                 selectedTemplate.ExtensionPanel.Measure(new Windows.Foundation.Size(double.PositiveInfinity, double.PositiveInfinity));
                 selectedTemplate.ExtensionPanel.Arrange(new Windows.Foundation.Rect(new Windows.Foundation.Point(0, 0), selectedTemplate.ExtensionPanel.DesiredSize));
 
-                var subCategoryData = (this.selectedTemplate as VMSubCategoryTemplate).DataContext;
+                var subCategoryData = this.selectedTemplate.DataContext;
                 (subCategoryData as SubCategoryData).ExtensionHeight = this.selectedTemplate.ExtensionPanel.ActualHeight;
                 resizeHeight = (subCategoryData as SubCategoryData).ExtensionHeight;
                 (subCategoryData as SubCategoryData).HeaderHeight = this.selectedTemplate.HeaderButton.ActualHeight;
@@ -438,7 +438,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
                     {
                         hideCategoryNoAnimation.Begin();
                     }
-                    var subCategoryData1 = (this.selectedTemplate as VMSubCategoryTemplate).DataContext;
+                    var subCategoryData1 = this.selectedTemplate.DataContext;
                     (subCategoryData1 as SubCategoryData).IsExtensionVisible = true;
                 }
                 else
@@ -448,7 +448,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
                     {
                         hideCategory.Begin();
                     }
-                    var subCategoryData1 = (this.selectedTemplate as VMSubCategoryTemplate).DataContext;
+                    var subCategoryData1 = this.selectedTemplate.DataContext;
                     (subCategoryData1 as SubCategoryData).IsExtensionVisible = true;
                 }
                 // Remembered so the next click either closes this group or closes it before
@@ -473,12 +473,12 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
         /// <summary>
         /// Used to open the subcategory from the category/option.
         /// </summary>
-        /// <param name="p">category id</param>
-        internal void OpenSubCategory(string p)
+        /// <param name="categoryId">category id</param>
+        internal void OpenSubCategory(string categoryId)
         {
             // This is the same as a header click, so calling it for the group already open closes
             // it.
-            this.OnSubCategoryClicked(p);
+            this.OnSubCategoryClicked(categoryId);
         }
 
     }

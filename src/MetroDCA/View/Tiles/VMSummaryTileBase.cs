@@ -499,11 +499,11 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
 
             #region Disable Animations
 
-            UISettings _uiSettings = new UISettings();
+            UISettings uiSettings = new UISettings();
 
             // Read once per BuildUI. A later change to the system animation setting takes effect
             // only when the tile is built again.
-            _noAnimations = !_uiSettings.AnimationsEnabled;
+            _noAnimations = !uiSettings.AnimationsEnabled;
 
             
             #endregion Disable Animations
