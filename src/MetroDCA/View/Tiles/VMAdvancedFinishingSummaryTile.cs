@@ -36,11 +36,11 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
 
 
         #region Constructor
-        public VMAdvancedFinishingSummaryTile(SummaryMoleculeData _data,
+        public VMAdvancedFinishingSummaryTile(SummaryMoleculeData data,
                                                     Dictionary<FeatureEnum, DataBindingBase> dataBindings,
                                                     IViewModelServices viewModelServices,
                                                     VMPresentationProvider presentationProvider)
-            : base(_data, dataBindings, viewModelServices, presentationProvider)
+            : base(data, dataBindings, viewModelServices, presentationProvider)
         {
         }
         #endregion

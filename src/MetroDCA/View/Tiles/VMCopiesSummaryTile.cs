@@ -21,11 +21,11 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
     {
         #region Constructor
 
-        public VMCopiesSummaryTile(SummaryMoleculeData _data,
+        public VMCopiesSummaryTile(SummaryMoleculeData data,
                                                     Dictionary<FeatureEnum, DataBindingBase> dataBindings,
                                                     IViewModelServices viewModelServices,
                                                     VMPresentationProvider presentationProvider)
-            : base(_data, dataBindings, viewModelServices, presentationProvider)
+            : base(data, dataBindings, viewModelServices, presentationProvider)
         {
         }
         #endregion

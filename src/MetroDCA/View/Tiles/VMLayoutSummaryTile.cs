@@ -21,8 +21,8 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
     /// </summary>
     class VMLayoutSummaryTile : VMStandardSummaryTile
     {
-        public VMLayoutSummaryTile(SummaryMoleculeData _data, Dictionary<FeatureEnum, DataBindingBase> dataBindings, IViewModelServices viewModelServices, VMPresentationProvider presentationProvider)
-       : base(_data, dataBindings, viewModelServices, presentationProvider)
+        public VMLayoutSummaryTile(SummaryMoleculeData data, Dictionary<FeatureEnum, DataBindingBase> dataBindings, IViewModelServices viewModelServices, VMPresentationProvider presentationProvider)
+       : base(data, dataBindings, viewModelServices, presentationProvider)
         {
         }
 

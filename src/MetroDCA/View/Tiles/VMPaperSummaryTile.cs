@@ -13,8 +13,8 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
 	/// </summary>
 	class VMPaperSummaryTile : VMStandardSummaryTile
     {
-		public VMPaperSummaryTile(SummaryMoleculeData _data, Dictionary<FeatureEnum, DataBindingBase> dataBindings, IViewModelServices viewModelServices, VMPresentationProvider presentationProvider)
-			: base(_data, dataBindings, viewModelServices, presentationProvider)
+		public VMPaperSummaryTile(SummaryMoleculeData data, Dictionary<FeatureEnum, DataBindingBase> dataBindings, IViewModelServices viewModelServices, VMPresentationProvider presentationProvider)
+			: base(data, dataBindings, viewModelServices, presentationProvider)
         {
         }
 

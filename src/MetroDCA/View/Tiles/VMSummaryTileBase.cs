@@ -190,15 +190,15 @@ namespace Obrefen.Printers.Extensions.MetroDCA.View.Tiles
         /// <summary>
         /// SumaryTile object constructor that allows CommonLayer to create a VM_Base level access for any classes that inherit from SummaryTile
         /// </summary>
-        /// <param name="_data">The summary molecule data that the tile presents</param>
+        /// <param name="data">The summary molecule data that the tile presents</param>
         /// <param name="dataBindings">The data bindings available to the tile by feature</param>
         /// <param name="viewModelServices">A reference passed to the Constructor that allows Common Layer prototypes to access methods in MetroDCA to create View_Model objects</param>
         /// <param name="presentationProvider">The provider used to build the drop down extension</param>
-        public VMSummaryTileBase(SummaryMoleculeData _data, Dictionary<FeatureEnum, DataBindingBase> dataBindings, IViewModelServices viewModelServices, VMPresentationProvider presentationProvider)
+        public VMSummaryTileBase(SummaryMoleculeData data, Dictionary<FeatureEnum, DataBindingBase> dataBindings, IViewModelServices viewModelServices, VMPresentationProvider presentationProvider)
             : base(viewModelServices)
         {
             // Only stores references. Nothing is built until BuildUI runs.
-            this._data = _data;
+            this._data = data;
             this._dataBindings = dataBindings;
             this._presentationProvider = presentationProvider;
         }

@@ -41,11 +41,11 @@ namespace Obrefen.Printers.Extensions.MetroDCA.ViewModel.Interfaces
         /// <summary>
         /// Create an ISummaryTile to be placed in the FullViewControl
         /// </summary>
-        /// <param name="_data">Data to be bound to the Summary</param>
+        /// <param name="data">Data to be bound to the Summary</param>
         /// <param name="dataBindings">dataBindings to listen for Bidi changes from subcategory molecules</param>
         /// <param name="viewModelServices">ViewModelServices which provides the View access to Viewmodel</param>
         /// <returns>ISumamryTile</returns>
-        ISummaryTile CreateSummaryTile(SummaryMoleculeData _data, Dictionary<FeatureEnum, DataBindingBase> dataBindings, IViewModelServices viewModelServices);
+        ISummaryTile CreateSummaryTile(SummaryMoleculeData data, Dictionary<FeatureEnum, DataBindingBase> dataBindings, IViewModelServices viewModelServices);
 
         /// <summary>
         /// Create an ISubcategoryTile to be placed in the FullViewControl
