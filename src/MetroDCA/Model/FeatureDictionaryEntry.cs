@@ -1,15 +1,4 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using Microsoft.Samples.Printing.PrinterExtension.Types;
-using System.Xml.Linq;
 using ObbeNo;
-using Windows.Foundation;
-using Windows.Foundation.Collections;
-using Obrefen.Printers.Extensions.Common.Utility;
-
-
-
 
 namespace Obrefen.Printers.Extensions.MetroDCA.Model
 {
