@@ -642,7 +642,7 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
 
             if (UserInformation.NameAccessAllowed)
             {
-                WriteUserNameAndDomainToTicketAsync(xObrefen);
+                WriteUserNameAndDomainToTicket(xObrefen);
             }
             // Secure print will need to add the password.
             VMOptionFeature jobTypeOptionFeature = _dataModel.GetFeature(new FeatureIdentifierClr(FeatureEnum.FEAT_JOB_TYPE)) as VMOptionFeature;
@@ -744,11 +744,11 @@ namespace Obrefen.Printers.Extensions.MetroDCA.Model
             }
         }
 
-        async void WriteUserNameAndDomainToTicketAsync(XDocument doc)
+        void WriteUserNameAndDomainToTicket(XDocument doc)
         {
             try
             {
-                string sUser = await UserInformation.GetDomainNameAsync();
+                string sUser = UserInformation.GetDomainNameAsync().AsTask().Result;
 
                 string[] arrParts;
                 sUser = sUser.Replace(@"\\", @"\");
