@@ -42,9 +42,18 @@ namespace Obrefen.Printers.Extensions.Common.Data
         private void InitializeFromXml(XElement xMoleculeElement)
         {            
             // The outer catch swallows everything, so a failure stops parsing where it happens.
-            // Later properties then keep the C# defaults (null Features, all booleans false)
-            // rather than the fax defaults set further down, so ShowFaxAddRecipientButtons would
-            // be false.
+            // Later properties then keep their defaults, which are set first.
+            // these are fax specific
+            this.HideBranding = false;
+            this.ShowFaxAddRecipientButtons = true;
+            this.ShowFaxAddRecipientFromPhonebookButton = false;     // by default ldap search buttons are not shown. only for phonebook screen.
+            this.ShowFaxRecipientSearchField = false;                // by default ldap search buttons are not shown. only for phonebook screen.
+            this.ShowFaxSaveAsGroupButton = true;
+            this.ShowFaxRecipientSaveButton = true;
+            this.ShowFaxRecipientEditButton = true;
+            this.ShowFaxRecipientDeleteButton = true;
+            this.MultiSelectionListBox = false;
+            this.RequireRecipients = false;
             try
             {
                 XElement xMoleculeDataElement = xMoleculeElement.Element("observer-molecule-data");
@@ -119,9 +128,10 @@ namespace Obrefen.Printers.Extensions.Common.Data
                 }
 
                 List<ObservedFeatureData> observedFeatures = new List<ObservedFeatureData>();
+                this.Features = observedFeatures;
 
                 // A missing observer-molecule-data passes the catch above and then throws here,
-                // leaving Features null. Descendants finds observed-feature at any depth. Each one
+                // leaving Features empty. Descendants finds observed-feature at any depth. Each one
                 // needs id and required attributes; a missing one aborts the rest of the parsing.
                 IEnumerable<XElement> features = xMoleculeDataElement.Descendants("observed-feature");
                 foreach (XElement xFeature in features)
@@ -133,8 +143,6 @@ namespace Obrefen.Printers.Extensions.Common.Data
                     newFeature.IsRequired = xFeature.Attribute("required").Value == "true";                    
                     observedFeatures.Add(newFeature);
                 }
-
-                this.Features = observedFeatures;
 
                 // state-id and job-context-only sit on the molecule element itself, not on
                 // observer-molecule-data.
@@ -152,17 +160,6 @@ namespace Obrefen.Printers.Extensions.Common.Data
                 {
                     this.IsJobContextOnly = false;
                 }
-                // these are fax specific
-                this.HideBranding = false;
-                this.ShowFaxAddRecipientButtons = true;
-                this.ShowFaxAddRecipientFromPhonebookButton = false;     // by default ldap search buttons are not shown. only for phonebook screen.
-                this.ShowFaxRecipientSearchField = false;                // by default ldap search buttons are not shown. only for phonebook screen.
-                this.ShowFaxSaveAsGroupButton = true;
-                this.ShowFaxRecipientSaveButton = true;
-                this.ShowFaxRecipientEditButton = true;
-                this.ShowFaxRecipientDeleteButton = true;
-                this.MultiSelectionListBox = false;
-                this.RequireRecipients = false;
                 // Each attribute overrides its default only when present, and only the exact text
                 // "true" turns it on; any other text turns it off, even where the default is true.
                 // Attribute names must match as written, hide-branding included.
@@ -228,7 +225,7 @@ namespace Obrefen.Printers.Extensions.Common.Data
         }
 
         /// <summary>
-        /// Null when parsing failed before the observed features were collected.
+        /// Holds the observed features read before any parsing failure.
         /// </summary>
         public List<ObservedFeatureData> Features { get; set; }
         public PresentationType Presentation { get; set; }
